@@ -1,0 +1,7 @@
+namespace TALLENEX.Applications.Cam.Controls
+{
+    public enum DisplayMode:int
+    {
+        StruCad, Dstv
+    }
+}
