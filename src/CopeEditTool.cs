@@ -1,10 +1,7 @@
 using System.Windows.Forms;
-using TALLENEX.Applications.StruCam.UserControls;
 
 //Drawing
 using System.Drawing;
-using TALLENEX.Graphics;
-using TALLENEX.Geometry;
 using TALLENEX.Applications.Cam.Controls;
 using TALLENEX.Applications.Cam.Exceptions;
 

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AC.Shared.Geometry;
-using AC.Shared.Utility;
+using TALLENEX.Shared.Geometry;
+using TALLENEX.Shared.Utility;
 using TALLENEX.Applications.StruWalker;
 using TALLENEX.Applications.Cam;
 using TALLENEX.Applications.Cam.Geometry;

@@ -5,16 +5,16 @@ using System.Windows.Forms;
 using System.IO;
 using System.Globalization;
 
-using AC.StruCam;
-using AC.CamDstv;
-using AC.DstvReader;
+using TALLENEX.StruCam;
+using TALLENEX.CamDstv;
+using TALLENEX.DstvReader;
 
-using AC.Shared.Geometry;
-using AC.Shared.Graphics3D;
-using AC.Shared.Utility;
+using TALLENEX.Shared.Geometry;
+using TALLENEX.Shared.Graphics3D;
+using TALLENEX.Shared.Utility;
 
 using TALLENEX.Applications.Cam.Geometry;
-using Unit = AC.Shared.Utility.Unit;
+using Unit = TALLENEX.Shared.Utility.Unit;
 using FeniceWriter;
 
 namespace TALLENEX.Applications.Cam
@@ -23,7 +23,7 @@ namespace TALLENEX.Applications.Cam
     {
         #region DSTV to CAM Conversion
 
-        HoleView CamHoleToHoleView(AC.StruCam.Hole hole)
+        HoleView CamHoleToHoleView(TALLENEX.StruCam.Hole hole)
         {
             HoleView cameHole = null;
 
@@ -190,7 +190,7 @@ namespace TALLENEX.Applications.Cam
             double maxY = mOriginalPiece.Section.Depth;
             bool flipY = FlipHoleVertically(FaceType.WebFront);
 
-            foreach (AC.StruCam.Bend bend in mOriginalPiece.Bends)
+            foreach (TALLENEX.StruCam.Bend bend in mOriginalPiece.Bends)
             {
                 Vector2 start = flipY ? new Vector2(bend.BendAxisStart.X, maxY - bend.BendAxisStart.Y) : bend.BendAxisStart;
                 Vector2 end = flipY ? new Vector2(bend.BendAxisEnd.X, maxY - bend.BendAxisEnd.Y) : bend.BendAxisEnd;
@@ -567,10 +567,10 @@ namespace TALLENEX.Applications.Cam
         /// and only then are channels and angles mirrored and the end mitres applied, so the
         /// mirroring sees the final geometry.
         /// </summary>
-        private AC.StruCam.Piece PreparePieceForOutput(bool bCreateSeam)
+        private TALLENEX.StruCam.Piece PreparePieceForOutput(bool bCreateSeam)
         {
             // Here we clone the piece to not modify the geometry of the displayed piece if we wind up flipping values around.
-            AC.StruCam.Piece clone = DeepClone(mOriginalPiece);
+            TALLENEX.StruCam.Piece clone = DeepClone(mOriginalPiece);
 
             // The edited length must be set before PrepareChannel, which mirrors X about this
             // length.
@@ -607,9 +607,9 @@ namespace TALLENEX.Applications.Cam
         /// For angles, the left and right faces swap everywhere; contours that end up on those
         /// faces are also flipped in their Y axis.
         /// </summary>
-        void PrepareAngle(AC.StruCam.Piece piece)
+        void PrepareAngle(TALLENEX.StruCam.Piece piece)
         {
-            foreach(AC.StruCam.Hole h in piece.HoleList)
+            foreach(TALLENEX.StruCam.Hole h in piece.HoleList)
             {
                 if (h.Face == Face.Right)
                     h.Face = Face.Left;
@@ -617,7 +617,7 @@ namespace TALLENEX.Applications.Cam
                     h.Face = Face.Right;
             }
 
-            foreach(AC.StruCam.Profile profile in piece.Profiles)
+            foreach(TALLENEX.StruCam.Profile profile in piece.Profiles)
             {
                 if (profile.Face == Face.Right)
                 {
@@ -669,11 +669,11 @@ namespace TALLENEX.Applications.Cam
         /// right. Example: length 6000, depth 200, a top-face point at (100, 30) becomes (5900,
         /// 170).
         /// </summary>
-        void PrepareChannel(AC.StruCam.Piece piece)
+        void PrepareChannel(TALLENEX.StruCam.Piece piece)
         {
             double length = piece.Length;
             double depth = piece.Section.Depth;
-            foreach (AC.StruCam.Bend bend in piece.Bends)
+            foreach (TALLENEX.StruCam.Bend bend in piece.Bends)
             {
                 bend.BendAxisStart = new Vector2(length - bend.BendAxisStart.X, depth - bend.BendAxisStart.Y);
                 bend.BendAxisEnd = new Vector2(length - bend.BendAxisEnd.X, depth - bend.BendAxisEnd.Y);
@@ -681,7 +681,7 @@ namespace TALLENEX.Applications.Cam
 
             double wt;
 
-            foreach (AC.StruCam.Hole hole in piece.HoleList)
+            foreach (TALLENEX.StruCam.Hole hole in piece.HoleList)
             {
                 // Marks keep their X; every other hole is mirrored along the length.
                 if (hole.ToolType != ToolType.Mark)
@@ -699,9 +699,9 @@ namespace TALLENEX.Applications.Cam
                 }
             }
 
-            foreach (AC.StruCam.Profile profile in piece.Profiles)
+            foreach (TALLENEX.StruCam.Profile profile in piece.Profiles)
             {
-                foreach (AC.StruCam.ProfilePoint point in profile.ProfilePoints)
+                foreach (TALLENEX.StruCam.ProfilePoint point in profile.ProfilePoints)
                 {
                     point.Point.X = length - point.Point.X;
 
@@ -729,7 +729,7 @@ namespace TALLENEX.Applications.Cam
 
                 // Mirroring reverses the point order's winding, so the profile is reset to
                 // counter-clockwise.
-                profile.SetRotation(AC.StruCam.Profile.WindingOrder.CCW);
+                profile.SetRotation(TALLENEX.StruCam.Profile.WindingOrder.CCW);
             }
 
             foreach (var fit in piece.Fittings)
@@ -764,9 +764,9 @@ namespace TALLENEX.Applications.Cam
                 }
             }
 
-            foreach (AC.StruCam.SLPolyLine sl in piece.SLPolyLines)
+            foreach (TALLENEX.StruCam.SLPolyLine sl in piece.SLPolyLines)
             {
-                foreach (AC.StruCam.SLPoint point in sl.SLPoints)
+                foreach (TALLENEX.StruCam.SLPoint point in sl.SLPoints)
                 {
                     point.Point.X = length - point.Point.X;
 
@@ -799,7 +799,7 @@ namespace TALLENEX.Applications.Cam
         /// a bevelled mitre with no effective bevels; the first edge of the web and bottom flange
         /// profiles supplies the angle.
         /// </summary>
-        void PrepareHeaderMitresForOutput(AC.StruCam.Piece outputPiece)
+        void PrepareHeaderMitresForOutput(TALLENEX.StruCam.Piece outputPiece)
         {
             // The mitres (header) on the end of the piece will surely change the cutting dimensions.
 

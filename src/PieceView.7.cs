@@ -8,7 +8,7 @@ using System.Linq;
 using System.Windows.Forms;
 using TALLENEX.Applications.Cam.Geometry;
 using TALLENEX.DSTV;
-using TALLENEX.DSTV.DstvUtility;
+using static TALLENEX.DSTV.DstvUtility;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.Shared.Geometry.ClipperImpl;
 using TALLENEX.Shared.StruCad;

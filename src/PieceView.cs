@@ -9,10 +9,10 @@ namespace TALLENEX.Applications.Cam
 	using System.Linq;
 	using TALLENEX.Applications.Cam.Controls;
 	using TALLENEX.Applications.Cam.Geometry;
-	using AC.DSTV;
-	using AC.StruCam;
-    using AC.Shared.Geometry;
-    using AC.Shared.Utility;
+	using TALLENEX.DSTV;
+	using TALLENEX.StruCam;
+    using TALLENEX.Shared.Geometry;
+    using TALLENEX.Shared.Utility;
 
     public partial class PieceView : IUnitsProvider
 	{
@@ -909,7 +909,7 @@ namespace TALLENEX.Applications.Cam
             mCope = new Cope(this, true);
 
             string dstvShapeCode;
-            AC.DSTV.DstvUtility.ConvertToDSTVShapeCode(this.mOriginalPiece.Section.Shape, out dstvShapeCode);
+            TALLENEX.DSTV.DstvUtility.ConvertToDSTVShapeCode(this.mOriginalPiece.Section.Shape, out dstvShapeCode);
             bool isRectHollowSect = (dstvShapeCode == "RO" || dstvShapeCode == "RU");
 
             // these also apply to RHS

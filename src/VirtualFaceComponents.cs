@@ -1,5 +1,5 @@
 using System;
-using AC.Shared.Geometry;
+using TALLENEX.Shared.Geometry;
 
 namespace TALLENEX.Applications.Cam
 {

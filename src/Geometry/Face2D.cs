@@ -4,7 +4,7 @@ namespace TALLENEX.Applications.Cam.Geometry
     using System.Collections.Generic;
     using System.Linq;
     using TALLENEX.StruCam;
-    using TALLENEX.StruCam.Profile;
+    using static TALLENEX.StruCam.Profile;
     using TALLENEX.Shared.Geometry;
 
     /// <summary>

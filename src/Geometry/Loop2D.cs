@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.StruCam;
-using TALLENEX.StruCam.Profile;
+using static TALLENEX.StruCam.Profile;
 
 namespace TALLENEX.Applications.Cam.Geometry
 {
