@@ -7,7 +7,6 @@ using TALLENEX.Shared.StruCad;
 using TALLENEX.Applications.Cam.Forms;
 using TALLENEX.Applications.Cam.Geometry;
 using TALLENEX.Applications.Cam.Drawing;
-using StruCam;
 using TALLENEX.Applications.Cam.Controls;
 
 

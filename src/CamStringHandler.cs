@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Resources;
 using System.Windows.Forms;
 using TALLENEX.Shared.Geometry;
-using StruCam;
 
 
 namespace TALLENEX.Applications.Cam

@@ -15,7 +15,6 @@ using TALLENEX.Applications.Cam.Geometry;
 using TALLENEX.Applications.Cam.Controls;
 
 using DSTV;
-using StruCam;
 
 namespace TALLENEX.Applications.Cam
 {

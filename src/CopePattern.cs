@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.Shared.StruCad;
-using TALLENEX.Shared.Geometry.Graphical;
 using TALLENEX.Shared.Graphics3D;
 using TALLENEX.Applications.Cam.Utility;
 using TALLENEX.Applications.Cam.Geometry;

@@ -201,7 +201,7 @@ namespace TALLENEX.Applications.Cam
                             {
                                 foreach (Loop2D loop in face2d.Loops)
                                 {
-                                    if (loop.ProfileType == TALLENEX.StruCam.Profile.ProfileType.InternalProfile)
+                                    if (loop.ProfileType == TALLENEX.StruCam.Profile.ProfileType.Internal)
                                     {
                                         // internal profiles are only used to cut into the profiles, they aren't drawn (so don't create scribes for them).
                                         continue;
@@ -585,7 +585,7 @@ namespace TALLENEX.Applications.Cam
             {
                 foreach(Loop2D loop in profileFace.Loops)
                 {
-                    if (loop.ProfileType == TALLENEX.StruCam.Profile.ProfileType.InternalProfile)
+                    if (loop.ProfileType == TALLENEX.StruCam.Profile.ProfileType.Internal)
                     {                        
                         List<Edge2D> profileEdges = loop.Edges;
                         // The box is seeded from the first edge, so a loop with no edges would

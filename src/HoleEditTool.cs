@@ -6,6 +6,7 @@ using System.Drawing;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.Applications.Cam.Geometry;
 using TALLENEX.Shared.StruCad;
+using TALLENEX.Shared.Utility;
 using TALLENEX.Applications.Cam.Controls;
 
 namespace TALLENEX.Applications.Cam
@@ -168,7 +169,7 @@ namespace TALLENEX.Applications.Cam
             bool anyCommonY = !(firstYValuesDiffer && lastYValuesDiffer);
             // When bottoms differ, the columns must share a top, so the array is anchored at the
             // top. Otherwise it is anchored at the bottom.
-            HoleViewGroup.VerticalAlignment alignment = firstYValuesDiffer ? HoleViewGroup.VerticalAlignment.Top : HoleViewGroup.VerticalAlignment.Bot;
+            HoleViewGroup.VerticalAlignment alignment = firstYValuesDiffer ? HoleViewGroup.VerticalAlignment.Top : HoleViewGroup.VerticalAlignment.Bottom;
 
             if (spacedEvenlyY && anyCommonY)
             {
@@ -820,7 +821,7 @@ namespace TALLENEX.Applications.Cam
 
                         // Reset offset + mirror if alignment is different
                         if (groupProperties.ArrayOrderingAxis == HoleViewGroup.ArrayOrderAxis.XAxis &&
-                            groupProperties.ArrayVerticalAlignment == HoleViewGroup.VerticalAlignment.Bot)
+                            groupProperties.ArrayVerticalAlignment == HoleViewGroup.VerticalAlignment.Bottom)
                             offset.Y = furthestY - positions[p].Y;
 
                         // Reset offset + mirror if alignment is different
@@ -1041,7 +1042,7 @@ namespace TALLENEX.Applications.Cam
                             // The gap arrow is placed at the edge it shares with the previously
                             // drawn outline. On the first entry furthestBounds is empty, so it is
                             // compared with 0.
-                            float height = (usedHoleGroup.ArrayVerticalAlignment == HoleViewGroup.VerticalAlignment.Bot) ? Math.Max(bounds.Top, furthestBounds.Top) : Math.Min(bounds.Bottom, furthestBounds.Bottom);
+                            float height = (usedHoleGroup.ArrayVerticalAlignment == HoleViewGroup.VerticalAlignment.Bottom) ? Math.Max(bounds.Top, furthestBounds.Top) : Math.Min(bounds.Bottom, furthestBounds.Bottom);
                             
                             PointF arrowStart = new PointF(left, height);
                             PointF arrowEnd = new PointF(left + spacing, height);

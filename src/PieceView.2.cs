@@ -491,8 +491,8 @@ namespace TALLENEX.Applications.Cam
                 // point from StruCamProfileToPointsAndBevels.
                 for (int i = 0; i < 2 * 4; i++) bevels.Add(new Bevel2D());
 
-                profileTypes.Add(TALLENEX.StruCam.Profile.ProfileType.Undefined);
-                scribeTypes.Add(TALLENEX.StruCam.ScribeType.Undefined);
+                profileTypes.Add(TALLENEX.StruCam.Profile.ProfileType.External);
+                scribeTypes.Add(TALLENEX.StruCam.ScribeType.Unknown);
                 profileBevels.Add(bevels);
                 profilePoints.Add(points);
             }
@@ -714,7 +714,7 @@ namespace TALLENEX.Applications.Cam
                     // Setup the type of scribe...
                     Scribe.GroupType groupType = Scribe.GroupType.Default;
                     ScribeData scribeData = null;
-                    if (fittingGroup.TypeOfGroup == FittingGroup.GroupType.MarkWeld)
+                    if (fittingGroup.TypeOfGroup == FittingGroup.GroupType.WeldMarking)
                     {
                         var weldMarkingData = fittingGroup.Data as FittingGroupWeldMarkingData;
                         // A group whose data is of the wrong type keeps the Default type with no
@@ -725,7 +725,7 @@ namespace TALLENEX.Applications.Cam
                             scribeData = new ScribeWWeldMarkingData(weldMarkingData.WeldGuid, weldMarkingData.PrimaryGuid, weldMarkingData.SecondaryGuid);
                         }
                     }
-                    else if (fittingGroup.TypeOfGroup == FittingGroup.GroupType.MarkLayout)
+                    else if (fittingGroup.TypeOfGroup == FittingGroup.GroupType.LayoutMarking)
                     {
                         var layoutMarkingData = fittingGroup.Data as FittingGroupLayoutMarkingData;
                         if(layoutMarkingData != null)
@@ -747,8 +747,8 @@ namespace TALLENEX.Applications.Cam
                         AddFittingToScribe(scribe, fitting);
                     }
                     // The first fitting's mark type is used for the whole group.
-                    scribe.TypeOfProfileMark = fittingGroup.Fittings[0].TypeOfProfileMark == Fitting.ProfileMarkType.Happy ? 
-                        Scribe.ProfileMarkType.Happy : Scribe.ProfileMarkType.Indestinct;
+                    scribe.TypeOfProfileMark = fittingGroup.Fittings[0].TypeOfProfileMark == Fitting.ProfileMarkType.Scribe ? 
+                        Scribe.ProfileMarkType.Punch : Scribe.ProfileMarkType.Powder;
                     mScribes.Add(scribe);
                 }
             }
@@ -758,7 +758,7 @@ namespace TALLENEX.Applications.Cam
             {
                 FaceType face = ConvertFaceType(fitting.Face);
                 Scribe scribe = new Scribe(Scribe.GroupType.Default, this, face, null);
-                scribe.TypeOfProfileMark = fitting.TypeOfProfileMark == Fitting.ProfileMarkType.Happy ? Scribe.ProfileMarkType.Happy : Scribe.ProfileMarkType.Indestinct;
+                scribe.TypeOfProfileMark = fitting.TypeOfProfileMark == Fitting.ProfileMarkType.Scribe ? Scribe.ProfileMarkType.Punch : Scribe.ProfileMarkType.Powder;
                 AddFittingToScribe(scribe, fitting);
                 mScribes.Add(scribe);
             }

@@ -604,50 +604,50 @@ namespace TALLENEX.Applications.Cam
         }
 
         /// <summary>
-        /// For angles, the left and right faces swap everywhere; contours that end up on those
-        /// faces are also flipped in their Y axis.
+        /// For angles, the top and bottom flange faces swap everywhere; contours that end up on
+        /// those faces are also flipped in their Y axis.
         /// </summary>
         void PrepareAngle(TALLENEX.StruCam.Piece piece)
         {
             foreach(TALLENEX.StruCam.Hole h in piece.HoleList)
             {
-                if (h.Face == Face.Right)
-                    h.Face = Face.Left;
-                else if (h.Face == Face.Left)
-                    h.Face = Face.Right;
+                if (h.Face == Face.BottomFlange)
+                    h.Face = Face.TopFlange;
+                else if (h.Face == Face.TopFlange)
+                    h.Face = Face.BottomFlange;
             }
 
             foreach(TALLENEX.StruCam.Profile profile in piece.Profiles)
             {
-                if (profile.Face == Face.Right)
+                if (profile.Face == Face.BottomFlange)
                 {
-                    profile.Face = Face.Left;
+                    profile.Face = Face.TopFlange;
                 }
-                else if (profile.Face == Face.Left)
+                else if (profile.Face == Face.TopFlange)
                 {
-                    profile.Face = Face.Right;
+                    profile.Face = Face.BottomFlange;
                 }
             }
 
             foreach (var fit in piece.Fittings)
             {
-                if (fit.Face == Face.Right)
-                    fit.Face = Face.Left;
-                else if (fit.Face == Face.Left)
-                    fit.Face = Face.Right;
+                if (fit.Face == Face.BottomFlange)
+                    fit.Face = Face.TopFlange;
+                else if (fit.Face == Face.TopFlange)
+                    fit.Face = Face.BottomFlange;
 
                 foreach (var cont in fit.Contours)
                 {
-                    if (cont.Face == Face.Right)
+                    if (cont.Face == Face.BottomFlange)
                     {
-                        cont.Face = Face.Left;
+                        cont.Face = Face.TopFlange;
                     }
-                    else if (cont.Face == Face.Left)
+                    else if (cont.Face == Face.TopFlange)
                     {
-                        cont.Face = Face.Right;
+                        cont.Face = Face.BottomFlange;
                     }
 
-                    if (cont.Face == Face.Right || cont.Face == Face.Left)
+                    if (cont.Face == Face.BottomFlange || cont.Face == Face.TopFlange)
                     {
                         cont.FlipInFaceYAxis(false);
                     }
@@ -656,18 +656,17 @@ namespace TALLENEX.Applications.Cam
 
             foreach (var sl in piece.SLPolyLines)
             {
-                if (sl.Face == Face.Right)
-                    sl.Face = Face.Left;
-                else if (sl.Face == Face.Left)
-                    sl.Face = Face.Right;
+                if (sl.Face == Face.BottomFlange)
+                    sl.Face = Face.TopFlange;
+                else if (sl.Face == Face.TopFlange)
+                    sl.Face = Face.BottomFlange;
             }
         }
 
         /// <summary>
         /// For channels, every feature is turned end for end: X becomes length minus X and Y is
-        /// mirrored within its face, using depth for top and bottom faces and width for left and
-        /// right. Example: length 6000, depth 200, a top-face point at (100, 30) becomes (5900,
-        /// 170).
+        /// mirrored within its face, using depth for the web faces and width for the flanges.
+        /// Example: length 6000, depth 200, a web-face point at (100, 30) becomes (5900, 170).
         /// </summary>
         void PrepareChannel(TALLENEX.StruCam.Piece piece)
         {
@@ -683,8 +682,8 @@ namespace TALLENEX.Applications.Cam
 
             foreach (TALLENEX.StruCam.Hole hole in piece.HoleList)
             {
-                // Marks keep their X; every other hole is mirrored along the length.
-                if (hole.ToolType != ToolType.Mark)
+                // The stamp keeps its X; every other hole is mirrored along the length.
+                if (hole.ToolType != ToolType.Stamp)
                 {
                     hole.X = length - hole.X;
                 }
@@ -705,22 +704,22 @@ namespace TALLENEX.Applications.Cam
                 {
                     point.Point.X = length - point.Point.X;
 
-                    if (profile.Face == Face.Top)
+                    if (profile.Face == Face.WebFront)
                     {
                         wt = piece.Section.Depth;
                         point.Point.Y = wt - point.Point.Y;
                     }
-                    else if (profile.Face == Face.Right)
+                    else if (profile.Face == Face.BottomFlange)
                     {
                         wt = piece.Section.Width;
                         point.Point.Y = wt - point.Point.Y;
                     }
-                    else if (profile.Face == Face.Bottom)
+                    else if (profile.Face == Face.WebRear)
                     {
                         wt = piece.Section.Depth;
                         point.Point.Y = wt - point.Point.Y;
                     }
-                    else if (profile.Face == Face.Left)
+                    else if (profile.Face == Face.TopFlange)
                     {
                         wt = piece.Section.Width;
                         point.Point.Y = wt - point.Point.Y;
@@ -729,29 +728,29 @@ namespace TALLENEX.Applications.Cam
 
                 // Mirroring reverses the point order's winding, so the profile is reset to
                 // counter-clockwise.
-                profile.SetRotation(TALLENEX.StruCam.Profile.WindingOrder.CCW);
+                profile.SetRotation(TALLENEX.StruCam.Profile.WindingOrder.CounterClockwise);
             }
 
             foreach (var fit in piece.Fittings)
             {
                 fit.X = length - fit.X;
 
-                if (fit.Face == Face.Top)
+                if (fit.Face == Face.WebFront)
                 {
                     wt = piece.Section.Depth;
                     fit.Y = wt - fit.Y;
                 }
-                else if (fit.Face == Face.Right)
+                else if (fit.Face == Face.BottomFlange)
                 {
                     wt = piece.Section.Width;
                     fit.Y = wt - fit.Y;
                 }
-                else if (fit.Face == Face.Bottom)
+                else if (fit.Face == Face.WebRear)
                 {
                     wt = piece.Section.Depth;
                     fit.Y = wt - fit.Y;
                 }
-                else if (fit.Face == Face.Left)
+                else if (fit.Face == Face.TopFlange)
                 {
                     wt = piece.Section.Width;
                     fit.Y = wt - fit.Y;
@@ -770,22 +769,22 @@ namespace TALLENEX.Applications.Cam
                 {
                     point.Point.X = length - point.Point.X;
 
-                    if (point.Face == Face.Top)
+                    if (point.Face == Face.WebFront)
                     {
                         wt = piece.Section.Depth;
                         point.Point.Y = wt - point.Point.Y;
                     }
-                    else if (point.Face == Face.Right)
+                    else if (point.Face == Face.BottomFlange)
                     {
                         wt = piece.Section.Width;
                         point.Point.Y = wt - point.Point.Y;
                     }
-                    else if (point.Face == Face.Bottom)
+                    else if (point.Face == Face.WebRear)
                     {
                         wt = piece.Section.Depth;
                         point.Point.Y = wt - point.Point.Y;
                     }
-                    else if (point.Face == Face.Left)
+                    else if (point.Face == Face.TopFlange)
                     {
                         wt = piece.Section.Width;
                         point.Point.Y = wt - point.Point.Y;

@@ -74,7 +74,7 @@ namespace TALLENEX.Applications.Cam
                     if (holeGroupMap.ContainsKey(profileHole.Group) == false)
                     {
                         // Groups ordered along X become rows. Every other axis becomes a column.
-                        HoleGroup.GroupType stripType = profileHole.Group.ArrayOrderingAxis == WorldAxis.X ? 
+                        HoleGroup.GroupType stripType = profileHole.Group.ArrayOrderingAxis == HoleViewGroup.ArrayOrderAxis.XAxis ? 
                             HoleGroup.GroupType.Row : HoleGroup.GroupType.Column;                        
                         holeGroup = new HoleGroup(stripType);
                         holeGroupMap.Add(profileHole.Group, holeGroup);
@@ -139,7 +139,7 @@ namespace TALLENEX.Applications.Cam
                 if (profileHole.HoleType == HoleType.Slot)
                     outputHole.ToolType = ToolType.Round;
                 else if (profileHole.HoleType == HoleType.SquareSlot)
-                    outputHole.ToolType = ToolType.Square;
+                    outputHole.ToolType = ToolType.SquareSlotMiller;
                 outputHole.HoleDirection = ProfileDirection.XPositive;
                 outputHole.DimReference = ConvertDimensionalReference(holeProfileView.HolesDimensionalReference);
 
@@ -245,7 +245,7 @@ namespace TALLENEX.Applications.Cam
                     {
                         Fitting fitting = new Fitting();
                         fitting.Face = ConvertFaceType(profileScribe.Face);
-                        fitting.TypeOfProfileMark = profileScribe.TypeOfProfileMark == ScribeType.Scribe ?
+                        fitting.TypeOfProfileMark = profileScribe.TypeOfProfileMark == Scribe.ProfileMarkType.Punch ?
                             Fitting.ProfileMarkType.Scribe : Fitting.ProfileMarkType.Stamp;
                         fitting.MarkName = scribePart.Text != null ? scribePart.Text.Name : String.Empty;
                         fitting.X = scribePart.Text.Position.X;
@@ -267,7 +267,7 @@ namespace TALLENEX.Applications.Cam
                     {
                         Fitting contourScribePart = new Fitting();
                         contourScribePart.Face = ConvertFaceType(profileScribe.Face);
-                        contourScribePart.TypeOfProfileMark = profileScribe.TypeOfProfileMark == ScribeType.Scribe ?
+                        contourScribePart.TypeOfProfileMark = profileScribe.TypeOfProfileMark == Scribe.ProfileMarkType.Punch ?
                             Fitting.ProfileMarkType.Scribe : Fitting.ProfileMarkType.Stamp;
                         ScribeContour outputContour = new ScribeContour(outputPiece, scribePart.Contour.Face, scribePart.Contour.DstvDimensionalReference);
                         // Edges are cloned so that flipping the output contour leaves the
@@ -776,7 +776,7 @@ namespace TALLENEX.Applications.Cam
 
         /// <summary>
         /// Reverse lookup that returns the first matching key. A face type with no match becomes
-        /// Face.Web.
+        /// Face.WebFront.
         /// </summary>
         public static Face ConvertFaceType(FaceType code)
         {
@@ -787,7 +787,7 @@ namespace TALLENEX.Applications.Cam
                     return item.Key;
                 }
             }
-            return Face.Web;
+            return Face.WebFront;
         }
 
         private HoleType ConvertHoleType(ToolType holeType)

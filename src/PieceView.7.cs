@@ -10,7 +10,6 @@ using TALLENEX.Applications.Cam.Geometry;
 using TALLENEX.DSTV;
 using static TALLENEX.DSTV.DstvUtility;
 using TALLENEX.Shared.Geometry;
-using TALLENEX.Shared.Geometry.ClipperImpl;
 using TALLENEX.Shared.StruCad;
 using TALLENEX.Shared.Utility;
 using TALLENEX.StruCam;
@@ -29,38 +28,38 @@ namespace TALLENEX.Applications.Cam
         /// </summary>
         public static readonly Dictionary<FaceType, TALLENEX.StruCam.Face> FaceTypeToStruCamFace = new Dictionary<FaceType, TALLENEX.StruCam.Face>()
                                                                                                   {
-                                                                                                      {FaceType.Unknown, StruCam.Face.NONE},
-                                                                                                      {FaceType.WebFront, StruCam.Face.WEBFRONT},
-                                                                                                      {FaceType.BotFlange, StruCam.Face.BOTFLANGE},
-                                                                                                      {FaceType.TopFlange, StruCam.Face.TOPFLANGE},
-                                                                                                      {FaceType.WebRear, StruCam.Face.WEBREAR}
+                                                                                                      {FaceType.Unknown, StruCam.Face.None},
+                                                                                                      {FaceType.WebFront, StruCam.Face.WebFront},
+                                                                                                      {FaceType.BotFlange, StruCam.Face.BottomFlange},
+                                                                                                      {FaceType.TopFlange, StruCam.Face.TopFlange},
+                                                                                                      {FaceType.WebRear, StruCam.Face.WebRear}
                                                                                                   };
 
         public static readonly Dictionary<StruCam.Face, FaceType> StruCamFaceToFaceType = new Dictionary<StruCam.Face, FaceType>()
                                                                                               {
-                                                                                                  {StruCam.Face.NONE, FaceType.Unknown},
-                                                                                                  {StruCam.Face.WEBFRONT, FaceType.WebFront},
-                                                                                                  {StruCam.Face.BOTFLANGE, FaceType.BotFlange},
-                                                                                                  {StruCam.Face.TOPFLANGE, FaceType.TopFlange},
-                                                                                                  {StruCam.Face.WEBREAR, FaceType.WebRear}
+                                                                                                  {StruCam.Face.None, FaceType.Unknown},
+                                                                                                  {StruCam.Face.WebFront, FaceType.WebFront},
+                                                                                                  {StruCam.Face.BottomFlange, FaceType.BotFlange},
+                                                                                                  {StruCam.Face.TopFlange, FaceType.TopFlange},
+                                                                                                  {StruCam.Face.WebRear, FaceType.WebRear}
                                                                                               };
 
         /// <summary>
-        /// MULTIPLE and OBLONG_SLOT both map to HoleType.Unknown, so this map cannot be inverted to
+        /// Multiple and OblongSlot both map to HoleType.Unknown, so this map cannot be inverted to
         /// recover the tool type. A tool type missing from this map makes the indexer throw.
         /// </summary>
         private static readonly Dictionary<StruCam.ToolType, HoleType> HoleTypeMap = new Dictionary<StruCam.ToolType, HoleType>()
                                                                                      {
-                                                                                         {StruCam.ToolType.COUNTERSUNK, HoleType.CounterSunk},
-                                                                                         {StruCam.ToolType.LEFT_THREADED, HoleType.LeftThreaded},
-                                                                                         {StruCam.ToolType.MULTIPLE, HoleType.Unknown},
-                                                                                         {StruCam.ToolType.POP_MARK, HoleType.PopMark},
-                                                                                         {StruCam.ToolType.RIGHT_THREADED, HoleType.RightThreaded},
-                                                                                         {StruCam.ToolType.ROUND_HOLE, HoleType.Regular},
-                                                                                         {StruCam.ToolType.SQUARE_HOLE, HoleType.Square},
-                                                                                         {StruCam.ToolType.SQUARE_SLOT, HoleType.SquareSlot},
-                                                                                         {StruCam.ToolType.OBLONG_SLOT, HoleType.Unknown},
-                                                                                         {StruCam.ToolType.BLIND_HOLE, HoleType.BlindHole}
+                                                                                         {StruCam.ToolType.CounterSink, HoleType.CounterSunk},
+                                                                                         {StruCam.ToolType.LeftThread, HoleType.LeftThreaded},
+                                                                                         {StruCam.ToolType.Multiple, HoleType.Unknown},
+                                                                                         {StruCam.ToolType.PopMark, HoleType.PopMark},
+                                                                                         {StruCam.ToolType.RightThread, HoleType.RightThreaded},
+                                                                                         {StruCam.ToolType.Round, HoleType.Regular},
+                                                                                         {StruCam.ToolType.SquarePunch, HoleType.Square},
+                                                                                         {StruCam.ToolType.SquareSlotMiller, HoleType.SquareSlot},
+                                                                                         {StruCam.ToolType.OblongSlot, HoleType.Unknown},
+                                                                                         {StruCam.ToolType.BlindHole, HoleType.BlindHole}
                                                                                      };
 
         #endregion StruCam Converters

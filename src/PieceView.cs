@@ -733,7 +733,7 @@ namespace TALLENEX.Applications.Cam
 					new Bevel2D(),
 					new Bevel2D()
 				});
-				list3.Add(Profile.ProfileType.NA);
+				list3.Add(Profile.ProfileType.External);
 				list4.Add(ScribeType.WebFront);
 				item.ConstructFaceGeometry(list, list2, list3, list4);
 				if (this.mShapeType == ShapeType.CircularHollowSection)

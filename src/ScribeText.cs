@@ -6,7 +6,6 @@ using TALLENEX.Shared.Graphics3D;
 using TALLENEX.Shared.StruCad;
 using TALLENEX.DSTV;
 
-using StruCam.Cam.FeniceWriter;
 
 using TALLENEX.Shared.Utility;
 using DD = TALLENEX.Shared.Utility.DrawingHandler;

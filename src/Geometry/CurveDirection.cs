@@ -1,7 +1,4 @@
-using TALLENEX.Shared.Model.Geometry;
 using TALLENEX.Shared.Geometry;
-using DstvClassLibrary.Model;
-using TALLENEX.Applications.Cam.Shapes;
 
 namespace TALLENEX.Applications.Cam.Geometry
 {

@@ -405,7 +405,7 @@ namespace TALLENEX.Applications.Cam.Geometry
             return intersectPoints != null;
         }
 
-        public bool PointOnEdgeAndWithinExtents(Vector2 p, double tolerence)
+        public bool PointOnEdgeAndWithinExtents(Vector2 p, double tolerence = 0.000001)
         {
             // will return the nearest point on the infinite line.
             Vector2 pNearestInfinite = NearestPointOnInfiniteEdge(p);

@@ -513,10 +513,10 @@ namespace TALLENEX.Applications.Cam.Geometry
         private List<Edge2D> mEdges = new List<Edge2D>();
 
         // The profile type that this loop represents
-        private ProfileType mProfileType = ProfileType.Rebate1;
+        private ProfileType mProfileType = ProfileType.External;
 
         // Scribe type
-        private ScribeType mScribeType = ScribeType.Unspecified;
+        private ScribeType mScribeType = ScribeType.Unknown;
 
         #endregion
     }

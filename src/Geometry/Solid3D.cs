@@ -154,7 +154,7 @@ namespace TALLENEX.Applications.Cam.Geometry
             // assigned to an outer loop by vertex containment at that first depth only, and the
             // same indices are reused at every depth.
             int count = Enumerable.ToList<Loop2D>(Enumerable.Where<Loop2D>(profileLoopsAtAllBevelDepths[0], delegate (Loop2D x) {
-                return x.ProfileType == TALLENEX.StruCam.Profile.ProfileType.Outer;
+                return x.ProfileType == TALLENEX.StruCam.Profile.ProfileType.External;
             })).Count;
             System.Collections.Generic.List<System.Collections.Generic.List<int>> list8 = new System.Collections.Generic.List<System.Collections.Generic.List<int>>();
             if (count > 0)
@@ -164,10 +164,10 @@ namespace TALLENEX.Applications.Cam.Geometry
                     // This is recomputed on every pass. It yields the same lists each time, so the
                     // i-th outer loop always lines up with the k-th outer loop further on.
                     System.Collections.Generic.List<Loop2D> list9 = Enumerable.ToList<Loop2D>(Enumerable.Where<Loop2D>(profileLoopsAtAllBevelDepths[0], delegate (Loop2D x) {
-                        return x.ProfileType == TALLENEX.StruCam.Profile.ProfileType.Outer;
+                        return x.ProfileType == TALLENEX.StruCam.Profile.ProfileType.External;
                     }));
                     System.Collections.Generic.List<Loop2D> list10 = Enumerable.ToList<Loop2D>(Enumerable.Where<Loop2D>(profileLoopsAtAllBevelDepths[0], delegate (Loop2D x) {
-                        return x.ProfileType == TALLENEX.StruCam.Profile.ProfileType.Inner;
+                        return x.ProfileType == TALLENEX.StruCam.Profile.ProfileType.Internal;
                     }));
                     System.Collections.Generic.List<int> item = new System.Collections.Generic.List<int>();
                     for (int j = 0; j < list10.Count; j++)
@@ -194,10 +194,10 @@ namespace TALLENEX.Applications.Cam.Geometry
                 {
                     double num19 = distances[m];
                     System.Collections.Generic.List<Loop2D> list12 = Enumerable.ToList<Loop2D>(Enumerable.Where<Loop2D>(profileLoopsAtAllBevelDepths[m], delegate (Loop2D x) {
-                        return x.ProfileType == TALLENEX.StruCam.Profile.ProfileType.Outer;
+                        return x.ProfileType == TALLENEX.StruCam.Profile.ProfileType.External;
                     }));
                     System.Collections.Generic.List<Loop2D> list13 = Enumerable.ToList<Loop2D>(Enumerable.Where<Loop2D>(profileLoopsAtAllBevelDepths[m], delegate (Loop2D x) {
-                        return x.ProfileType == TALLENEX.StruCam.Profile.ProfileType.Inner;
+                        return x.ProfileType == TALLENEX.StruCam.Profile.ProfileType.Internal;
                     }));
                     System.Collections.Generic.List<TALLENEX.Shared.Geometry.SolidModel.Loop> item = new System.Collections.Generic.List<TALLENEX.Shared.Geometry.SolidModel.Loop>();
                     TALLENEX.Shared.Geometry.SolidModel.Loop loop = this.Loop2DToLoop3D(profileView.FaceType, list12[k]);
@@ -483,7 +483,7 @@ namespace TALLENEX.Applications.Cam.Geometry
         {
             TALLENEX.Shared.Geometry.Vector3 vector = this.TransformVectorProfile2DToWorld3D(faceType, new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, -1.0));
             Loop2D loopd = loop.Clone();
-            if (loop.ProfileType == TALLENEX.StruCam.Profile.ProfileType.Inner)
+            if (loop.ProfileType == TALLENEX.StruCam.Profile.ProfileType.Internal)
             {
                 loopd.Reverse();
             }
@@ -504,13 +504,13 @@ namespace TALLENEX.Applications.Cam.Geometry
                     TALLENEX.Shared.Geometry.Vector3 centre = this.TransformPosProfile2DToWorld3D(faceType, edged.Centre);
                     // An arc's axis is the world image of the profile -Z axis, and it is flipped
                     // for negative direction.
-                    TALLENEX.Shared.Geometry.Vector3 axis = (edged.Direction == TALLENEX.StruCam.Profile.Direction.Positive) ? vector : -vector;
+                    TALLENEX.Shared.Geometry.Vector3 axis = (edged.Direction == CurveDirection.AntiClockwise) ? vector : -vector;
                     double radius = edged.Radius;
                     TALLENEX.Shared.Geometry.SolidModel.Arc curve = new TALLENEX.Shared.Geometry.SolidModel.Arc(centre, axis, radius);
                     myEdge.Curve = curve;
                 }
                 item[i].AddEdge(myEdge);
-                theCoedges[i] = new TALLENEX.Shared.Geometry.SolidModel.Coedge(null, myEdge, TALLENEX.Shared.Geometry.SolidModel.Coedge.Direction.Same);
+                theCoedges[i] = new TALLENEX.Shared.Geometry.SolidModel.Coedge(null, myEdge, TALLENEX.Shared.Geometry.SolidModel.Coedge.Direction.Forward);
             }
             return new TALLENEX.Shared.Geometry.SolidModel.Loop(theCoedges);
         }
