@@ -117,7 +117,7 @@ namespace TALLENEX.Applications.Cam.Controls
 		    Infragistics.Win.Office2007ColorTable.ColorSchemeChanged += new EventHandler(Office2007ColorTable_ColorSchemeChanged);
 
 			// Rotate is the default tool and the one Escape falls back to.
-			CAM3DView.SelectUserTool(new RotateTool(CAM3DView));
+			CAM3DView.SelectUserTool(new TALLENEX.Shared.Graphics3D.UserTools.RotateTool(CAM3DView));
 
 			CAM3DView.MouseMove += CAM3DView_MouseMove;
 			CAM3DView.MouseUp += CAM3DView_MouseUp;
@@ -198,7 +198,7 @@ namespace TALLENEX.Applications.Cam.Controls
 				else
 				{
 
-					CAM3DView.SelectUserTool(new SelectionTool(CAM3DView));
+					CAM3DView.SelectUserTool(new TALLENEX.Shared.Graphics3D.UserTools.SelectionTool(CAM3DView));
 
 				}
 				mMeasureToolEnabled = value;
@@ -216,7 +216,7 @@ namespace TALLENEX.Applications.Cam.Controls
 				if (value == true)
 				{
 
-					CAM3DView.SelectUserTool(new PanTool(CAM3DView));
+					CAM3DView.SelectUserTool(new TALLENEX.Shared.Graphics3D.UserTools.PanTool(CAM3DView));
 					MeasureToolEnabled = false;
 
 				}
@@ -230,7 +230,7 @@ namespace TALLENEX.Applications.Cam.Controls
 				if (value == true)
 				{
 
-					CAM3DView.SelectUserTool(new ZoomTool(CAM3DView));
+					CAM3DView.SelectUserTool(new TALLENEX.Shared.Graphics3D.UserTools.ZoomTool(CAM3DView));
 					MeasureToolEnabled = false;
 
 				}
@@ -243,7 +243,7 @@ namespace TALLENEX.Applications.Cam.Controls
 			{
 				if (value == true)
 				{
-					CAM3DView.SelectUserTool(new RotateTool(CAM3DView));
+					CAM3DView.SelectUserTool(new TALLENEX.Shared.Graphics3D.UserTools.RotateTool(CAM3DView));
 					MeasureToolEnabled = false;
 				}
 			}
@@ -562,7 +562,7 @@ namespace TALLENEX.Applications.Cam.Controls
 				textPosition = yTo3DMatrix * textPosition;
 
 
-				Render.Impl.DrawTextWithBox(textPosition, distance.Length().ToString("N3"), FontManager.HorizontalAlignment.Center,
+				Render.Impl.DrawTextWithBox(textPosition, distance.Length().ToString("N3"), FontManager.HorizontalAlignment.Centre,
 						FontManager.VerticalAlignment.Centre, Color.Black, Color.White, Color.Black, false);
 
 				Render.Impl.EnableDepthStencilState(RenderConst.DepthStencilState.DSS_Depth);
@@ -589,7 +589,7 @@ namespace TALLENEX.Applications.Cam.Controls
 
 					Render.Impl.EnableDepthStencilState(RenderConst.DepthStencilState.DSS_Depth);
 
-					Render.Impl.DrawTextWithBox(textPosition, distance.Length().ToString("N3"), FontManager.HorizontalAlignment.Center,
+					Render.Impl.DrawTextWithBox(textPosition, distance.Length().ToString("N3"), FontManager.HorizontalAlignment.Centre,
 						FontManager.VerticalAlignment.Centre, Color.Black, Color.White, Color.Black, false);
 
 				}
@@ -608,7 +608,7 @@ namespace TALLENEX.Applications.Cam.Controls
 			mMeasureDragPos = Vector3.Zero;
 			mMeasuringActive = false;
 
-			CAM3DView.SelectUserTool(new WindowInTool(CAM3DView));
+			CAM3DView.SelectUserTool(new TALLENEX.Shared.Graphics3D.UserTools.WindowInTool(CAM3DView));
 
 		}
 
@@ -703,7 +703,7 @@ namespace TALLENEX.Applications.Cam.Controls
 				Render.Impl.ResetRenderStates();
 				Render.Impl.DrawAxis(Render.AxisPosition.BottomLeft, 1);
 			    view3DControl.ViewCubePosition = Render.AxisPosition.BottomRight;
-				return View3DControl.DrawResult.Successful;
+				return View3DControl.DrawResult.Success;
 			}
 			catch
 			{
@@ -862,7 +862,7 @@ namespace TALLENEX.Applications.Cam.Controls
                 // With factor 1, the 0x9999 pattern dashes the two centre lines. It stays on for
                 // the fading ticks and is turned off after them.
                 Render.Impl.SetLineStipplePattern(1, 0x9999);
-                Render.Impl.EnableLineDrawState(RenderConst.LineDrawState.StippledLines);
+                Render.Impl.EnableLineDrawState(RenderConst.LineDrawState.Stipple);
                 Render.Impl.DrawLine3d((tl + tr) * 0.5, (bl + br) * 0.5);
                 Render.Impl.DrawLine3d((tr + br) * 0.5, (tl + bl) * 0.5);
 
@@ -904,7 +904,7 @@ namespace TALLENEX.Applications.Cam.Controls
                 Render.Impl.EndPrimitive();
 
 
-                Render.Impl.DisableLineDrawState(RenderConst.LineDrawState.StippledLines);
+                Render.Impl.DisableLineDrawState(RenderConst.LineDrawState.Stipple);
 
                 // crosses on corners
                 Render.Impl.BeginPrimitive(RenderConst.PrimitiveType.PRMTV_LINES);
@@ -1223,13 +1223,13 @@ namespace TALLENEX.Applications.Cam.Controls
 				{
 					if (!v.RestorePreviousTool())
 					{
-						if (v.CurrentUserTool.GetType() == typeof(RotateTool))
+						if (v.CurrentUserTool.GetType() == typeof(TALLENEX.Shared.Graphics3D.UserTools.RotateTool))
 						{
 							v.Invalidate();
 						}
 						else
 						{
-							v.SelectUserTool(new RotateTool(v));
+							v.SelectUserTool(new TALLENEX.Shared.Graphics3D.UserTools.RotateTool(v));
 						}
 					}
 				}

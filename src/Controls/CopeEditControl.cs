@@ -76,7 +76,7 @@ namespace TALLENEX.Applications.Cam.Controls
             CreateView3DControl();
 
             // Rotation is the default mouse tool for the diagram.
-            mCam3DView.SelectUserTool(new RotateTool(mCam3DView));
+            mCam3DView.SelectUserTool(new TALLENEX.Shared.Graphics3D.UserTools.RotateTool(mCam3DView));
             mCam3DView.MouseMove += CAM3DView_MouseMove;
             mCam3DView.MouseDown += CAM3DView_MouseDown;
             mCam3DView.PickDrawEvent += CAM3DView_PickDrawEvent;
@@ -1817,7 +1817,7 @@ namespace TALLENEX.Applications.Cam.Controls
                     var points3d = new List<Vector3>();
                     for (int i = 0; i < points.Length; i++)
                         points3d.Add(transform * pieceView.SolidModel.TransformPosProfile2DToWorld3D(scribe.Face, points[i], ofs));
-                    Render.Impl.BeginPrimitive(RenderConst.PrimitiveType.LineStrip);
+                    Render.Impl.BeginPrimitive(RenderConst.PrimitiveType.PRMTV_POLYLINE);
                     for (int i = 0; i < points3d.Count; i++)
                         Render.Impl.Vertex3(points3d[i]);
                     Render.Impl.EndPrimitive();

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.Shared.Graphics3D;
+using Graphics3D = TALLENEX.Shared.Graphics3D;
 
 
 namespace TALLENEX.Applications.Cam.Controls

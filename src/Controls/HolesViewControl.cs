@@ -13,6 +13,7 @@ using TALLENEX.Shared.Geometry;
 using TALLENEX.Shared.Utility;
 using TALLENEX.Shared.Controls;
 using Infragistics.Win.UltraWinToolbars;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 namespace TALLENEX.Applications.Cam.Controls
 {

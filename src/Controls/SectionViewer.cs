@@ -315,7 +315,7 @@ namespace TALLENEX.Applications.Cam.Controls
         {
             // Skipped while RotateTool is active so the two do not rotate the camera twice. Only
             // the horizontal mouse delta is used, so the 2D view turns about one axis.
-            if (Rotate2DView && e.Button == MouseButtons.Left && (CAM3DView.CurrentUserTool == null || CAM3DView.CurrentUserTool.GetType() != typeof(RotateTool)))
+            if (Rotate2DView && e.Button == MouseButtons.Left && (CAM3DView.CurrentUserTool == null || CAM3DView.CurrentUserTool.GetType() != typeof(TALLENEX.Shared.Graphics3D.UserTools.RotateTool)))
             {
                 Point location = new Point(e.Location.X - mLastMouseLocation.X, 0);
 
@@ -374,8 +374,8 @@ namespace TALLENEX.Applications.Cam.Controls
                 {
                     // The tool is replaced only when a different one is active. Otherwise every
                     // repaint would discard the user's current tool state.
-                    if (view3DControl.CurrentUserTool == null || view3DControl.CurrentUserTool.GetType() != typeof(RotateTool))
-                        CAM3DView.SelectUserTool(new RotateTool(CAM3DView));
+                    if (view3DControl.CurrentUserTool == null || view3DControl.CurrentUserTool.GetType() != typeof(TALLENEX.Shared.Graphics3D.UserTools.RotateTool))
+                        CAM3DView.SelectUserTool(new TALLENEX.Shared.Graphics3D.UserTools.RotateTool(CAM3DView));
                     view3DControl.Camera = m3DCamera;
                     mTransMatrix = PieceTransformations.StandardPieceRotation;
 
@@ -391,8 +391,8 @@ namespace TALLENEX.Applications.Cam.Controls
                 }
                 else
                 {
-                    if (view3DControl.CurrentUserTool == null || view3DControl.CurrentUserTool.GetType() != typeof(ZoomTool))
-                        CAM3DView.SelectUserTool(new ZoomTool(CAM3DView));
+                    if (view3DControl.CurrentUserTool == null || view3DControl.CurrentUserTool.GetType() != typeof(TALLENEX.Shared.Graphics3D.UserTools.ZoomTool))
+                        CAM3DView.SelectUserTool(new TALLENEX.Shared.Graphics3D.UserTools.ZoomTool(CAM3DView));
                     view3DControl.Camera = m2DCamera;
                     mTransMatrix = Matrix4.Identity;
 

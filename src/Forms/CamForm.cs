@@ -9,7 +9,6 @@ namespace TALLENEX.Applications.Cam.Forms
     using TALLENEX.Applications.Cam.Controls;
     using TALLENEX.Shared.Utility;
     using TALLENEX.BusinessLogic.StruCad.LinkedFiles;
-    using TALLENEX.Shared.Graphics3D.Utility;
     using TALLENEX.Shared.Utility.ExtensionMethods;
     using System.Linq;
     using TALLENEX.Shared.Controls.Forms;

@@ -1,7 +1,9 @@
 // Stand-in for the 3D renderer's view tools (TALLENEX.Shared.Graphics3D): the UserTool base and the
 // rotate, pan, zoom, window-in and selection tools that drive a View3DControl's camera with the
-// mouse. (The program's 2D tools have the same names in TALLENEX.Applications.Cam.)
-namespace TALLENEX.Shared.Graphics3D
+// mouse. They have a namespace of their own because the program's 2D tools have the same names in
+// TALLENEX.Applications.Cam, and files that import TALLENEX.Shared.Graphics3D inside their
+// namespace block would otherwise get these in place of those.
+namespace TALLENEX.Shared.Graphics3D.UserTools
 {
     using System;
     using System.Drawing;

@@ -63,7 +63,9 @@ namespace TALLENEX.Shared.Geometry.SolidModel
                 polygon = Bridge(points2, polygon, holes[h], holes.GetRange(h + 1, holes.Count - h - 1));
             }
 
-            List<int[]> triangles = ClipEars(points2, polygon);
+            // On a curved surface long, thin triangles would cut through it, so each step takes
+            // the ear with the shortest new side; a flat face is exact whatever the ears.
+            List<int[]> triangles = ClipEars(points2, polygon, !(face.Surface is Plane));
             uint first = (uint)positions.Count;
             positions.AddRange(points3);
             foreach (int[] t in triangles)
@@ -250,9 +252,10 @@ namespace TALLENEX.Shared.Geometry.SolidModel
         }
 
         /// <summary>
-        /// Ear clipping of an anticlockwise polygon of point numbers.
+        /// Ear clipping of an anticlockwise polygon of point numbers: the first ear found, or with
+        /// shortestFirst the ear whose new side is shortest.
         /// </summary>
-        private static List<int[]> ClipEars(List<Vector2> p, List<int> polygon)
+        private static List<int[]> ClipEars(List<Vector2> p, List<int> polygon, bool shortestFirst)
         {
             List<int[]> triangles = new List<int[]>();
             List<int> ring = new List<int>(polygon);
@@ -268,7 +271,8 @@ namespace TALLENEX.Shared.Geometry.SolidModel
             {
                 int n = ring.Count;
                 int ear = -1;
-                for (int step = 0; step < n && ear < 0; step++)
+                double shortest = double.PositiveInfinity;
+                for (int step = 0; step < n && (ear < 0 || shortestFirst); step++)
                 {
                     int i = (start + step) % n;
                     int ia = ring[(i + n - 1) % n];
@@ -294,7 +298,12 @@ namespace TALLENEX.Shared.Geometry.SolidModel
                     }
                     if (empty)
                     {
-                        ear = i;
+                        double side = (p[ic] - p[ia]).Length();
+                        if (side < shortest)
+                        {
+                            shortest = side;
+                            ear = i;
+                        }
                     }
                 }
                 if (ear < 0)

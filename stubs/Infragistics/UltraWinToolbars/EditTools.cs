@@ -130,7 +130,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
             object value = Value;
             combo.SelectedIndex = Array.FindIndex(entries, entry => Equals(entry.DataValue, value));
-            combo.Width = ItemWidth(this, DefaultWidth);
+            SetBoxWidth(combo, ItemWidth(this, DefaultWidth));
         }
 
         private void SetValueList(ValueList valueList)
@@ -170,6 +170,16 @@ namespace Infragistics.Win.UltraWinToolbars
             {
                 handler(this, new ToolEventArgs(this));
             }
+        }
+
+        /// <summary>
+        /// Sizes a hosted box. The hosted control's minimum width is set too: some WinForms
+        /// implementations lay hosted controls out at their preferred width only.
+        /// </summary>
+        internal static void SetBoxWidth(ToolStripControlHost host, int width)
+        {
+            host.Control.MinimumSize = new System.Drawing.Size(width, 0);
+            host.Width = width;
         }
 
         /// <summary>
@@ -280,7 +290,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 box.Text = Text;
             }
 
-            box.Width = ComboBoxTool.ItemWidth(this, DefaultWidth);
+            ComboBoxTool.SetBoxWidth(box, ComboBoxTool.ItemWidth(this, DefaultWidth));
         }
 
         private void Commit(ToolItemBinding binding, ToolStripTextBox box)

@@ -12,7 +12,7 @@ namespace Infragistics.Win.UltraWinToolbars
     /// <summary>
     /// A panel docked to the edge <see cref="DockedPosition"/> names. Its manager puts the ribbon
     /// (top area) and the toolbars of that edge in it, stacked away from the edge; the area is as
-    /// deep as they are, and takes no room when empty.
+    /// deep as they are, and hidden when empty.
     /// </summary>
     public class UltraToolbarsDockArea : Panel
     {
@@ -158,6 +158,8 @@ namespace Infragistics.Win.UltraWinToolbars
                 Width = extent;
             }
 
+            // An empty area is hidden: a docked panel keeps at least a pixel otherwise.
+            Visible = extent > 0;
             PerformLayout();
         }
 

@@ -1,7 +1,8 @@
-using System.Drawing;
-
 namespace TALLENEX.Shared.StruCad.Constants
 {
+    // Inside the namespace, so a namespace TALLENEX.Shared.Color cannot hide System.Drawing.Color.
+    using System.Drawing;
+
     /// <summary>
     /// Colours of the user interface that follow the Office 2007 colour scheme.
     /// </summary>

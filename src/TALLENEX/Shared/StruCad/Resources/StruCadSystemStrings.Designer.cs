@@ -385,7 +385,7 @@ namespace TALLENEX.Shared.StruCad {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Cuts.
+        ///   Looks up a localized string similar to cuts.
         /// </summary>
         public static string CutsCaption {
             get {
@@ -763,7 +763,7 @@ namespace TALLENEX.Shared.StruCad {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Holes.
+        ///   Looks up a localized string similar to holes.
         /// </summary>
         public static string HoleCaption {
             get {
@@ -1177,7 +1177,7 @@ namespace TALLENEX.Shared.StruCad {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Piece.
+        ///   Looks up a localized string similar to piece.
         /// </summary>
         public static string PieceCaption {
             get {
@@ -1186,7 +1186,7 @@ namespace TALLENEX.Shared.StruCad {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Piece dimensions.
+        ///   Looks up a localized string similar to piece dimensions.
         /// </summary>
         public static string PieceDimensionsCaption {
             get {
@@ -1357,7 +1357,7 @@ namespace TALLENEX.Shared.StruCad {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Scribes.
+        ///   Looks up a localized string similar to scribes.
         /// </summary>
         public static string ScribeCaption {
             get {
