@@ -921,7 +921,7 @@ namespace TALLENEX.Applications.Cam
                     {
                         CamParent.HoleEditControl.SelectUpdatingReferencePointMode();
                     }
-                    else if (CamParent.HoleEditControl.Mode == HoleEditControl.HoleEditMode.SELECTHOLELOCATION ||
+                    else if (CamParent.HoleEditControl.Mode == HoleEditControl.HoleEditMode.SELECTLOCATION ||
                             CamParent.HoleEditControl.Mode == HoleEditControl.HoleEditMode.UPDATINGREFERENCEPOINT)
                     {
                         ProfileView containingProfile;

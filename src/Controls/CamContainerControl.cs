@@ -751,10 +751,10 @@ namespace TALLENEX.Applications.Cam.Controls
                 Color gridLineColor = Color.DarkBlue;
 
                 double pieceLength = pieceView.PieceLength;
-                // Tees measure across the section width on the web side; other shapes use the
+                // Tees measure across the section width on the flange; other shapes use the
                 // depth on the web front.
                 double profileSize = pieceView.ShapeType == ShapeType.TeeSection ? pieceView.OriginalPiece.Section.Width : pieceView.OriginalPiece.Section.Depth;
-                FaceType liveFace = pieceView.ShapeType == ShapeType.TeeSection ? FaceType.WebSide : FaceType.WebFront;
+                FaceType liveFace = pieceView.ShapeType == ShapeType.TeeSection ? FaceType.TopFlange : FaceType.WebFront;
 
                 // Spacing scales with the piece. For example, length 6000 and depth 300 give
                 // arrowGap 630 and arrowMargin 315.

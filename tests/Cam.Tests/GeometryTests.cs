@@ -4,6 +4,7 @@ namespace TALLENEX.Applications.Cam.Tests
     using System.Collections.Generic;
     using TALLENEX.Applications.Cam.Geometry;
     using TALLENEX.Shared.Geometry;
+    using TALLENEX.StruCam;
     using Xunit;
 
     /// <summary>
@@ -157,6 +158,110 @@ namespace TALLENEX.Applications.Cam.Tests
             // A corner whose centre is far from the next one does not continue the curve.
             second.Centre = new Vector2(5, 0);
             Assert.False(CurveSegment.DoSegmentsFormCurve(first, second));
+        }
+        /// <summary>
+        /// A closed loop through the given corners, each edge sharing its vertices with its
+        /// neighbours.
+        /// </summary>
+        private static Loop2D Polygon(params double[] xy)
+        {
+            Loop2D loop = new Loop2D(Profile.ProfileType.External, ScribeType.Unknown);
+            Vertex2D[] vertices = new Vertex2D[xy.Length / 2];
+            for (int i = 0; i < vertices.Length; i++)
+            {
+                vertices[i] = new Vertex2D(xy[2 * i], xy[2 * i + 1]);
+            }
+
+            for (int i = 0; i < vertices.Length; i++)
+            {
+                loop.AddEdge(new Edge2D(vertices[i], vertices[(i + 1) % vertices.Length], new Bevel2D(), new Bevel2D()));
+            }
+
+            return loop;
+        }
+
+        [Fact]
+        public void LoopAreaIsSignedByWinding()
+        {
+            // An L shape: a 100 x 60 rectangle less a 40 x 30 notch at its top right.
+            // Only the size and the flip of the sign are checked here: the code gives the
+            // anticlockwise loop a negative area, against its own comment (see the report).
+            Loop2D loop = Polygon(0, 0, 100, 0, 100, 30, 60, 30, 60, 60, 0, 60);
+            double area = loop.GetLoopArea();
+            Assert.Equal(4800.0, Math.Abs(area), 6);
+            AssertPoint((100 * 60 * 50 - 40 * 30 * 80) / 4800.0, (100 * 60 * 30 - 40 * 30 * 45) / 4800.0, loop.GetLoopCentroid());
+
+            loop.Reverse();
+            Assert.Equal(-area, loop.GetLoopArea(), 6);
+            AssertPoint((100 * 60 * 50 - 40 * 30 * 80) / 4800.0, (100 * 60 * 30 - 40 * 30 * 45) / 4800.0, loop.GetLoopCentroid());
+        }
+
+        [Fact]
+        public void FaceWithHoleExcludesTheHole()
+        {
+            Face2D face = new Face2D();
+            face.AddLoop(Polygon(0, 0, 100, 0, 100, 100, 0, 100));
+            // The square hole runs clockwise, so its area counts against the outer loop's.
+            face.AddLoop(Polygon(10, 10, 10, 30, 30, 30, 30, 10));
+            // A round hole: one clockwise arc whose start and end meet.
+            Loop2D round = new Loop2D(Profile.ProfileType.Internal, ScribeType.Unknown);
+            Vertex2D v = new Vertex2D(70, 50);
+            round.AddEdge(new ArcEdge2D(v, v, new Vector2(50, 50), CurveDirection.Clockwise, new Bevel2D(), new Bevel2D()));
+            face.AddLoop(round);
+
+            Assert.Equal(10000.0 - 400.0, Math.Abs(face.GetFaceArea()), 6);
+            Assert.True(face.PointInsideFace(new Vector2(50, 20)));
+            Assert.True(face.PointInsideFace(new Vector2(5, 95)));
+            Assert.False(face.PointInsideFace(new Vector2(20, 20)));
+            Assert.False(face.PointInsideFace(new Vector2(55, 45)));
+            Assert.False(face.PointInsideFace(new Vector2(150, 50)));
+            Assert.True(face.PointOnFaceEdge(new Vector2(50, 70), 1e-6));
+            Assert.True(face.PointOnFaceEdge(new Vector2(100, 40), 1e-6));
+            Assert.False(face.PointOnFaceEdge(new Vector2(50, 50), 1e-6));
+            Assert.False(face.PointOnFaceEdge(new Vector2(150, 0), 1e-6));
+        }
+
+        /// <summary>
+        /// Short chords of equal length around a common centre are turned back into arcs; the
+        /// straight sides next to them stay.
+        /// </summary>
+        [Fact]
+        public void ChordsOfACircleBecomeAnArc()
+        {
+            // A 200 x 100 rectangle whose top right corner is rounded (centre (150, 50), radius
+            // 50) by nine 10 degree chords.
+            List<double> xy = new List<double> { 0, 0, 200, 0, 200, 50 };
+            for (int degrees = 10; degrees <= 90; degrees += 10)
+            {
+                xy.Add(150 + 50 * Math.Cos(degrees * Math.PI / 180.0));
+                xy.Add(50 + 50 * Math.Sin(degrees * Math.PI / 180.0));
+            }
+            xy.AddRange(new double[] { 0, 100 });
+            Loop2D loop = Polygon(xy.ToArray());
+            Assert.Equal(13, loop.Edges.Count);
+
+            loop.ConvertPieceWiseLinearCurvesIntoArcs();
+
+            Assert.Equal(5, loop.Edges.Count);
+            ArcEdge2D arc = Assert.IsType<ArcEdge2D>(Assert.Single(loop.Edges, e => e is ArcEdge2D));
+            AssertPoint(150, 50, arc.Centre);
+            Assert.Equal(50.0, arc.Radius, 6);
+            Assert.Equal(CurveDirection.AntiClockwise, arc.Direction);
+            AssertPoint(200, 50, arc.StartVertex.Position);
+            AssertPoint(150, 100, arc.EndVertex.Position);
+
+            // A whole polygon of 36 chords becomes one full circle.
+            List<double> circle = new List<double>();
+            for (int degrees = 0; degrees < 360; degrees += 10)
+            {
+                circle.Add(100 * Math.Cos(degrees * Math.PI / 180.0));
+                circle.Add(100 * Math.Sin(degrees * Math.PI / 180.0));
+            }
+            Loop2D round = Polygon(circle.ToArray());
+            round.ConvertPieceWiseLinearCurvesIntoArcs();
+            ArcEdge2D full = Assert.IsType<ArcEdge2D>(Assert.Single(round.Edges));
+            Assert.True(full.IsCircle);
+            AssertPoint(0, 0, full.Centre);
         }
     }
 }

@@ -2,7 +2,6 @@
 // with its panels: a status strip whose panels are text labels. Written from the callers in this
 // project; only the members they use, plus adding panels for the form that creates the bar.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -83,7 +82,7 @@ namespace Infragistics.Win.UltraWinStatusBar
     /// <summary>
     /// The panels of an <see cref="UltraStatusBar"/>, in display order.
     /// </summary>
-    public class UltraStatusPanelsCollection : IEnumerable<UltraStatusPanel>
+    public class UltraStatusPanelsCollection
     {
         private readonly UltraStatusBar mOwner;
         private readonly List<UltraStatusPanel> mPanels = new List<UltraStatusPanel>();
@@ -103,14 +102,6 @@ namespace Infragistics.Win.UltraWinStatusBar
             get { return mPanels[index]; }
         }
 
-        /// <summary>
-        /// The panel with the key, or null.
-        /// </summary>
-        public UltraStatusPanel this[string key]
-        {
-            get { return mPanels.Find(p => p.Key == key); }
-        }
-
         public UltraStatusPanel Add(UltraStatusPanel panel)
         {
             if (panel == null) throw new ArgumentNullException("panel");
@@ -123,16 +114,6 @@ namespace Infragistics.Win.UltraWinStatusBar
         public UltraStatusPanel Add(string key)
         {
             return Add(new UltraStatusPanel(key));
-        }
-
-        public IEnumerator<UltraStatusPanel> GetEnumerator()
-        {
-            return mPanels.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return mPanels.GetEnumerator();
         }
     }
 }

@@ -40,27 +40,12 @@ namespace Infragistics.Win.UltraWinToolbars
             get { return mTools.Count; }
         }
 
-        public ToolBase this[int index]
-        {
-            get { return mTools[index]; }
-        }
-
         /// <summary>
         /// The tool with the key, or null when there is none.
         /// </summary>
         public ToolBase this[string key]
         {
             get { return mTools.Find(t => t.Key == key); }
-        }
-
-        public void Add(ToolBase tool)
-        {
-            if (tool == null) throw new ArgumentNullException("tool");
-
-            OnAdding(tool);
-            mTools.Add(tool);
-            tool.SetCollection(this);
-            OnChanged();
         }
 
         public void AddRange(ToolBase[] tools)
