@@ -51,7 +51,7 @@ namespace TALLENEX.Applications.Cam
         /// Swaps each flange with the other flange and the web front with the web rear. Every other
         /// face, including Unknown, gives Unknown.
         /// </summary>
-        internal static FaceType GetSharedFaceType(FaceType faceType)
+        internal static FaceType GetSharedFaceType(this FaceType faceType)
         {
             switch (faceType)
             {

@@ -374,7 +374,7 @@ namespace TALLENEX.Applications.Cam
 						foreach (FaceType faceType in AllFaces)
 						{
 							copeParams.IntersectionData[faceType] = copeParams.GatherInternalPlateIntersectionData(faceType,
-								InternalPlateIntersection.TypeMask.Copes | InternalPlateIntersection.TypeMask.InternalPlates);
+								InternalPlateIntersection.TypeMask.Origins | InternalPlateIntersection.TypeMask.Bevels);
 						}
 					}
 				}

@@ -262,7 +262,7 @@ namespace TALLENEX.Applications.Cam
 			this.CopeSide = copeSide;
 			CopePatternID = copePatternID;
 			CopeVariables = copeVars;
-			Valid = this.CopeSide != CopeSide.None;
+			Valid = this.CopeSide != CopeSide.Unknown;
 			Valid &= CopeLibrary.IsValidCopePatternID(CopePatternID);
 		}
 

@@ -576,8 +576,8 @@ namespace TALLENEX.Applications.Cam
 		private void DelegateSet_Bevel(
 			CopeVariable var, int bevelIndex,
 			string bevelAngleVariableName, string bevelDepthVariableName,
-			string innerPlateHeightTopName, string innerPlateHeightMidName, string innerPlateHeightBotName,
-			string innerPlateWidthTopName, string innerPlateWidthBotName)
+			string innerPlateHeightTopName = null, string innerPlateHeightMidName = null, string innerPlateHeightBotName = null,
+			string innerPlateWidthTopName = null, string innerPlateWidthBotName = null)
 		{
 			if (var.NameIs(bevelAngleVariableName) || var.NameIs(bevelDepthVariableName))
 			{

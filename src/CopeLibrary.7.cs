@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TALLENEX.Shared.Plane;
 
 namespace TALLENEX.Applications.Cam
 {

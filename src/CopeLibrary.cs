@@ -311,7 +311,7 @@ namespace TALLENEX.Applications.Cam
         /// </summary>
         private CopeSide mSidesAll = CopeSide.All;
         private CopeSide mSidesLeftRight = CopeSide.Left | CopeSide.Right;
-        private CopeSide mSidesTopBot = CopeSide.Bottom | CopeSide.Top;
+        private CopeSide mSidesTopBot = CopeSide.Bot | CopeSide.Top;
 
         /// <summary>
         /// These masks list the DSTV section shapes a pattern may be applied to. They are combined

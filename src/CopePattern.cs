@@ -33,7 +33,7 @@ namespace TALLENEX.Applications.Cam
         private CopePattern()
         { }
 
-        public CopePattern(string ID, CutTypeFlags cutType, DSTVShapeType supportedProfileMask, CopeSide supportedSidesMask, FaceType copingAxis, Flags flags)
+        public CopePattern(string ID, CutTypeFlags cutType, DSTVShapeType supportedProfileMask, CopeSide supportedSidesMask, FaceType copingAxis, Flags flags = Flags.None)
         {
             mID = ID;
             mCutType = cutType;
@@ -45,7 +45,7 @@ namespace TALLENEX.Applications.Cam
             mDisplayName = SystemStringHandler.GetLocalisedEnumValue(mCutType);
         }
 
-        public CopePattern(string ID, CutTypeFlags cutType, DSTVShapeType supportedProfileMask, CopeSide supportedSidesMask, List<FaceType> copingAxes, Flags flags)
+        public CopePattern(string ID, CutTypeFlags cutType, DSTVShapeType supportedProfileMask, CopeSide supportedSidesMask, List<FaceType> copingAxes, Flags flags = Flags.None)
         {
             mID = ID;
             mCutType = cutType;

@@ -126,6 +126,7 @@ namespace TALLENEX.Applications.Cam
         Right = 2,
         Top = 4,
         Bot = 8,
+        All = Left | Right | Top | Bot,
     }
     #region cope pattern dynamic matching data structures
 

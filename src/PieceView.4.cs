@@ -324,7 +324,7 @@ namespace TALLENEX.Applications.Cam
                     else if (mOriginalPiece.IsAPlate())
                     {
                         // Which plate face is flipped depends on the display mode.
-                        flipVertically = (profileFaceType == FaceType.WebRear && mMode == DisplayMode.Native) ||
+                        flipVertically = (profileFaceType == FaceType.WebRear && mMode == DisplayMode.StruCad) ||
                                           (profileFaceType == FaceType.WebFront && mMode == DisplayMode.Dstv);
                     }					
 
@@ -854,7 +854,7 @@ namespace TALLENEX.Applications.Cam
         /// Codes are compared in lower case, so "UB" and "ub" match. Unrecognised codes give
         /// Unknown.
         /// </summary>
-        private ShapeType GetShapeTypeFromCode(string code)
+        private static ShapeType GetShapeTypeFromCode(string code)
         {
             switch (code.ToLower())
             {

@@ -385,7 +385,7 @@ namespace TALLENEX.Applications.Cam
             }
 
             bool first = true;
-            foreach (ProfileView pv in mProfileViews.Where(x => (x.DisplayProfile) && (x.FaceType != FaceType.Undefined)))
+            foreach (ProfileView pv in mProfileViews.Where(x => (x.DisplayProfile) && (x.FaceType != FaceType.Unknown)))
             {
                 Vector2 p = Vector2.Zero;
                 if (!first)
@@ -869,7 +869,7 @@ namespace TALLENEX.Applications.Cam
                     graphics.DrawString(string.Format(CamViewerStrings.QuantityAndMarkLabel, mOriginalPiece.Quantity, mOriginalPiece.Mark), mDrawFont, Brushes.Black, mBorderRect.Value, labelString);
                 }
 
-                if (mViewOnlyMode)
+                if (mViewOnlyMode && drawPartsMask.HasFlag(DrawComponentParts.BorderArea))
                 {
                     using (Pen p = new Pen(Color.Black, 0))
                     {

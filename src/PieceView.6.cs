@@ -65,7 +65,7 @@ namespace TALLENEX.Applications.Cam
             switch (mShapeType)
             {
                 case TALLENEX.Applications.Cam.ShapeType.UniversalBeam:
-                case TALLENEX.Applications.Cam.ShapeType.UBP:
+                case TALLENEX.Applications.Cam.ShapeType.UniversalColumn:
                 case TALLENEX.Applications.Cam.ShapeType.AsymmetricBeamSection:
                     thickness = mOriginalPiece.Section.WebThickness;
                     width = mOriginalPiece.Section.Depth;

@@ -22,6 +22,7 @@ namespace TALLENEX.Applications.Cam
         ProfileDimensions = 0x1 << 8,
         FaceNameLabel = 0x1 << 9,
         CopeLabels = 0x1 << 10,
-        All = Profiles | ProfileOrigins | Stamps | Scribes | Splits | Holes | Measurements | HoleDimensions | ProfileDimensions | FaceNameLabel | CopeLabels
+        BorderArea = 0x1 << 11,
+        All = Profiles | ProfileOrigins | Stamps | Scribes | Splits | Holes | Measurements | HoleDimensions | ProfileDimensions | FaceNameLabel | CopeLabels | BorderArea
     }
 }

@@ -580,7 +580,7 @@ namespace TALLENEX.Applications.Cam
             {
                 // Copes are refreshed first so that the scribe is clipped against the piece after
                 // the chop and the mitre.
-                mCope.PieceView.RefreshCopes();
+                mCope.PieceView.RefreshCopes(null);
                 // The scribe follows the chamfer that was not cut: the bottom edge when cutting
                 // top, and the top edge otherwise.
                 Edge2D mitreEdge = cutTop ? mBotMitreEdge : mTopMitreEdge;

@@ -326,14 +326,14 @@ namespace TALLENEX.Applications.Cam.Controls
                     // other tool hides the cope. The subtraction clears these bits only because
                     // All contains each of them.
                     drawWhat = drawWhat -
-                               (int)DrawComponentParts.Text -
-                               (int)DrawComponentParts.Scribe -
-                               (int)DrawComponentParts.Hole;
+                               (int)DrawComponentParts.Stamps -
+                               (int)DrawComponentParts.Scribes -
+                               (int)DrawComponentParts.Holes;
                 }
                 else
                 {
                     drawWhat = drawWhat -
-                               (int)DrawComponentParts.Cope;
+                               (int)DrawComponentParts.CopeLabels;
                 }
 
                 this.mPieceView.DrawPiece(e.Graphics, drawWhat, this.Width, this.Height);

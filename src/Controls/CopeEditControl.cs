@@ -2064,7 +2064,7 @@ namespace TALLENEX.Applications.Cam.Controls
 
                                 // Set new pattern mid position
                                 if (isTopBotSide)
-                                    newParam.SetMidPlacement(copeMidOrigin.X, ignoreNoneMidPosition: true);
+                                    newParam.SetMidPlacement(copeMidOrigin.X, insertNewNonePatternsBetweenCopes: true);
 
                                 #endregion
 

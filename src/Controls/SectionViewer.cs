@@ -505,7 +505,7 @@ namespace TALLENEX.Applications.Cam.Controls
             // 
             this.mCamControl.AllowDrop = true;
             this.mCamControl.BackColor = System.Drawing.Color.White;
-            this.mCamControl.ImperialPrecision = ((uint)(16u));
+            this.mCamControl.ImperialPrecision = 16;
             this.mCamControl.Location = new System.Drawing.Point(0, 0);
             this.mCamControl.Mode = TALLENEX.Applications.Cam.Controls.DisplayMode.StruCad;
             this.mCamControl.Name = "mCamControl";

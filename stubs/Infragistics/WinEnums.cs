@@ -20,7 +20,6 @@ namespace Infragistics.Win
     public enum DropDownStyle
     {
         Default,
-        DropDown,
         DropDownList
     }
 
@@ -48,7 +47,6 @@ namespace Infragistics.Win
     public enum GradientStyle
     {
         Default,
-        None,
         Vertical,
         Horizontal
     }
@@ -93,7 +91,6 @@ namespace Infragistics.Win
     public enum TextTrimming
     {
         Default,
-        None,
         EllipsisCharacter
     }
 
@@ -124,7 +121,6 @@ namespace Infragistics.Win
     public enum ValueListSortStyle
     {
         None,
-        Ascending,
-        Descending
+        Ascending
     }
 }

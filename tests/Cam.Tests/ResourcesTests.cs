@@ -2,6 +2,7 @@ namespace TALLENEX.Applications.Cam.Tests
 {
     using System;
     using System.Collections.Generic;
+    using System.ComponentModel;
     using System.Linq;
     using System.Reflection;
     using System.Windows.Forms;
@@ -71,6 +72,34 @@ namespace TALLENEX.Applications.Cam.Tests
                 .Where(s => s.StartsWith("["))
                 .ToList();
             Assert.Empty(missing);
+        }
+
+        /// <summary>
+        /// Property grids show the enums marked with CamLocalizedEnumTypeConverter by their
+        /// captions and read a picked caption back; BatchOperation.ToString shows its feature and
+        /// logical operation the same way.
+        /// </summary>
+        [Fact]
+        public void CamEnumValuesHaveCaptionsThatReadBack()
+        {
+            List<Type> converted = typeof(CamViewerStrings).Assembly.GetTypes()
+                .Where(t => t.IsEnum && t.GetCustomAttributes<TypeConverterAttribute>()
+                    .Any(a => a.ConverterTypeName.StartsWith(typeof(CamLocalizedEnumTypeConverter).FullName)))
+                .ToList();
+            Assert.NotEmpty(converted);
+            foreach (Type enumType in converted)
+            {
+                TypeConverter converter = TypeDescriptor.GetConverter(enumType);
+                foreach (object value in Enum.GetValues(enumType))
+                {
+                    string caption = converter.ConvertToString(value);
+                    Assert.False(caption.StartsWith("["), caption);
+                    Assert.Equal(value, converter.ConvertFromString(caption));
+                }
+            }
+            IEnumerable<object> batchValues = Enum.GetValues(typeof(FeatureType)).Cast<object>()
+                .Concat(Enum.GetValues(typeof(LogicalOperation)).Cast<object>());
+            Assert.DoesNotContain(batchValues.Select(CamStringHandler.GetLocalisedEnumValue), s => s.StartsWith("["));
         }
 
         [Theory]

@@ -11,8 +11,7 @@ namespace Infragistics.Win.UltraWinDock
     {
         DockedLeft,
         DockedRight,
-        DockedTop,
-        DockedBottom
+        DockedTop
     }
 
     /// <summary>

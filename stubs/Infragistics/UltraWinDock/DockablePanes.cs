@@ -72,7 +72,7 @@ namespace Infragistics.Win.UltraWinDock
     /// <summary>
     /// A dock area: one or more panes docked together to an edge of the host control. Its
     /// <see cref="Size"/> is the size of the docked area: the width counts on the left and right
-    /// edges, the height on the top and bottom edges.
+    /// edges, the height on the top edge.
     /// </summary>
     public class DockAreaPane : DockablePaneBase
     {
@@ -195,8 +195,6 @@ namespace Infragistics.Win.UltraWinDock
                     return DockStyle.Left;
                 case DockedLocation.DockedRight:
                     return DockStyle.Right;
-                case DockedLocation.DockedBottom:
-                    return DockStyle.Bottom;
                 default:
                     return DockStyle.Top;
             }

@@ -243,7 +243,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
             Image image = binding.Place == ToolPlace.RibbonLarge ? props.LargeImage : props.SmallImage;
             item.Image = image;
-            item.Text = CaptionResolved;
+            item.Text = binding.Place == ToolPlace.RibbonLarge ? OnTwoLines(CaptionResolved) : CaptionResolved;
 
             switch (binding.Place)
             {
@@ -272,6 +272,25 @@ namespace Infragistics.Win.UltraWinToolbars
             {
                 manager.RaiseToolClick(this);
             }
+        }
+
+        /// <summary>
+        /// Breaks a caption of several words at the space nearest its middle, as large ribbon
+        /// tools show their captions.
+        /// </summary>
+        private static string OnTwoLines(string caption)
+        {
+            int middle = caption.Length / 2;
+            int best = -1;
+            for (int i = 0; i < caption.Length; i++)
+            {
+                if (caption[i] == ' ' && (best < 0 || System.Math.Abs(i - middle) < System.Math.Abs(best - middle)))
+                {
+                    best = i;
+                }
+            }
+
+            return best < 0 ? caption : caption.Substring(0, best) + "\n" + caption.Substring(best + 1);
         }
 
         /// <summary>

@@ -54,14 +54,13 @@ namespace Infragistics.Win.UltraWinToolbars
     }
 
     /// <summary>
-    /// The size of a tool on the ribbon: a large image over the caption, a small image before
-    /// it, or the small image alone.
+    /// The size of a tool on the ribbon: a large image over the caption, the small image alone,
+    /// or by default the small image before the caption.
     /// </summary>
     public enum RibbonToolSize
     {
         Default,
         ImageOnly,
-        Normal,
         Large
     }
 

@@ -41,6 +41,7 @@ namespace Infragistics.Win.UltraWinToolbars
         private IUIElementDrawFilter mDrawFilter;
         private RibbonView mRibbonView;
         private int mInitializing;
+        private int mPruneBindingsAt = 64;
         private bool mRebuilding;
 
         #endregion
@@ -284,6 +285,14 @@ namespace Infragistics.Win.UltraWinToolbars
         /// null.</param>
         internal ToolItemBinding CreateBinding(ToolBase tool, ToolPlace place, Action changed)
         {
+            if (mBindings.Count >= mPruneBindingsAt)
+            {
+                // Menus make new items each time they open: forget the disposed ones now and
+                // then.
+                mBindings.RemoveAll(b => b.IsDisposed);
+                mPruneBindingsAt = 2 * mBindings.Count + 64;
+            }
+
             ToolItemBinding binding = new ToolItemBinding(this, tool, place, changed);
             mBindings.Add(binding);
             return binding;

@@ -39,18 +39,6 @@ namespace TALLENEX.StruCam.IO
 
         #endregion
 
-        #region Properties
-
-        /// <summary>
-        /// The version of the loaded file; 0 before a file is loaded.
-        /// </summary>
-        public int Version
-        {
-            get { return mVersion; }
-        }
-
-        #endregion
-
         #region Methods
 
         /// <summary>

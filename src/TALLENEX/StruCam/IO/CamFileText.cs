@@ -82,7 +82,15 @@ namespace TALLENEX.StruCam.IO
         /// </summary>
         public static string Number(double value)
         {
-            return value.ToString("R", CultureInfo.InvariantCulture);
+            // The shortest form is used when it reads back exactly; "R" misses a few values on
+            // some runtimes, and 17 digits always hold a double.
+            string text = value.ToString("R", CultureInfo.InvariantCulture);
+            double check;
+            if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out check) && check.Equals(value))
+            {
+                return text;
+            }
+            return value.ToString("G17", CultureInfo.InvariantCulture);
         }
 
         /// <summary>
