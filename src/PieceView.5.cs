@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using TALLENEX.StruCam;
 using TALLENEX.Shared.Geometry;
-using TALLENEX.Shared.Graphics3D.Rendering;
 using System.Windows.Forms;
 using TALLENEX.Applications.Cam;
 using TALLENEX.Applications.Cam.Calculator;
@@ -57,7 +56,7 @@ namespace TALLENEX.Applications.Cam
             }
             foreach (ProfileView pv in mProfileViews)
             {
-                list.AddRange(GetFeatures(pv.SolidGeometry));
+                list.AddRange(GetEdgeIntervals(pv.SolidGeometry));
             }
             foreach (Scribe scribe in mScribes)
             {
@@ -268,7 +267,7 @@ namespace TALLENEX.Applications.Cam
         /// gives only its first point. The end of the last segment is always added, and solid.Count
         /// must be at least 1.
         /// </summary>
-        IEnumerable<Pair<float, float>> GetFeatures(Solid2D solid)
+        IEnumerable<Pair<float, float>> GetFeatures(IList<Segment2DWithLineMerge> solid)
         {
             bool corner = false;
             bool previousWasCorner = false;
