@@ -3,7 +3,6 @@ using System.Windows.Forms;
 //Drawing
 using System.Drawing;
 using TALLENEX.Applications.Cam.Controls;
-using TALLENEX.Applications.Cam.Exceptions;
 
 namespace TALLENEX.Applications.Cam
 {

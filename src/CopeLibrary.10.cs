@@ -1,7 +1,6 @@
 using TALLENEX.Shared.StruCad;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.Shared.Utility;
-using DSTV;
 using System;
 using System.Collections.Generic;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.Shared.StruCad;
 using TALLENEX.Shared.Graphics3D;
-using TALLENEX.Applications.Cam.Utility;
 using TALLENEX.Applications.Cam.Geometry;
 
 namespace TALLENEX.Applications.Cam

@@ -68,7 +68,7 @@ namespace TALLENEX.Applications.Cam
         /// Scribe parts always come before holes. Items are produced lazily, so selection is read
         /// at enumeration time, not at the call.
         /// </summary>
-        private IEnumerable<ISelectable> GetSelectedItems()
+        internal IEnumerable<ISelectable> GetSelectedFeatures()
         {
             foreach (Scribe scribe in mScribes)
             {
@@ -91,9 +91,9 @@ namespace TALLENEX.Applications.Cam
             }
         }
         /// <summary>
-        /// Same order as GetSelectedItems: all scribe parts first, then all holes.
+        /// Same order as GetSelectedFeatures: all scribe parts first, then all holes.
         /// </summary>
-        private IEnumerable<ISelectable> GetAllItems()
+        internal IEnumerable<ISelectable> GetAllFeatures()
         {
             foreach (Scribe scribe in mScribes)
             {

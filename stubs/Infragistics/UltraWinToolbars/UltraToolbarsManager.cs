@@ -70,8 +70,9 @@ namespace Infragistics.Win.UltraWinToolbars
         #region Public properties and events
 
         /// <summary>
-        /// Raised when a tool is clicked, and when a state button's Checked changes (by a click
-        /// or from code, option set changes included). e.Tool is the root tool of the key.
+        /// Raised when a tool is clicked, and when a state button's Checked changes, by a click
+        /// or from code (a button its option set unchecks in passing raises none). e.Tool is the
+        /// root tool of the key.
         /// </summary>
         public event ToolClickEventHandler ToolClick;
 
@@ -245,15 +246,12 @@ namespace Infragistics.Win.UltraWinToolbars
         /// </summary>
         internal void RefreshTool(string key)
         {
+            mBindings.RemoveAll(b => b.IsDisposed);
+
             List<Action> changed = new List<Action>();
-            for (int i = mBindings.Count - 1; i >= 0; i--)
+            foreach (ToolItemBinding binding in mBindings.ToArray())
             {
-                ToolItemBinding binding = mBindings[i];
-                if (binding.IsDisposed)
-                {
-                    mBindings.RemoveAt(i);
-                }
-                else if (binding.Tool.Key == key)
+                if (binding.Tool.Key == key && !binding.IsDisposed)
                 {
                     binding.Refresh();
                     if (binding.Changed != null && !changed.Contains(binding.Changed))
