@@ -3,7 +3,6 @@ using System.Linq;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.Applications.Cam.Geometry;
 using TALLENEX.Shared.Utility;
-using TALLENEX.Applications.Cam.GraphToGeom;
 
 namespace TALLENEX.Applications.Cam
 {

@@ -1,9 +1,7 @@
 using System;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.Applications.Cam.Geometry;
-using TALLENEX.Applications.Cam.JobValue;
 using TALLENEX.Shared.Utility;
-using TALLENEX.Applications.Cam.GraphToGeom;
 
 namespace TALLENEX.Applications.Cam
 {

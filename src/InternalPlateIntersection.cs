@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.Shared.Utility;
-using TALLENEX.Applications.StruWalker;
 using TALLENEX.Applications.Cam;
 using TALLENEX.Applications.Cam.Geometry;
 

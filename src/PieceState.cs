@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
 using TALLENEX.Applications.Cam.Controls;
-using TALLENEX.Applications.Cam.Controls.StirrupPunch;
-using TALLENEX.Applications.Cam.Features;
 using TALLENEX.Applications.Cam.Geometry;
 
 namespace TALLENEX.Applications.Cam

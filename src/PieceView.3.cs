@@ -250,11 +250,11 @@ namespace TALLENEX.Applications.Cam
             var postProcessor = new CamDstvPostProcessor();
             postProcessor.IsRunningAsPostProcessor = false;
 
-            // Any other notch version leaves the post-processor's own defaults in place.
+            // Each notch version picks the edition of the standard that the file follows.
             switch (notchVersion)
             {
-                case ParDstv.NotchVersion.NV_1990: postProcessor.Set1990StandardDefaults(); break;
-                case ParDstv.NotchVersion.NV_1998: postProcessor.Set1998StandardDefaults(); break;
+                case ParDstv.NotchVersion.StruCAMNotch: postProcessor.Set1990StandardDefaults(); break;
+                case ParDstv.NotchVersion.ECT: postProcessor.Set1998StandardDefaults(); break;
             }
 
             //get copecomment block

@@ -12,7 +12,6 @@ using System.IO;
 using TALLENEX.Applications.Cam.Controls;
 using TALLENEX.Shared.Utility;
 using System.Globalization;
-using TALLENEX.Applications.Cam.Utility;
 using System.Diagnostics;
 using System.Windows.Forms;
 

@@ -11,7 +11,6 @@ using System.Diagnostics;
 using TALLENEX.StruCam;
 using TALLENEX.Applications.Cam.Geometry;
 using TALLENEX.Applications.Cam.Controls;
-using TALLENEX.Shared.Color;
 using System.Drawing.Imaging;
 
 namespace TALLENEX.Applications.Cam

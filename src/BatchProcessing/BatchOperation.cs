@@ -6,7 +6,6 @@ namespace TALLENEX.Applications.Cam.BatchProcessing
     using System.Linq;
     using System.Text;    
     using TALLENEX.Shared.StruCad;
-    using TALLENEX.Shared.UI;
 
     //
     // Summary:

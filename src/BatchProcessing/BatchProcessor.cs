@@ -161,7 +161,7 @@ namespace TALLENEX.Applications.Cam.BatchProcessing {
           pieceView.SavePiece(outputFileName, 30);
           LogMessage(LogLevel.Information, CamViewerStrings.SavedCamFileCaption, outputFileName);
         } else if (outputFileType == FileOutputType.DSTV) {
-          pieceView.SavePieceAsDstv(outputFileName, ParDstv.NotchVersion.v1);
+          pieceView.SavePieceAsDstv(outputFileName, ParDstv.NotchVersion.ECT);
           LogMessage(LogLevel.Information, CamViewerStrings.SavedCamFileCaption, outputFileName);
         } else if (outputFileType == FileOutputType.FENICE) {
 

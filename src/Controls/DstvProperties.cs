@@ -5,7 +5,6 @@ using TALLENEX.Shared.StruCad;
 using TALLENEX.Shared.Imports;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.Shared.Utility;
-using TALLENEX.Applications.Cam.Dstv;
 
 namespace TALLENEX.Applications.Cam.Controls
 {

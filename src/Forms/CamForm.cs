@@ -17,7 +17,6 @@ namespace TALLENEX.Applications.Cam.Forms
     using Infragistics.Win;
     using TALLENEX.Shared.Controls;
     using TALLENEX.Applications.Cam.BatchProcessing;
-    using TALLENEX.Applications.Cam.DisplayComponents;
     using TALLENEX.Shared.Geometry;
     using TALLENEX.Applications.StruWalker.Controls.Forms;
     using TALLENEX.Shared.Graphics3D;

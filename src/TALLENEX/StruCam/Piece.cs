@@ -43,6 +43,7 @@ namespace TALLENEX.StruCam
         private double mWeightPerMetre;
         private double mSurfaceAreaPerMetre;
         private List<string> mUserAttributes = new List<string>();
+        private List<string> mHeaderTexts = new List<string>();
 
         private List<Hole> mHoleList = new List<Hole>();
         private List<HoleGroup> mHoleGroups = new List<HoleGroup>();
@@ -193,6 +194,16 @@ namespace TALLENEX.StruCam
         {
             get { return mUserAttributes; }
             set { mUserAttributes = value ?? new List<string>(); }
+        }
+
+        /// <summary>
+        /// The text lines of a DSTV header (the 1998 layout), in order, so that a piece read from
+        /// a DSTV file is written back with them. Never null.
+        /// </summary>
+        public List<string> HeaderTexts
+        {
+            get { return mHeaderTexts; }
+            set { mHeaderTexts = value ?? new List<string>(); }
         }
 
         #endregion

@@ -61,6 +61,24 @@ namespace TALLENEX.Shared.StruCad {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Component.
+        /// </summary>
+        public static string AboutComponentCaption {
+            get {
+                return ResourceManager.GetString("AboutComponentCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Version.
+        /// </summary>
+        public static string AboutVersionCaption {
+            get {
+                return ResourceManager.GetString("AboutVersionCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to plus.
         /// </summary>
         public static string AddCaption {
@@ -84,6 +102,42 @@ namespace TALLENEX.Shared.StruCad {
         public static string ArrayCaption {
             get {
                 return ResourceManager.GetString("ArrayCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Batch update.
+        /// </summary>
+        public static string BatchUpdateCaption {
+            get {
+                return ResourceManager.GetString("BatchUpdateCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Column.
+        /// </summary>
+        public static string BatchUpdateColumnCaption {
+            get {
+                return ResourceManager.GetString("BatchUpdateColumnCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Invalid value.
+        /// </summary>
+        public static string BatchUpdateInvalidValueCaption {
+            get {
+                return ResourceManager.GetString("BatchUpdateInvalidValueCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value.
+        /// </summary>
+        public static string BatchUpdateValueCaption {
+            get {
+                return ResourceManager.GetString("BatchUpdateValueCaption", resourceCulture);
             }
         }
         
@@ -129,6 +183,15 @@ namespace TALLENEX.Shared.StruCad {
         public static string CamPropertiesCaption {
             get {
                 return ResourceManager.GetString("CamPropertiesCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel.
+        /// </summary>
+        public static string CancelCaption {
+            get {
+                return ResourceManager.GetString("CancelCaption", resourceCulture);
             }
         }
         
@@ -1146,6 +1209,15 @@ namespace TALLENEX.Shared.StruCad {
         public static string NumHolesYDescriptionCaption {
             get {
                 return ResourceManager.GetString("NumHolesYDescriptionCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to OK.
+        /// </summary>
+        public static string OKCaption {
+            get {
+                return ResourceManager.GetString("OKCaption", resourceCulture);
             }
         }
         
