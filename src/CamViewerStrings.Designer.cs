@@ -72,9 +72,54 @@ namespace TALLENEX.Applications.Cam {
         /// <summary>
         ///   Looks up a localized string similar to Action.
         /// </summary>
+        internal static string ActionCaption {
+            get {
+                return ResourceManager.GetString("ActionCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Actions.
+        /// </summary>
+        internal static string ActionsCaption {
+            get {
+                return ResourceManager.GetString("ActionsCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Action.
+        /// </summary>
         internal static string ActionStatement {
             get {
                 return ResourceManager.GetString("ActionStatement", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Add files....
+        /// </summary>
+        internal static string AddFilesCaption {
+            get {
+                return ResourceManager.GetString("AddFilesCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Add.
+        /// </summary>
+        internal static string AddItemCaption {
+            get {
+                return ResourceManager.GetString("AddItemCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Add....
+        /// </summary>
+        internal static string AddOperationCaption {
+            get {
+                return ResourceManager.GetString("AddOperationCaption", resourceCulture);
             }
         }
         
@@ -84,6 +129,15 @@ namespace TALLENEX.Applications.Cam {
         internal static string AndCaption {
             get {
                 return ResourceManager.GetString("AndCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Array copy.
+        /// </summary>
+        internal static string ArrayCopyTitleCaption {
+            get {
+                return ResourceManager.GetString("ArrayCopyTitleCaption", resourceCulture);
             }
         }
         
@@ -115,6 +169,51 @@ namespace TALLENEX.Applications.Cam {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Batch operation.
+        /// </summary>
+        internal static string BatchOperationTitleCaption {
+            get {
+                return ResourceManager.GetString("BatchOperationTitleCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0} of the input files will be overwritten. Continue?.
+        /// </summary>
+        internal static string BatchOverwriteInputFilesPrompt {
+            get {
+                return ResourceManager.GetString("BatchOverwriteInputFilesPrompt", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Batch processing results.
+        /// </summary>
+        internal static string BatchProcessResultsTitleCaption {
+            get {
+                return ResourceManager.GetString("BatchProcessResultsTitleCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Batch processing stopped: {0}.
+        /// </summary>
+        internal static string BatchProcessStoppedCaption {
+            get {
+                return ResourceManager.GetString("BatchProcessStoppedCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Batch processing.
+        /// </summary>
+        internal static string BatchProcessTitleCaption {
+            get {
+                return ResourceManager.GetString("BatchProcessTitleCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Bevel .
         /// </summary>
         internal static string BevelCaption {
@@ -138,6 +237,24 @@ namespace TALLENEX.Applications.Cam {
         internal static string BottomFlangeCaption {
             get {
                 return ResourceManager.GetString("BottomFlangeCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Browse....
+        /// </summary>
+        internal static string BrowseCaption {
+            get {
+                return ResourceManager.GetString("BrowseCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to CAM.
+        /// </summary>
+        internal static string CAMCaption {
+            get {
+                return ResourceManager.GetString("CAMCaption", resourceCulture);
             }
         }
         
@@ -196,11 +313,56 @@ namespace TALLENEX.Applications.Cam {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Clear.
+        /// </summary>
+        internal static string ClearCaption {
+            get {
+                return ResourceManager.GetString("ClearCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Close.
+        /// </summary>
+        internal static string CloseCaption {
+            get {
+                return ResourceManager.GetString("CloseCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Column spacing.
+        /// </summary>
+        internal static string ColumnSpacingCaption {
+            get {
+                return ResourceManager.GetString("ColumnSpacingCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Combine the filters with.
+        /// </summary>
+        internal static string CombineFiltersCaption {
+            get {
+                return ResourceManager.GetString("CombineFiltersCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Command line batch results.
         /// </summary>
         internal static string CommandLineBatchResultsTitleCaption {
             get {
                 return ResourceManager.GetString("CommandLineBatchResultsTitleCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Length of the contours.
+        /// </summary>
+        internal static string ContourLengthCaption {
+            get {
+                return ResourceManager.GetString("ContourLengthCaption", resourceCulture);
             }
         }
         
@@ -376,6 +538,15 @@ namespace TALLENEX.Applications.Cam {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to degrees.
+        /// </summary>
+        internal static string DegreesUnitCaption {
+            get {
+                return ResourceManager.GetString("DegreesUnitCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to {0} {1} matching the criteria deleted..
         /// </summary>
         internal static string DeletedMatchingCriteria {
@@ -399,6 +570,33 @@ namespace TALLENEX.Applications.Cam {
         internal static string DiameterCaption {
             get {
                 return ResourceManager.GetString("DiameterCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to DSTV.
+        /// </summary>
+        internal static string DSTVCaption {
+            get {
+                return ResourceManager.GetString("DSTVCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to DSTV files.
+        /// </summary>
+        internal static string DstvFilesCaption {
+            get {
+                return ResourceManager.GetString("DstvFilesCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Piece length.
+        /// </summary>
+        internal static string DstvLengthCaption {
+            get {
+                return ResourceManager.GetString("DstvLengthCaption", resourceCulture);
             }
         }
         
@@ -502,6 +700,33 @@ namespace TALLENEX.Applications.Cam {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Feature.
+        /// </summary>
+        internal static string FeatureCaption {
+            get {
+                return ResourceManager.GetString("FeatureCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Fenice.
+        /// </summary>
+        internal static string FENICECaption {
+            get {
+                return ResourceManager.GetString("FENICECaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Fenice machine parameter file.
+        /// </summary>
+        internal static string FeniceMachineParameterFileCaption {
+            get {
+                return ResourceManager.GetString("FeniceMachineParameterFileCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Machine parameter files (*.*)|*.*.
         /// </summary>
         internal static string FeniceMachineParameterFileFilter {
@@ -516,6 +741,33 @@ namespace TALLENEX.Applications.Cam {
         internal static string FeniceMachineParameterFilePrompt {
             get {
                 return ResourceManager.GetString("FeniceMachineParameterFilePrompt", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to File name prefix.
+        /// </summary>
+        internal static string FilePrefixCaption {
+            get {
+                return ResourceManager.GetString("FilePrefixCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Filter by.
+        /// </summary>
+        internal static string FilterByCaption {
+            get {
+                return ResourceManager.GetString("FilterByCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Filters.
+        /// </summary>
+        internal static string FiltersCaption {
+            get {
+                return ResourceManager.GetString("FiltersCaption", resourceCulture);
             }
         }
         
@@ -543,6 +795,15 @@ namespace TALLENEX.Applications.Cam {
         internal static string FlangeCaption {
             get {
                 return ResourceManager.GetString("FlangeCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Length in the header.
+        /// </summary>
+        internal static string HeaderLengthCaption {
+            get {
+                return ResourceManager.GetString("HeaderLengthCaption", resourceCulture);
             }
         }
         
@@ -619,6 +880,33 @@ namespace TALLENEX.Applications.Cam {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Input files.
+        /// </summary>
+        internal static string InputFilesCaption {
+            get {
+                return ResourceManager.GetString("InputFilesCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to '{0}' is not a length..
+        /// </summary>
+        internal static string InvalidLengthCaption {
+            get {
+                return ResourceManager.GetString("InvalidLengthCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to '{0}' is not a number..
+        /// </summary>
+        internal static string InvalidNumberCaption {
+            get {
+                return ResourceManager.GetString("InvalidNumberCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to CAM and DSTV files (*.cam;*.nc1;*.nc)|*.cam;*.nc1;*.nc|CAM files (*.cam)|*.cam|DSTV files (*.nc1;*.n[rest of string was truncated].
         /// </summary>
         internal static string LoadCamFilter {
@@ -633,6 +921,33 @@ namespace TALLENEX.Applications.Cam {
         internal static string LoadingCamFile {
             get {
                 return ResourceManager.GetString("LoadingCamFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Largest mitre cut angle.
+        /// </summary>
+        internal static string MachineMitreMaxCutAngleCaption {
+            get {
+                return ResourceManager.GetString("MachineMitreMaxCutAngleCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Smallest mitre cut angle.
+        /// </summary>
+        internal static string MachineMitreMinCutAngleCaption {
+            get {
+                return ResourceManager.GetString("MachineMitreMinCutAngleCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to As input.
+        /// </summary>
+        internal static string MatchInputFileCaption {
+            get {
+                return ResourceManager.GetString("MatchInputFileCaption", resourceCulture);
             }
         }
         
@@ -673,11 +988,56 @@ namespace TALLENEX.Applications.Cam {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to mm.
+        /// </summary>
+        internal static string MillimetresUnitCaption {
+            get {
+                return ResourceManager.GetString("MillimetresUnitCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Minimum.
         /// </summary>
         internal static string MinimumCaption {
             get {
                 return ResourceManager.GetString("MinimumCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Minimum edge distance.
+        /// </summary>
+        internal static string MinimumEdgeDistanceCaption {
+            get {
+                return ResourceManager.GetString("MinimumEdgeDistanceCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Minimum hole distance.
+        /// </summary>
+        internal static string MinimumHoleDistanceCaption {
+            get {
+                return ResourceManager.GetString("MinimumHoleDistanceCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The smallest mitre cut angle is larger than the largest..
+        /// </summary>
+        internal static string MitreAngleRangeInvalidCaption {
+            get {
+                return ResourceManager.GetString("MitreAngleRangeInvalidCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Mitre cuts.
+        /// </summary>
+        internal static string MitreCutsCaption {
+            get {
+                return ResourceManager.GetString("MitreCutsCaption", resourceCulture);
             }
         }
         
@@ -754,6 +1114,51 @@ namespace TALLENEX.Applications.Cam {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Columns.
+        /// </summary>
+        internal static string NumColumnsCaption {
+            get {
+                return ResourceManager.GetString("NumColumnsCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Rows.
+        /// </summary>
+        internal static string NumRowsCaption {
+            get {
+                return ResourceManager.GetString("NumRowsCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Operation.
+        /// </summary>
+        internal static string OperationCaption {
+            get {
+                return ResourceManager.GetString("OperationCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The options could not be saved..
+        /// </summary>
+        internal static string OptionsNotSavedCaption {
+            get {
+                return ResourceManager.GetString("OptionsNotSavedCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Options.
+        /// </summary>
+        internal static string OptionsTitleCaption {
+            get {
+                return ResourceManager.GetString("OptionsTitleCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to or.
         /// </summary>
         internal static string OrCaption {
@@ -763,11 +1168,56 @@ namespace TALLENEX.Applications.Cam {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Output.
+        /// </summary>
+        internal static string OutputCaption {
+            get {
+                return ResourceManager.GetString("OutputCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Output folder.
+        /// </summary>
+        internal static string OutputFolderCaption {
+            get {
+                return ResourceManager.GetString("OutputFolderCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Choose the folder for the output files. With none, each file is saved in the folder of its input..
+        /// </summary>
+        internal static string OutputFolderPrompt {
+            get {
+                return ResourceManager.GetString("OutputFolderPrompt", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Output type.
+        /// </summary>
+        internal static string OutputTypeCaption {
+            get {
+                return ResourceManager.GetString("OutputTypeCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to {0}, overall length {1}.
         /// </summary>
         internal static string OverallLength {
             get {
                 return ResourceManager.GetString("OverallLength", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Parameter.
+        /// </summary>
+        internal static string ParameterCaption {
+            get {
+                return ResourceManager.GetString("ParameterCaption", resourceCulture);
             }
         }
         
@@ -799,6 +1249,15 @@ namespace TALLENEX.Applications.Cam {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Remove.
+        /// </summary>
+        internal static string RemoveCaption {
+            get {
+                return ResourceManager.GetString("RemoveCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Removing {0} scribes.
         /// </summary>
         internal static string RemovingScribes {
@@ -813,6 +1272,15 @@ namespace TALLENEX.Applications.Cam {
         internal static string RestrictedToViewingTooltipCaption {
             get {
                 return ResourceManager.GetString("RestrictedToViewingTooltipCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Row spacing.
+        /// </summary>
+        internal static string RowSpacingCaption {
+            get {
+                return ResourceManager.GetString("RowSpacingCaption", resourceCulture);
             }
         }
         
@@ -943,6 +1411,15 @@ namespace TALLENEX.Applications.Cam {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Square hole origin.
+        /// </summary>
+        internal static string SquareHoleOriginCaption {
+            get {
+                return ResourceManager.GetString("SquareHoleOriginCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Started processing {0} files.
         /// </summary>
         internal static string StartedProcessing {
@@ -988,6 +1465,24 @@ namespace TALLENEX.Applications.Cam {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Tool diameter.
+        /// </summary>
+        internal static string ToolDiameterCaption {
+            get {
+                return ResourceManager.GetString("ToolDiameterCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Tool safety margin.
+        /// </summary>
+        internal static string ToolSafetyMarginCaption {
+            get {
+                return ResourceManager.GetString("ToolSafetyMarginCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Top.
         /// </summary>
         internal static string TopCaption {
@@ -1006,11 +1501,38 @@ namespace TALLENEX.Applications.Cam {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Top left.
+        /// </summary>
+        internal static string TopLeftCaption {
+            get {
+                return ResourceManager.GetString("TopLeftCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to The chop / extend changes could not be undone when the tool was closed..
         /// </summary>
         internal static string UndoFailedCloseChopExtendTool {
             get {
                 return ResourceManager.GetString("UndoFailedCloseChopExtendTool", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Update.
+        /// </summary>
+        internal static string UpdateCaption {
+            get {
+                return ResourceManager.GetString("UpdateCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value.
+        /// </summary>
+        internal static string ValueCaption {
+            get {
+                return ResourceManager.GetString("ValueCaption", resourceCulture);
             }
         }
         

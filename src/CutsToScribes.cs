@@ -41,7 +41,7 @@ namespace TALLENEX.Applications.Cam
             bool defaultDrillHolesForNotchRoundingRadius = false;
             int defaultPreferredNumberOfLineDashesPerEdge = 0;
             string appDataFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
-            string specificAppDataFolder = System.IO.Path.Combine(appDataFolder, "Example Software\\BIMReview\\");
+            string specificAppDataFolder = System.IO.Path.Combine(appDataFolder, "BrivoRix Ltd\\BIMReview\\");
             string optionsFilePath = System.IO.Path.Combine(specificAppDataFolder, "BIMReviewOptions.xml");
             SettingsFile optionsFile = new SettingsFile(optionsFilePath);
             // Options are read only when the file loads. Otherwise the hard-coded defaults apply,

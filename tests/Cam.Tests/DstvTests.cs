@@ -11,8 +11,9 @@ namespace TALLENEX.Applications.Cam.Tests
     using Xunit;
 
     /// <summary>
-    /// DSTV NC files: the hand-written files of tests/data read into pieces, written back in
-    /// either layout and read again; the length option; and the files the reader must refuse.
+    /// DSTV NC files through the piece view, as the program opens and saves them: the
+    /// hand-written files of tests/data loaded into views, saved in either layout and loaded
+    /// again; the length option; and the files the reader refuses.
     /// </summary>
     public class DstvTests
     {
@@ -31,13 +32,19 @@ namespace TALLENEX.Applications.Cam.Tests
             throw new FileNotFoundException(name);
         }
 
-        private static Piece Read(string filename, out List<string> headerComments)
+        /// <summary>
+        /// A copy of a data file in a folder of its own. In cope.nc1 the two placeholder lines
+        /// around the cope lines become the begin and end lines the program writes for a cope
+        /// comment block.
+        /// </summary>
+        private static string CopyOf(string name, string folder)
         {
-            DstvReader.Reader reader = new DstvReader.Reader();
-            reader.Read(filename);
-            Piece piece = reader.Process();
-            headerComments = reader.DstvPiece.HeaderComments;
-            return piece;
+            string text = File.ReadAllText(DataFile(name));
+            List<string> tokens = new CopeCommentBlock((List<string>)null).CommentLineStrings;
+            text = text.Replace("(cope comment block begins)", tokens[0]).Replace("(cope comment block ends)", tokens[1]);
+            string path = Path.Combine(folder, name);
+            File.WriteAllText(path, text);
+            return path;
         }
 
         private static string N(double value)
@@ -46,90 +53,104 @@ namespace TALLENEX.Applications.Cam.Tests
         }
 
         /// <summary>
-        /// Everything the writer must keep, one line per feature, numbers to two decimals.
+        /// What a view shows of a piece: length, faces, holes and slots, scribes and the cope.
         /// </summary>
-        private static List<string> Describe(Piece piece, bool withTextsAndBevels = true)
+        private static List<string> Describe(PieceView view)
         {
-            Section s = piece.Section;
             List<string> lines = new List<string>();
-            lines.Add(string.Join("|", piece.OrderIdentification, piece.DrawingIdentification, piece.PhaseIdentification, piece.PieceIdentification,
-                piece.Grade, piece.Quantity, s.Shape, s.StockSize, N(piece.Length), N(s.Depth), N(s.Width), N(s.FlangeThickness), N(s.WebThickness),
-                N(s.RootRadius), string.Join(",", piece.WebMitres.Concat(piece.FlangeMitres).Select(N)),
-                withTextsAndBevels ? string.Join(",", piece.HeaderTexts) : ""));
-            foreach (Hole h in piece.HoleList)
+            lines.Add(view.OriginalPiece.Section.Shape + " " + N(view.PieceLength));
+            lines.AddRange(view.ProfileViews.Where(x => !x.DummyProfile).Select(x => x.FaceType + " " + N(x.ProfileSize.Y)));
+            lines.AddRange(view.Holes.Select(h => string.Join(" ", h.Face, h.HoleType, N(h.Position.X), N(h.Position.Y), N(h.Diameter),
+                N(h.SlotLength), N(h.SlotHeight), N(h.SlotAngleDegrees), N(h.Depth), N(h.HeadDiameter))));
+            foreach (Scribe scribe in view.Scribes)
             {
-                lines.Add(string.Join("|", "hole", h.Face, N(h.X), N(h.Y), N(h.Diameter), h.ToolType, h.IsSlot, h.IsVirtual, h.SlotId,
-                    N(h.SlotLength), N(h.SlotHeight), N(h.SlotAngle), h.Depth, h.HeadDiameter, N(h.CounterSunkAngle), h.DimReference));
+                lines.AddRange(scribe.Parts.Select(p => string.Join(" ", scribe.Face, scribe.TypeOfProfileMark,
+                    p.Text == null ? "" : p.Text.Name + " " + N(p.Text.Position.X) + " " + N(p.Text.Position.Y) + " " + N(p.Text.Height),
+                    p.Contour == null ? "" : string.Join(" ", p.Contour.GetTessellatedPoints().Select(v => N(v.X) + "," + N(v.Y))))));
             }
-            foreach (Profile p in piece.Profiles)
-            {
-                lines.Add(string.Join("|", "profile", p.Face, p.ProfileTypeSetting, string.Join(" ", p.ProfilePoints.Select(x => N(x.X) + "," + N(x.Y) +
-                    (withTextsAndBevels && x.HasBevelData ? "/" + N(x.FirstBevel.X) + "," + N(x.FirstBevel.Y) + "," + N(x.SecondBevel.X) + "," + N(x.SecondBevel.Y) : "")))));
-            }
-            foreach (Fitting f in piece.Fittings)
-            {
-                lines.Add(string.Join("|", "fitting", f.Face, f.TypeOfProfileMark, f.MarkName, N(f.X), N(f.Y), N(f.Height), N(f.Angle),
-                    string.Join(";", f.Contours.Select(c => string.Join(" ", c.GetTessellatedPoints().Select(v => N(v.X) + "," + N(v.Y)))))));
-            }
-            foreach (Bend b in piece.Bends)
-            {
-                lines.Add(string.Join("|", "bend", N(b.BendAxisStart.X), N(b.BendAxisStart.Y), N(b.BendAxisEnd.X), N(b.BendAxisEnd.Y), N(b.BendAngle), b.BendRadius));
-            }
+            lines.AddRange(new[] { CopeSide.Left, CopeSide.Right }.SelectMany(side => view.Cope.GetSideParameters(side).CopeParameters
+                .Where(p => !p.Pattern.ID.StartsWith("None")).Select(p => side + " " + p.Pattern.ID + " " +
+                    string.Join(" ", p.Variables.Values.Select(v => v.Name + "=" + N(v.Value))))));
+            return lines;
+        }
+
+        /// <summary>
+        /// What a saved file holds, in an order that does not depend on where each contour starts.
+        /// </summary>
+        private static List<string> DescribeFile(string filename)
+        {
+            DstvReader.Reader reader = new DstvReader.Reader();
+            reader.Read(filename);
+            DstvData data = reader.ProcessAsDstvFile();
+            List<string> lines = new List<string>(data.HeaderComments);
+            lines.Add(string.Join(" ", data.Header.PieceIdentification, data.Header.ProfileCode, N(data.Header.Length), string.Join(",", data.Header.Texts)));
+            lines.AddRange(data.Holes.Select(h => string.Join(" ", h.Face, N(h.X), N(h.Y), N(h.Diameter), h.Kind, h.IsSlot, N(h.SlotLength), N(h.SlotAngle))));
+            lines.AddRange(data.Contours.Select(c => c.BlockName + " " + c.Face + " " + string.Join(" ", c.Points.Select(p => N(p.X) + "," + N(p.Y)).Distinct().OrderBy(x => x))).OrderBy(x => x));
+            lines.AddRange(data.Marks.Select(m => string.Join(" ", m.Face, N(m.X), N(m.Y), N(m.Height), m.Text)));
             return lines;
         }
 
         #endregion
 
         /// <summary>
-        /// Each file's faces, holes (a slot as its hole and virtual end), profiles and marks, as
-        /// the profile code and the reference letters place them.
+        /// Each file opens in a view with the faces of its section, its length, and its holes
+        /// (slots and countersinks included) and marks where the profile code and the reference
+        /// letters place them.
         /// </summary>
         [Theory]
-        [InlineData("beam.nc1", "UB", 4500, "WebFront WebFront WebFront WebFront TopFlange TopFlange BottomFlange", "", "")]
-        [InlineData("angle.nc1", "RSA", 1200, "WebFront WebFront BottomFlange BottomFlange", "", "")]
-        [InlineData("channel.nc1", "PFC", 2000, "WebFront WebFront TopFlange", "", "WebFront/Scribe/ WebFront/Stamp/ WebFront/Scribe/C1")]
-        [InlineData("plate.nc1", "PLT", 400, "WebRear WebRear", "WebRear/External WebRear/Internal", "WebRear/Scribe/P1")]
-        public void FileIsReadOntoTheFacesOfItsSection(string name, string shape, double length, string holeFaces, string profiles, string fittings)
+        [InlineData("beam.nc1", "UB 4500.00|TopFlange 150.00|WebFront 300.00|BotFlange 150.00|WebRear 300.00",
+            "WebFront Regular 100.00 240.00|WebFront Regular 100.00 60.00|WebFront Slot 2250.00 150.00|TopFlange Regular 300.00 35.00|TopFlange Regular 300.00 115.00|BotFlange CounterSunk 4400.00 75.00", "")]
+        [InlineData("angle.nc1", "RSA 1200.00|TopFlange 100.00|WebRear 100.00",
+            "WebRear Regular 50.00 60.00|WebRear Regular 1150.00 60.00|TopFlange Regular 50.00 45.00|TopFlange Regular 1150.00 45.00", "")]
+        [InlineData("channel.nc1", "PFC 2000.00|TopFlange 75.00|BotFlange 75.00|WebRear 200.00",
+            "WebRear Regular 1850.00 150.00|WebRear Regular 1850.00 50.00|TopFlange Regular 1000.00 35.00", "WebRear Punch|WebRear Powder|WebRear Punch C1")]
+        [InlineData("plate.nc1", "PLT 400.00|WebFront 200.00|WebRear 200.00",
+            "WebRear Regular 50.00 50.00|WebRear Regular 50.00 150.00", "WebRear Punch P1")]
+        [InlineData("cope.nc1", "UB 3000.00|TopFlange 150.00|WebFront 300.00|BotFlange 150.00|WebRear 300.00",
+            "WebFront Regular 200.00 150.00", "")]
+        public void FileOpensInAViewOfItsFacesHolesAndMarks(string name, string faces, string holes, string scribes)
         {
-            List<string> comments;
-            Piece piece = Read(DataFile(name), out comments);
-
-            Assert.Equal(shape, piece.Section.Shape);
-            Assert.Equal(length, piece.Length);
-            Assert.Equal(holeFaces, string.Join(" ", piece.HoleList.Select(x => x.Face)));
-            Assert.Equal(profiles, string.Join(" ", piece.Profiles.Select(x => x.Face + "/" + x.ProfileTypeSetting)));
-            Assert.Equal(fittings, string.Join(" ", piece.Fittings.Select(x => x.Face + "/" + x.TypeOfProfileMark + "/" + x.MarkName)));
-            Assert.Equal(name, comments.Single().Substring(3, name.Length));
-
-            if (name == "beam.nc1")
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            try
             {
-                // The slot from (2250, 150), 50 long, ends in a virtual hole; the second flange
-                // hole is measured down from the top edge; the countersink keeps its head.
-                Hole slot = piece.HoleList[2];
-                Hole end = piece.HoleList[3];
-                Assert.True(slot.IsSlot && !slot.IsVirtual && end.IsVirtual && end.SlotId == slot.SlotId);
-                Assert.Equal(new[] { 2300.0, 150.0 }, new[] { end.X, end.Y });
-                Assert.Equal(new[] { 115.0 }, new[] { piece.HoleList[5].Y });
-                Assert.Equal(DimensionReference.At_Start_Of_Piece, piece.HoleList[5].DimReference);
-                Hole countersink = piece.HoleList[6];
-                Assert.Equal(ToolType.CounterSink, countersink.ToolType);
-                Assert.Equal(new double?[] { 5, 40, 90 }, new double?[] { countersink.Depth, countersink.HeadDiameter, countersink.CounterSunkAngle });
+                PieceView view = PieceView.LoadCamFile(CopyOf(name, folder), false, false);
+                Assert.NotNull(view);
+                Assert.Equal(Controls.DisplayMode.Dstv, view.Mode);
+                List<string> shown = Describe(view);
+
+                Assert.Equal(faces, string.Join("|", shown.TakeWhile(x => !x.Contains("Regular") && !x.Contains("Slot") && !x.Contains("Punch"))
+                    .Where(x => !x.StartsWith("Left") && !x.StartsWith("Right"))));
+                Assert.Equal(holes, string.Join("|", view.Holes.Select(h => string.Join(" ", h.Face, h.HoleType, N(h.Position.X), N(h.Position.Y)))));
+                Assert.Equal(scribes, string.Join("|", view.Scribes.Select(s => (s.Face + " " + s.TypeOfProfileMark + " " +
+                    string.Join("", s.Parts.Where(p => p.Text != null).Select(p => p.Text.Name))).Trim())));
+
+                if (name == "beam.nc1")
+                {
+                    // The slot runs 50 from (2250, 150) to its virtual end hole; the countersink
+                    // keeps its head and depth.
+                    HoleView slot = view.Holes[2];
+                    Assert.Equal(new[] { "50.00", "2300.00" }, new[] { N(slot.SlotLength), N(slot.SlotEndPosition.X) });
+                    Hole end = view.OriginalPiece.HoleList.Single(x => x.IsVirtual);
+                    Assert.Equal(new[] { 2300.0, 150.0 }, new[] { end.X, end.Y });
+                    Assert.Equal(new[] { "40.00", "5.00" }, new[] { N(view.Holes[5].HeadDiameter), N(view.Holes[5].Depth) });
+                }
+                if (name == "cope.nc1")
+                {
+                    // The cope comment block matches the notch of the outer contours.
+                    Assert.Equal("Left NotchSquareWebFrontTop_I a=100.00 b=50.00 r=0.00", shown.Last());
+                    Assert.True(view.WriteCopeCommentBlock);
+                }
             }
-            if (name == "plate.nc1")
+            finally
             {
-                // The rounded corner is sampled into chords from (400, 150) to (350, 200).
-                Profile outline = piece.Profiles[0];
-                Assert.Equal(12, piece.Section.Width);
-                Assert.Equal(new[] { 45.0, 6.0 }, new[] { outline.ProfilePoints[0].FirstBevel.X, outline.ProfilePoints[0].FirstBevel.Y });
-                Assert.Equal(ProfilePoint.EdgeType.Arc, outline.ProfilePoints[2].SourceEdgeType);
-                Assert.Equal(ProfilePoint.EdgeType.FillerPoint, outline.ProfilePoints[3].SourceEdgeType);
-                Assert.Equal(9, outline.ProfilePoints.Count);
+                Directory.Delete(folder, true);
             }
         }
 
         /// <summary>
-        /// A piece written and read again is the same piece; the 1990 layout has no header texts
-        /// and no bevels. The header comments come back in order.
+        /// A view saved as DSTV and opened again shows the same piece, and saving it again gives
+        /// the same file: the header, holes, slots, contours, marks and the cope comment block.
+        /// The 1990 layout has no text lines.
         /// </summary>
         [Theory]
         [InlineData("beam.nc1", ParDstv.NotchVersion.ECT)]
@@ -137,65 +158,58 @@ namespace TALLENEX.Applications.Cam.Tests
         [InlineData("channel.nc1", ParDstv.NotchVersion.ECT)]
         [InlineData("plate.nc1", ParDstv.NotchVersion.ECT)]
         [InlineData("plate.nc1", ParDstv.NotchVersion.StruCAMNotch)]
-        public void WrittenFileReadsBackTheSame(string name, ParDstv.NotchVersion version)
+        [InlineData("cope.nc1", ParDstv.NotchVersion.ECT)]
+        public void SavedViewOpensAgainAsTheSamePiece(string name, ParDstv.NotchVersion version)
         {
-            List<string> comments;
-            Piece piece = Read(DataFile(name), out comments);
-
-            CamDstvPostProcessor writer = new CamDstvPostProcessor();
-            writer.IsRunningAsPostProcessor = false;
-            if (version == ParDstv.NotchVersion.ECT)
-            {
-                writer.Set1998StandardDefaults();
-            }
-            else
-            {
-                writer.Set1990StandardDefaults();
-            }
-            writer.HeaderComments.AddRange(comments);
-            writer.HeaderComments.Add("second comment");
-
-            string saved = Path.GetTempFileName();
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
             try
             {
-                writer.ProcessPiece(piece, saved, writer.DstvParameters);
-                List<string> savedComments;
-                Piece again = Read(saved, out savedComments);
+                PieceView view = PieceView.LoadCamFile(CopyOf(name, folder), false, false);
+                string first = Path.Combine(folder, "first.nc1");
+                view.SavePieceAsDstv(first, version);
 
-                bool is1998 = version == ParDstv.NotchVersion.ECT;
-                Assert.Equal(Describe(piece, is1998), Describe(again, is1998));
-                Assert.Equal(comments.Concat(new[] { "** second comment" }), savedComments);
-                Assert.Equal(is1998 ? 24 : 20, File.ReadAllLines(saved).TakeWhile(x => !x.StartsWith("**")).Count() - 1);
+                PieceView again = PieceView.LoadCamFile(first, false, false);
+                Assert.Equal(Describe(view), Describe(again));
+                string second = Path.Combine(folder, "second.nc1");
+                again.SavePieceAsDstv(second, version);
+                Assert.Equal(DescribeFile(first), DescribeFile(second));
+
+                string[] lines = File.ReadAllLines(first);
+                Assert.Equal(version == ParDstv.NotchVersion.ECT ? 24 : 20, lines.Skip(1).TakeWhile(x => x.StartsWith("  ")).Count());
+                if (name == "cope.nc1")
+                {
+                    Assert.Contains("** Left|NotchSquareWebFrontTop_I|a=100|b=50|r=0|", lines);
+                }
             }
             finally
             {
-                File.Delete(saved);
+                Directory.Delete(folder, true);
             }
         }
 
         [Fact]
         public void LengthOptionTakesTheLengthOfTheOuterContours()
         {
-            string file = Path.GetTempFileName();
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
             try
             {
+                string file = Path.Combine(folder, "long.nc1");
                 File.WriteAllText(file, File.ReadAllText(DataFile("plate.nc1")).Replace("  400.00\n  200.00", "  420.00\n  200.00"));
-                List<string> comments;
-                Assert.Equal(420, Read(file, out comments).Length);
+                Assert.Equal(420, PieceView.LoadCamFile(file, false, false).PieceLength);
 
                 DstvHeader.LengthOption = LengthSettings.LengthOutput.ContourLength;
-                Assert.Equal(400, Read(file, out comments).Length);
+                Assert.Equal(400, PieceView.LoadCamFile(file, false, false).PieceLength);
             }
             finally
             {
                 DstvHeader.LengthOption = LengthSettings.LengthOutput.HeaderLength;
-                File.Delete(file);
+                Directory.Delete(folder, true);
             }
         }
 
         /// <summary>
-        /// A file that is not DSTV, or has a line that cannot be read, is refused with a message
-        /// naming the file, the line and the fault.
+        /// A file that is not DSTV, or has a line that cannot be read, is refused with the message
+        /// the view shows: the file, the line and the fault.
         /// </summary>
         [Theory]
         [InlineData("ST\n", "", "Line 2: the file does not begin with an ST block")]

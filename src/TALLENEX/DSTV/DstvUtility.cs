@@ -94,6 +94,7 @@ namespace TALLENEX.DSTV
             /// </summary>
             ASB,
 
+            // The same values under the names the other parts of the program use.
             IBeam = I,
             LBeam = L,
             UBeam = U,
@@ -216,9 +217,10 @@ namespace TALLENEX.DSTV
         /// <summary>
         /// The face of the piece that a DSTV face letter stands for, for a profile code. The
         /// letters are o (top flange), v (front of the web), u (bottom flange) and h (rear of the
-        /// web). A plate is held on the rear web face, the face its outline is written from, so
-        /// its v is the rear web and its h the front. A tee's faces are swapped web for flange
-        /// (see <see cref="CamDstvPostProcessor.CamFaceToDstvTeeFace"/>).
+        /// web). A plate, a channel and an angle hold their web (an angle its upright leg) on the
+        /// rear web face, the face the piece view writes their outline from, so their v is the
+        /// rear web and their h the front. A tee's faces are swapped web for flange (see
+        /// <see cref="CamDstvPostProcessor.CamFaceToDstvTeeFace"/>).
         /// </summary>
         internal static Face GetFace(char letter, string dstvCode)
         {
@@ -231,15 +233,7 @@ namespace TALLENEX.DSTV
                 default: face = Face.WebFront; break;
             }
 
-            if (dstvCode == "B")
-            {
-                face = face == Face.WebFront ? Face.WebRear : (face == Face.WebRear ? Face.WebFront : face);
-            }
-            else if (dstvCode == "T")
-            {
-                face = CamDstvPostProcessor.CamFaceToDstvTeeFace(face);
-            }
-            return face;
+            return ToOrFromDstvFace(face, dstvCode);
         }
 
         /// <summary>
@@ -252,21 +246,32 @@ namespace TALLENEX.DSTV
             {
                 return 'v';
             }
-            if (dstvCode == "B")
-            {
-                face = face == Face.WebFront ? Face.WebRear : (face == Face.WebRear ? Face.WebFront : face);
-            }
-            else if (dstvCode == "T")
-            {
-                face = CamDstvPostProcessor.CamFaceToDstvTeeFace(face);
-            }
-
-            switch (face)
+            switch (ToOrFromDstvFace(face, dstvCode))
             {
                 case Face.TopFlange: return 'o';
                 case Face.BottomFlange: return 'u';
                 case Face.WebRear: return 'h';
                 default: return 'v';
+            }
+        }
+
+        /// <summary>
+        /// Turns a face as the letters name it (v the front web) into the piece's face for a
+        /// profile code, or back: the web faces change places for plates, channels and angles,
+        /// and web and flange faces for tees.
+        /// </summary>
+        private static Face ToOrFromDstvFace(Face face, string dstvCode)
+        {
+            switch (dstvCode)
+            {
+                case "B":
+                case "U":
+                case "L":
+                    return face == Face.WebFront ? Face.WebRear : (face == Face.WebRear ? Face.WebFront : face);
+                case "T":
+                    return CamDstvPostProcessor.CamFaceToDstvTeeFace(face);
+                default:
+                    return face;
             }
         }
 

@@ -2,6 +2,7 @@ namespace TALLENEX.DstvReader
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using TALLENEX.DSTV;
     using TALLENEX.Shared.Geometry;
@@ -71,10 +72,7 @@ namespace TALLENEX.DstvReader
                 }
                 else
                 {
-                    foreach (Fitting fitting in MakeMarkingLines(contour))
-                    {
-                        mPiece.Fittings.Add(fitting);
-                    }
+                    mPiece.Fittings.Add(MakeMarkingLine(contour));
                 }
             }
             foreach (DstvMark mark in mData.Marks)
@@ -258,7 +256,7 @@ namespace TALLENEX.DstvReader
                 List<Vector2> chordStarts = new List<Vector2>() { start };
                 if (to.Radius != 0.0)
                 {
-                    chordStarts = SampleArc(start, end, to.Radius, contour.Kind, to);
+                    chordStarts = SampleArc(start, end, to.Radius, to);
                 }
                 for (int k = 0; k < chordStarts.Count; k++)
                 {
@@ -278,14 +276,14 @@ namespace TALLENEX.DstvReader
         /// The start points of the chords of an arc from one point to another: one chord for each
         /// 18 degrees and at least five, the first at the arc's start.
         /// </summary>
-        private static List<Vector2> SampleArc(Vector2 start, Vector2 end, double radius, DstvContour.ContourKind kind, DstvContourPoint point)
+        private static List<Vector2> SampleArc(Vector2 start, Vector2 end, double radius, DstvContourPoint point)
         {
             double centreX, centreY;
             double chord = start.DistanceToPoint(end);
             double r = Math.Abs(radius);
             if (chord > 2.0 * r + RadiusTolerance)
             {
-                throw new DstvFormatException(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                throw new DstvFormatException(string.Format(CultureInfo.InvariantCulture,
                     "The arc of radius {0} to the contour point ({1}, {2}) cannot reach it: the radius is too small.", radius, point.X, point.Y));
             }
             r = Math.Max(r, 0.5 * chord);
@@ -307,10 +305,10 @@ namespace TALLENEX.DstvReader
         }
 
         /// <summary>
-        /// A KO or PU contour as scribe contours of a fitting: punch marking is a scribe, powder
-        /// marking a stamp. An arc is an arc edge.
+        /// A KO or PU marking line as a fitting with one scribe contour: punch marking is a
+        /// scribe, powder marking a stamp. An arc is an arc edge.
         /// </summary>
-        private IEnumerable<Fitting> MakeMarkingLines(DstvContour contour)
+        private Fitting MakeMarkingLine(DstvContour contour)
         {
             Face face = DstvUtility.GetFace(contour.Face, mCode);
             double faceHeight = mPiece.GetFaceDepth(face);
@@ -334,7 +332,7 @@ namespace TALLENEX.DstvReader
                 double r = Math.Max(Math.Abs(to.Radius), 0.5 * start.DistanceToPoint(end));
                 if (start.DistanceToPoint(end) > 2.0 * Math.Abs(to.Radius) + RadiusTolerance)
                 {
-                    throw new DstvFormatException(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                    throw new DstvFormatException(string.Format(CultureInfo.InvariantCulture,
                         "The arc of radius {0} to the marking point ({1}, {2}) cannot reach it: the radius is too small.", to.Radius, to.X, to.Y));
                 }
                 double centreX, centreY;
@@ -342,7 +340,7 @@ namespace TALLENEX.DstvReader
                 scribe.AddEdge(new ContourArcEdge(start, end, new Vector2(centreX, centreY), to.Radius > 0.0 ? ArcDirection.AntiClockwise : ArcDirection.Clockwise));
             }
             fitting.AddContour(scribe);
-            yield return fitting;
+            return fitting;
         }
 
         /// <summary>

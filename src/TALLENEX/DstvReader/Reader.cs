@@ -29,6 +29,9 @@ namespace TALLENEX.DstvReader
             "ST", "EN", "BO", "SI", "AK", "IK", "PU", "KO", "SC", "TO", "UE", "PR", "KA", "BR", "VO", "WA", "FP", "LP", "RT", "EB", "LB"
         };
 
+        // The UTF-8 byte order mark as one-byte characters: some editors put it before ST.
+        private const string ByteOrderMark = "\u00EF\u00BB\u00BF";
+
         private string mFileName;
         private string[] mLines;
         private DstvData mDstvPiece;
@@ -64,6 +67,10 @@ namespace TALLENEX.DstvReader
         public void Read(string filename)
         {
             mLines = File.ReadAllLines(filename, DstvText.FileEncoding);
+            if (mLines.Length > 0 && mLines[0].StartsWith(ByteOrderMark, StringComparison.Ordinal))
+            {
+                mLines[0] = mLines[0].Substring(ByteOrderMark.Length);
+            }
             mFileName = filename;
             mDstvPiece = null;
         }

@@ -57,6 +57,29 @@ namespace TALLENEX.Shared.Controls
 
         #endregion
 
+        #region Protected overrides
+
+        /// <summary>
+        /// Writes the text again in its styles: some runtimes drop the styles of text written
+        /// before the box had its window, or when its font changes.
+        /// </summary>
+        protected override void OnHandleCreated(System.EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            ShowMarkup(mValue == null ? string.Empty : mValue.ToString());
+        }
+
+        protected override void OnFontChanged(System.EventArgs e)
+        {
+            base.OnFontChanged(e);
+            if (mValue != null)
+            {
+                ShowMarkup(mValue.ToString());
+            }
+        }
+
+        #endregion
+
         #region Private methods
 
         /// <summary>

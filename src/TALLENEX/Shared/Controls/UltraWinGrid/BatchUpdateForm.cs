@@ -125,24 +125,6 @@ namespace TALLENEX.Shared.Controls.UltraWinGrid
         /// </summary>
         internal object Value { get; private set; }
 
-        /// <summary>
-        /// The text typed for the value (columns without a value list).
-        /// </summary>
-        internal string ValueText
-        {
-            get { return mValueTextBox.Text; }
-            set { mValueTextBox.Text = value; }
-        }
-
-        /// <summary>
-        /// The entry picked for the value (columns with a value list).
-        /// </summary>
-        internal ValueListItem ValueItem
-        {
-            get { return mValueComboBox.SelectedItem as ValueListItem; }
-            set { mValueComboBox.SelectedItem = value; }
-        }
-
         #endregion
 
         #region Private methods
@@ -158,7 +140,7 @@ namespace TALLENEX.Shared.Controls.UltraWinGrid
 
             if (column.ValueList != null)
             {
-                ValueListItem item = ValueItem;
+                ValueListItem item = mValueComboBox.SelectedItem as ValueListItem;
                 if (item == null) return false;
 
                 value = item.DataValue;
