@@ -538,7 +538,7 @@ namespace TALLENEX.Applications.Cam {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to degrees.
+        ///   Looks up a localized string similar to °.
         /// </summary>
         internal static string DegreesUnitCaption {
             get {
@@ -718,7 +718,7 @@ namespace TALLENEX.Applications.Cam {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Fenice machine parameter file.
+        ///   Looks up a localized string similar to Machine parameter file.
         /// </summary>
         internal static string FeniceMachineParameterFileCaption {
             get {

@@ -136,14 +136,14 @@ namespace TALLENEX.Applications.Cam.Forms
             // 
             this.mOutputTypeLabel.Location = new System.Drawing.Point(9, 19);
             this.mOutputTypeLabel.Name = "mOutputTypeLabel";
-            this.mOutputTypeLabel.Size = new System.Drawing.Size(150, 21);
+            this.mOutputTypeLabel.Size = new System.Drawing.Size(170, 21);
             this.mOutputTypeLabel.TabIndex = 0;
             this.mOutputTypeLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // mOutputTypeComboEditor
             // 
             this.mOutputTypeComboEditor.DropDownStyle = Infragistics.Win.DropDownStyle.DropDownList;
-            this.mOutputTypeComboEditor.Location = new System.Drawing.Point(165, 19);
+            this.mOutputTypeComboEditor.Location = new System.Drawing.Point(185, 19);
             this.mOutputTypeComboEditor.Name = "mOutputTypeComboEditor";
             this.mOutputTypeComboEditor.Size = new System.Drawing.Size(150, 21);
             this.mOutputTypeComboEditor.TabIndex = 1;
@@ -153,16 +153,16 @@ namespace TALLENEX.Applications.Cam.Forms
             // 
             this.mFeniceParametersLabel.Location = new System.Drawing.Point(9, 46);
             this.mFeniceParametersLabel.Name = "mFeniceParametersLabel";
-            this.mFeniceParametersLabel.Size = new System.Drawing.Size(150, 21);
+            this.mFeniceParametersLabel.Size = new System.Drawing.Size(170, 21);
             this.mFeniceParametersLabel.TabIndex = 2;
             this.mFeniceParametersLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // mFeniceParametersTextBox
             // 
             this.mFeniceParametersTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right));
-            this.mFeniceParametersTextBox.Location = new System.Drawing.Point(165, 46);
+            this.mFeniceParametersTextBox.Location = new System.Drawing.Point(185, 46);
             this.mFeniceParametersTextBox.Name = "mFeniceParametersTextBox";
-            this.mFeniceParametersTextBox.Size = new System.Drawing.Size(356, 21);
+            this.mFeniceParametersTextBox.Size = new System.Drawing.Size(336, 21);
             this.mFeniceParametersTextBox.TabIndex = 3;
             // 
             // mFeniceParametersBrowseButton
@@ -179,16 +179,16 @@ namespace TALLENEX.Applications.Cam.Forms
             // 
             this.mOutputFolderLabel.Location = new System.Drawing.Point(9, 73);
             this.mOutputFolderLabel.Name = "mOutputFolderLabel";
-            this.mOutputFolderLabel.Size = new System.Drawing.Size(150, 21);
+            this.mOutputFolderLabel.Size = new System.Drawing.Size(170, 21);
             this.mOutputFolderLabel.TabIndex = 5;
             this.mOutputFolderLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // mOutputFolderTextBox
             // 
             this.mOutputFolderTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right));
-            this.mOutputFolderTextBox.Location = new System.Drawing.Point(165, 73);
+            this.mOutputFolderTextBox.Location = new System.Drawing.Point(185, 73);
             this.mOutputFolderTextBox.Name = "mOutputFolderTextBox";
-            this.mOutputFolderTextBox.Size = new System.Drawing.Size(356, 21);
+            this.mOutputFolderTextBox.Size = new System.Drawing.Size(336, 21);
             this.mOutputFolderTextBox.TabIndex = 6;
             // 
             // mOutputFolderBrowseButton
@@ -205,13 +205,13 @@ namespace TALLENEX.Applications.Cam.Forms
             // 
             this.mFilePrefixLabel.Location = new System.Drawing.Point(9, 100);
             this.mFilePrefixLabel.Name = "mFilePrefixLabel";
-            this.mFilePrefixLabel.Size = new System.Drawing.Size(150, 21);
+            this.mFilePrefixLabel.Size = new System.Drawing.Size(170, 21);
             this.mFilePrefixLabel.TabIndex = 8;
             this.mFilePrefixLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
             // mFilePrefixTextBox
             // 
-            this.mFilePrefixTextBox.Location = new System.Drawing.Point(165, 100);
+            this.mFilePrefixTextBox.Location = new System.Drawing.Point(185, 100);
             this.mFilePrefixTextBox.Name = "mFilePrefixTextBox";
             this.mFilePrefixTextBox.Size = new System.Drawing.Size(150, 21);
             this.mFilePrefixTextBox.TabIndex = 9;

@@ -2,13 +2,14 @@ namespace TALLENEX.Applications.Cam.Tests
 {
     using System;
     using System.Collections.Generic;
-    using System.ComponentModel;
     using System.Drawing;
+    using System.IO;
     using System.Linq;
     using System.Windows.Forms;
     using Infragistics.Win;
     using Infragistics.Win.UltraWinDataSource;
     using Infragistics.Win.UltraWinGrid;
+    using TALLENEX.Applications.Cam.Controls;
     using TALLENEX.Applications.Cam.Forms;
     using TALLENEX.Shared.Controls;
     using TALLENEX.Shared.Utility;
@@ -16,20 +17,13 @@ namespace TALLENEX.Applications.Cam.Tests
 
     /// <summary>
     /// The shared controls as the panes use them: the batch results report's marked-up text, and
-    /// the holes grid's rules (lengths shown and read in the grid's units, enum columns as
-    /// drop-down lists, header localisation the pane skips, and a batch update that edits one
-    /// column of the selected rows, the cells the user could not edit left alone).
+    /// the holes pane over the holes of beam.nc1 (lengths shown in the chosen units, faces and
+    /// hole types as drop-down lists, Select all selecting every hole in the 2D view, and a batch
+    /// update that edits one column of the selected holes, leaving alone the cells the user could
+    /// not edit). Also the header localisation that the holes pane skips.
     /// </summary>
     public class ControlsTests
     {
-        private enum Kind
-        {
-            [Browsable(false)]
-            Unknown,
-            Regular,
-            Slot
-        }
-
         [Fact]
         public void BatchResultsShowErrorsInRedAndWarningsInMaroonOnTheirOwnLines()
         {
@@ -37,6 +31,7 @@ namespace TALLENEX.Applications.Cam.Tests
             {
                 // As CamForm builds the report.
                 form.SetTextBoxText("<b><font color=\"Red\">a&amp;b failed</font></b><br/><font color=\"Maroon\">No holes</font><br/>Done<br/>");
+                form.Show();
                 ACUltraFormattedTextEditor box = form.Controls.OfType<ACUltraFormattedTextEditor>().Single();
 
                 Assert.Equal("a&b failed\nNo holes\nDone\n", box.Text);
@@ -47,95 +42,123 @@ namespace TALLENEX.Applications.Cam.Tests
         }
 
         [Theory]
-        [InlineData(UnitsOfMeasurement.Metric, InchDisplayStyle.Fraction, "1000mm")]
-        [InlineData(UnitsOfMeasurement.Imperial, InchDisplayStyle.Fraction, "3' 3 3/8\"")]
-        [InlineData(UnitsOfMeasurement.Imperial, InchDisplayStyle.Decimal, "3' 3.375\"")]
-        public void LengthCellsAreShownInTheGridUnits(UnitsOfMeasurement units, InchDisplayStyle style, string expected)
+        [InlineData(UnitsOfMeasurement.Metric, 16, "22mm", "2250mm")]
+        [InlineData(UnitsOfMeasurement.Imperial, 16, "0' 0.875\"", "7' 4.5625\"")]
+        [InlineData(UnitsOfMeasurement.Imperial, 4, "0' 0.75\"", "7' 4.5\"")]
+        public void HolesAreShownInTheChosenUnits(UnitsOfMeasurement units, int precision, string diameter, string x)
         {
-            using (GridHost host = new GridHost())
+            using (Pane pane = new Pane())
             {
-                host.Grid.Units = units;
-                host.Grid.ImperialPrecision = 16;
-                host.Grid.InchesDisplayStyle = style;
+                pane.Container.Units = units;
+                pane.Container.ImperialPrecision = precision;
 
-                Assert.Equal(expected, host.Grid.Rows[0].Cells["Diameter"].Text);
+                Assert.Equal(diameter, pane.Grid.Rows[0].Cells[(int)HolesViewControl.HoleColumn.Diameter].Text);
+                Assert.Equal(x, pane.Grid.Rows[2].Cells[(int)HolesViewControl.HoleColumn.X].Text);
             }
         }
 
         [Fact]
-        public void EnumColumnsOfferTheValuesThatMayBeShownWithTheirCaptions()
+        public void FacesAndHoleTypesArePickedFromListsWithoutUnknown()
         {
-            using (GridHost host = new GridHost())
+            using (Pane pane = new Pane())
             {
-                host.Grid.CreateEnumValueLists();
+                UltraGridBand band = pane.Grid.DisplayLayout.Bands[0];
+                ValueList faces = band.Columns[(int)HolesViewControl.HoleColumn.FaceType].ValueList;
+                ValueList types = band.Columns[(int)HolesViewControl.HoleColumn.HoleType].ValueList;
 
-                ValueList list = host.Grid.DisplayLayout.Bands[0].Columns["Kind"].ValueList;
-                Assert.Equal(new object[] { Kind.Regular, Kind.Slot }, list.ValueListItems.Select(i => i.DataValue).ToArray());
-                Assert.Equal("Slot", list.ValueListItems[1].DisplayText);
-                Assert.Equal("Slot", host.Grid.Rows[1].Cells["Kind"].Text);
+                Assert.Equal(new object[] { FaceType.TopFlange, FaceType.WebFront, FaceType.BotFlange, FaceType.WebRear },
+                    faces.ValueListItems.Select(i => i.DataValue).ToArray());
+                Assert.Equal(HoleType.Regular, types.ValueListItems[0].DataValue);
+                Assert.DoesNotContain(HoleType.Unknown, types.ValueListItems.Select(i => i.DataValue));
+                Assert.Equal("Web front", pane.Grid.Rows[0].Cells[(int)HolesViewControl.HoleColumn.FaceType].Text);
+                Assert.Equal("Slot", pane.Grid.Rows[2].Cells[(int)HolesViewControl.HoleColumn.HoleType].Text);
+            }
+        }
+
+        [Fact]
+        public void SelectAllSelectsEveryHoleInThe2DView()
+        {
+            using (Pane pane = new Pane())
+            {
+                ToolStripDropDownItem options = AllControls(pane.Container.HolesViewControl).OfType<ToolStrip>()
+                    .Where(s => s.Visible).SelectMany(s => s.Items.OfType<ToolStripDropDownItem>()).Single();
+                options.ShowDropDown();
+                options.DropDownItems.Cast<ToolStripItem>().Single(i => i.Available && i.Text == "Select All").PerformClick();
+
+                Assert.Equal(6, pane.Grid.Selected.Rows.Count);
+                Assert.All(pane.Holes, h => Assert.True(h.Selected));
             }
         }
 
         [Theory]
-        [InlineData(false, "Hole type")]
-        [InlineData(true, "HoleType")]
-        public void HeadersAreLocalisedUnlessTheHandlerSkipsIt(bool skip, string expected)
+        [InlineData(UnitsOfMeasurement.Metric, "Diameter", "30", new[] { 30.0, 30.0, 30.0, 22.0 })]
+        [InlineData(UnitsOfMeasurement.Imperial, "Diameter", "1\"", new[] { 25.4, 25.4, 25.4, 22.0 })]
+        public void BatchUpdateSetsTheColumnOfTheSelectedHoles(UnitsOfMeasurement units, string column, string typed, double[] diameters)
         {
-            using (GridHost host = new GridHost())
+            using (Pane pane = new Pane())
             {
-                host.Grid.GridTranslate = true;
-                host.Grid.BeforeColumnHeaderLocalisation += (sender, e) => e.SkipLocalisation = skip;
-                host.Bind();
+                pane.Container.Units = units;
+                pane.Grid.Selected.Rows.AddRange(new[] { pane.Grid.Rows[0], pane.Grid.Rows[1], pane.Grid.Rows[2] });
 
-                Assert.Equal(expected, host.Grid.DisplayLayout.Bands[0].Columns["HoleType"].Header.Caption);
+                AnswerBatchUpdate(column, typed);
+                pane.Grid.BatchUpdate();
+
+                Assert.Equal(diameters, pane.Holes.Take(4).Select(h => Math.Round((double)h.Diameter, 6)).ToArray());
             }
         }
 
-        [Theory]
-        [InlineData(UnitsOfMeasurement.Metric, "75", 75.0)]
-        [InlineData(UnitsOfMeasurement.Imperial, "1' 6\"", 457.2)]
-        [InlineData(UnitsOfMeasurement.Imperial, "3 1/2", 88.9)]
-        public void BatchUpdateWritesTheValueToTheSelectedRowsTheUserCouldEdit(UnitsOfMeasurement units, string typed, double expectedMillimetres)
+        [Fact]
+        public void BatchUpdateLeavesAloneTheCellsTheUserCouldNotEdit()
         {
-            using (GridHost host = new GridHost())
+            using (Pane pane = new Pane())
             {
-                host.Grid.Units = units;
-                List<int> updatedRows = new List<int>();
-                host.Source.CellDataUpdated += (sender, e) => updatedRows.Add(e.Row.Index);
-                // As the holes grid: empty cells cannot be activated, so they are not edited.
-                host.Grid.BeforeCellActivate += (sender, e) => e.Cancel = e.Cell.Value == DBNull.Value;
+                // Two round holes, whose slot cells are empty, and the slot.
+                pane.Grid.Selected.Rows.AddRange(new[] { pane.Grid.Rows[0], pane.Grid.Rows[1], pane.Grid.Rows[2] });
+                double roundSlotLength = pane.Holes[0].SlotLength;
 
-                host.Grid.Selected.Rows.AddRange(new[] { host.Grid.Rows[0], host.Grid.Rows[1], host.Grid.Rows[2] });
-                AnswerBatchUpdate("SlotLength", typed);
-                host.Grid.BatchUpdate();
+                AnswerBatchUpdate("Slot length", "75");
+                pane.Grid.BatchUpdate();
 
-                Assert.Equal(new[] { 0, 1 }, updatedRows);
-                Assert.Equal(expectedMillimetres, ((Length)host.Source.Rows[0]["SlotLength"]).Millimeters, 6);
-                Assert.Equal(expectedMillimetres, ((Length)host.Source.Rows[1]["SlotLength"]).Millimeters, 6);
-                Assert.Equal(DBNull.Value, host.Source.Rows[2]["SlotLength"]);
-                Assert.Equal(50.0, ((Length)host.Source.Rows[3]["SlotLength"]).Millimeters);
+                Assert.Equal(75.0, pane.Holes[2].SlotLength, 6);
+                Assert.Equal(new[] { roundSlotLength, roundSlotLength }, pane.Holes.Take(2).Select(h => h.SlotLength).ToArray());
             }
         }
 
         [Fact]
         public void BatchUpdateRefusesTextThatIsNotALength()
         {
-            using (GridHost host = new GridHost())
+            using (Pane pane = new Pane())
             {
-                List<int> updatedRows = new List<int>();
-                host.Source.CellDataUpdated += (sender, e) => updatedRows.Add(e.Row.Index);
-                host.Grid.Selected.Rows.AddRange(new[] { host.Grid.Rows[0] });
+                pane.Grid.Selected.Rows.AddRange(new[] { pane.Grid.Rows[0] });
 
                 bool stayedOpen = false;
-                AnswerBatchUpdate("SlotLength", "abc", form =>
+                AnswerBatchUpdate("Diameter", "wide", dialog =>
                 {
-                    stayedOpen = form.Visible && form.DialogResult == DialogResult.None;
-                    form.Close();
+                    stayedOpen = dialog.Visible && dialog.DialogResult == DialogResult.None;
+                    dialog.Close();
                 });
-                host.Grid.BatchUpdate();
+                pane.Grid.BatchUpdate();
 
                 Assert.True(stayedOpen);
-                Assert.Empty(updatedRows);
+                Assert.Equal(22.0, (double)pane.Holes[0].Diameter, 6);
+            }
+        }
+
+        [Theory]
+        [InlineData(false, "Hole type")]
+        [InlineData(true, "HoleType")]
+        public void HeadersAreLocalisedUnlessAHandlerSkipsIt(bool skip, string expected)
+        {
+            using (Form form = new Form())
+            {
+                ACUltraGrid grid = new ACUltraGrid { GridTranslate = true };
+                form.Controls.Add(grid);
+                grid.BeforeColumnHeaderLocalisation += (sender, e) => e.SkipLocalisation = skip;
+                UltraDataSource source = new UltraDataSource();
+                source.Band.Columns.Add("HoleType", typeof(int));
+                grid.DataSource = source;
+
+                Assert.Equal(expected, grid.DisplayLayout.Bands[0].Columns["HoleType"].Header.Caption);
             }
         }
 
@@ -147,11 +170,23 @@ namespace TALLENEX.Applications.Cam.Tests
             return box.SelectionColor.ToArgb();
         }
 
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in AllControls(child))
+                {
+                    yield return grandChild;
+                }
+            }
+        }
+
         /// <summary>
         /// Answers the batch update dialog once it is open: picks the column, types the value and
-        /// takes OK; then runs afterOk (which must close the dialog if OK did not).
+        /// takes OK; then runs afterOk, which must close the dialog if OK did not.
         /// </summary>
-        private static void AnswerBatchUpdate(string columnKey, string value, Action<Form> afterOk = null)
+        private static void AnswerBatchUpdate(string column, string value, Action<Form> afterOk = null)
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
@@ -162,7 +197,7 @@ namespace TALLENEX.Applications.Cam.Tests
                 timer.Stop();
                 timer.Dispose();
                 ComboBox columns = dialog.Controls.OfType<ComboBox>().First();
-                columns.SelectedIndex = columns.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf(columnKey);
+                columns.SelectedIndex = columns.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf(column);
                 dialog.Controls.OfType<TextBox>().Single(t => t.Visible).Text = value;
                 ((Button)dialog.AcceptButton).PerformClick();
                 if (afterOk != null)
@@ -173,53 +208,51 @@ namespace TALLENEX.Applications.Cam.Tests
             timer.Start();
         }
 
-        /// <summary>
-        /// A shown form holding an ACUltraGrid bound to an UltraDataSource as the holes grid is:
-        /// rows (Kind, HoleType, Diameter, SlotLength) = (Regular, 1, 1000mm, 20mm),
-        /// (Slot, 2, 18mm, 50mm), (Regular, 3, 22mm, empty), (Slot, 4, 18mm, 50mm).
-        /// </summary>
-        private sealed class GridHost : IDisposable
+        private static string DataFile(string name)
         {
-            private readonly Form mForm = new Form();
-
-            public GridHost()
+            for (DirectoryInfo folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); folder != null; folder = folder.Parent)
             {
-                Grid = new ACUltraGrid { Dock = DockStyle.Fill };
-                mForm.Controls.Add(Grid);
-                mForm.Show();
-                Bind();
+                string path = Path.Combine(folder.FullName, "tests", "data", name);
+                if (File.Exists(path))
+                {
+                    return path;
+                }
             }
 
-            public ACUltraGrid Grid { get; private set; }
+            throw new FileNotFoundException(name);
+        }
 
-            public UltraDataSource Source { get; private set; }
+        /// <summary>
+        /// A shown form holding the panes (behind the licence check, as CamForm holds them) with
+        /// beam.nc1 loaded: six holes, the third a slot.
+        /// </summary>
+        private sealed class Pane : IDisposable
+        {
+            private readonly Form mForm = new Form { Size = new Size(1200, 800) };
 
-            public void Bind()
+            public Pane()
             {
-                Source = new UltraDataSource();
-                Source.Band.Columns.Add("Kind", typeof(Kind));
-                Source.Band.Columns.Add("HoleType", typeof(int));
-                Source.Band.Columns.Add("Diameter", typeof(Length));
-                Source.Band.Columns.Add("SlotLength", typeof(Length));
-                AddRow(Kind.Regular, 1, 1000, 20);
-                AddRow(Kind.Slot, 2, 18, 50);
-                AddRow(Kind.Regular, 3, 22, null);
-                AddRow(Kind.Slot, 4, 18, 50);
-                Grid.DataSource = Source;
+                Container = new CamContainerControl { Dock = DockStyle.Fill };
+                mForm.Controls.Add(Container);
+                mForm.Show();
+                Container.CamControl.LoadCamFile(DataFile("beam.nc1"));
+            }
+
+            public CamContainerControl Container { get; private set; }
+
+            public ACUltraGrid Grid
+            {
+                get { return Container.HolesViewControl.Grid; }
+            }
+
+            public List<HoleView> Holes
+            {
+                get { return Container.CamControl.PieceView.Holes; }
             }
 
             public void Dispose()
             {
                 mForm.Dispose();
-            }
-
-            private void AddRow(Kind kind, int holeType, double diameter, double? slotLength)
-            {
-                UltraDataRow row = Source.Rows.Add();
-                row["Kind"] = kind;
-                row["HoleType"] = holeType;
-                row["Diameter"] = (Length)diameter;
-                row["SlotLength"] = slotLength.HasValue ? (object)(Length)slotLength.Value : DBNull.Value;
             }
         }
 
