@@ -18,6 +18,11 @@ namespace TALLENEX.Applications.Cam.Controls
     /// </summary>
     public class ChopExtendControl : BaseControl
     {
+        /// <summary>
+        /// The height of a row of the pane, in pixels.
+        /// </summary>
+        private const int RowHeight = 27;
+
         #region Fields
 
         /// <summary>
@@ -221,20 +226,23 @@ namespace TALLENEX.Applications.Cam.Controls
         /// </summary>
         private GroupBox CreateEndGroup(string name, string caption, TextBox originTextBox, TextBox distanceTextBox, CheckBox shiftCheckBox)
         {
+            // Fixed row heights: three rows of one text box each, under the group's caption.
             GroupBox groupBox = new GroupBox();
             groupBox.Name = name;
             groupBox.Text = caption;
-            groupBox.Dock = DockStyle.Fill;
-            groupBox.AutoSize = true;
-            groupBox.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+            groupBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            groupBox.Height = 3 * RowHeight + 24;
 
             TableLayoutPanel panel = new TableLayoutPanel();
             panel.Dock = DockStyle.Fill;
-            panel.AutoSize = true;
-            panel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             panel.ColumnCount = 2;
+            panel.RowCount = 3;
             panel.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             panel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+            for (int i = 0; i < 3; i++)
+            {
+                panel.RowStyles.Add(new RowStyle(SizeType.Absolute, RowHeight));
+            }
 
             panel.Controls.Add(CreateLabel("Origin"), 0, 0);
             panel.Controls.Add(originTextBox, 1, 0);
@@ -307,12 +315,17 @@ namespace TALLENEX.Applications.Cam.Controls
             // 
             this.mLayoutPanel.Name = "mLayoutPanel";
             this.mLayoutPanel.Dock = DockStyle.Top;
-            this.mLayoutPanel.AutoSize = true;
-            this.mLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.mLayoutPanel.Padding = new Padding(3);
             this.mLayoutPanel.ColumnCount = 2;
+            this.mLayoutPanel.RowCount = 5;
             this.mLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             this.mLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+            this.mLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, RowHeight));
+            this.mLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, RowHeight));
+            this.mLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, this.mLeftGroupBox.Height + 6));
+            this.mLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, this.mRightGroupBox.Height + 6));
+            this.mLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, RowHeight));
+            this.mLayoutPanel.Height = 3 * RowHeight + this.mLeftGroupBox.Height + this.mRightGroupBox.Height + 12 + 6;
             this.mLayoutPanel.Controls.Add(this.mDirectionLabel, 0, 0);
             this.mLayoutPanel.Controls.Add(this.mDirectionComboBox, 1, 0);
             this.mLayoutPanel.Controls.Add(this.mLockOriginsCheckBox, 0, 1);

@@ -101,12 +101,26 @@ namespace TALLENEX.Shared.Controls.BaseControls
 
         #endregion
 
-        #region Internal members
+        #region Protected overrides
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Office2007ColorTable.ColorSchemeChanged -= Office2007ColorTable_ColorSchemeChanged;
+            }
+
+            base.Dispose(disposing);
+        }
+
+        #endregion
+
+        #region Private methods
 
         /// <summary>
         /// The background colour of a style; the scheme's colour for <see cref="BackgroundStyle.Office2007"/>.
         /// </summary>
-        internal static Color BackgroundColour(BackgroundStyle style)
+        private static Color BackgroundColour(BackgroundStyle style)
         {
             switch (style)
             {
@@ -131,24 +145,6 @@ namespace TALLENEX.Shared.Controls.BaseControls
                     return SystemColors.Control;
             }
         }
-
-        #endregion
-
-        #region Protected overrides
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                Office2007ColorTable.ColorSchemeChanged -= Office2007ColorTable_ColorSchemeChanged;
-            }
-
-            base.Dispose(disposing);
-        }
-
-        #endregion
-
-        #region Private methods
 
         private void ApplyBackground()
         {
