@@ -1,8 +1,12 @@
 namespace TALLENEX.Applications.Cam.Tests
 {
     using System;
+    using System.Collections.Generic;
+    using System.Drawing;
     using System.IO;
     using System.Linq;
+    using System.Windows.Forms;
+    using Infragistics.Win.UltraWinTabControl;
     using TALLENEX.Applications.Cam.Controls;
     using TALLENEX.Shared.Geometry;
     using TALLENEX.Shared.Graphics3D;
@@ -10,7 +14,7 @@ namespace TALLENEX.Applications.Cam.Tests
 
     /// <summary>
     /// The 3D view's solids: CamSolids builds a piece's plates and holes through Solid3D and the
-    /// solid-modelling kernel, and rebuilds them after an edit.
+    /// solid-modelling kernel, and rebuilds them after an edit; the 3D tab draws them.
     /// </summary>
     public class SolidsTests
     {
@@ -83,6 +87,54 @@ namespace TALLENEX.Applications.Cam.Tests
 
             solids.DisposeNativeMemory();
             Assert.Equal(holes - 1, solids.RenderableSolidsHoles.Count);
+        }
+    
+        [Fact]
+        public void SwitchingToThe3DTabDrawsThePiece()
+        {
+            using (Form form = new Form { Size = new Size(1000, 700) })
+            {
+                CamContainerControl container = new CamContainerControl { Dock = DockStyle.Fill };
+                form.Controls.Add(container);
+                form.Show();
+                container.CamControl.LoadCamFile(DataFile("beam.nc1"));
+
+                UltraTabControl tabs = Find<UltraTabControl>(container).Single();
+                tabs.Tabs.Single(x => x.Key == "3D").Button.PerformClick();
+                Assert.True(container.Is3DViewActive);
+
+                View3DControl view = Find<View3DControl>(container).Single(x => x.Parent is UltraTabPageControl);
+                using (Bitmap image = new Bitmap(view.Width, view.Height))
+                {
+                    view.DrawToBitmap(image, new Rectangle(Point.Empty, image.Size));
+                    // The plates' black edges lie over the blue background.
+                    int dark = 0;
+                    for (int x = 0; x < image.Width; x++)
+                    {
+                        for (int y = 0; y < image.Height; y++)
+                        {
+                            Color c = image.GetPixel(x, y);
+                            dark += (c.R < 60 && c.G < 60 && c.B < 60) ? 1 : 0;
+                        }
+                    }
+                    Assert.True(dark > 100);
+                }
+            }
+        }
+
+        private static IEnumerable<T> Find<T>(Control parent) where T : Control
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is T)
+                {
+                    yield return (T)child;
+                }
+                foreach (T found in Find<T>(child))
+                {
+                    yield return found;
+                }
+            }
         }
     }
 }

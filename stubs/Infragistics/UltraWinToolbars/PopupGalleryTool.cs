@@ -176,7 +176,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 if (image != null)
                 {
                     entryItem.Image = image;
-                    if (gallery.ItemStyle == ItemStyle.ImageOnly)
+                    if (gallery.ItemStyle == ItemStyle.ImageOnly && !IsBlank(image))
                     {
                         entryItem.DisplayStyle = ToolStripItemDisplayStyle.Image;
                     }

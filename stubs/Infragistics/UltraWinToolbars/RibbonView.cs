@@ -293,6 +293,8 @@ namespace Infragistics.Win.UltraWinToolbars
                 int width = 0;
                 foreach (ToolStrip strip in column)
                 {
+                    // The strip measures its items' images only once it has laid them out.
+                    strip.PerformLayout();
                     bool shown = strip.Items.Cast<ToolStripItem>().Any(i => i.Available);
                     strip.Visible = shown;
                     if (shown)

@@ -253,7 +253,7 @@ namespace Infragistics.Win.UltraWinToolbars
                     break;
                 case ToolPlace.RibbonImageOnly:
                 case ToolPlace.QuickAccess:
-                    item.DisplayStyle = image != null ? ToolStripItemDisplayStyle.Image : ToolStripItemDisplayStyle.Text;
+                    item.DisplayStyle = IsBlank(image) ? ToolStripItemDisplayStyle.Text : ToolStripItemDisplayStyle.Image;
                     break;
                 default:
                     item.DisplayStyle = image != null ? ToolStripItemDisplayStyle.ImageAndText : ToolStripItemDisplayStyle.Text;
@@ -272,6 +272,32 @@ namespace Infragistics.Win.UltraWinToolbars
             {
                 manager.RaiseToolClick(this);
             }
+        }
+
+        /// <summary>
+        /// Whether the image shows nothing: none, or a bitmap with no pixel that is not fully
+        /// transparent (a blank placeholder). An image-only tool shows its caption instead.
+        /// </summary>
+        internal static bool IsBlank(Image image)
+        {
+            Bitmap bitmap = image as Bitmap;
+            if (bitmap == null)
+            {
+                return image == null;
+            }
+
+            for (int y = 0; y < bitmap.Height; y++)
+            {
+                for (int x = 0; x < bitmap.Width; x++)
+                {
+                    if (bitmap.GetPixel(x, y).A != 0)
+                    {
+                        return false;
+                    }
+                }
+            }
+
+            return true;
         }
 
         /// <summary>
