@@ -480,6 +480,8 @@ namespace TALLENEX.Applications.Cam
             {
                 pv.FaceType = FaceTypeFunctions.GetSharedFaceType(pv.FaceType);
                 pv.OriginMarker = oldMarkers[pv.FaceType];
+                // The bands where the other plates meet the face follow its new face type.
+                pv.ConstructProfileInternalLines(mOriginalPiece.Section, mShapeType, mRootRadius);
             }
 
             RefreshLayout();
@@ -562,6 +564,7 @@ namespace TALLENEX.Applications.Cam
                     pv.FaceType = FaceTypeFunctions.GetSharedFaceType(pv.FaceType);
                     pv.OriginMarker = oldMarkers[pv.FaceType];
                 }
+                pv.ConstructProfileInternalLines(mOriginalPiece.Section, mShapeType, mRootRadius);
             }
 
             RefreshLayout();
@@ -638,6 +641,7 @@ namespace TALLENEX.Applications.Cam
                     pv.FaceType = FaceTypeFunctions.GetSharedFaceType(pv.FaceType);
                     pv.OriginMarker = oldMarkers[pv.FaceType];
                 }
+                pv.ConstructProfileInternalLines(mOriginalPiece.Section, mShapeType, mRootRadius);
             }
 
             RefreshLayout();

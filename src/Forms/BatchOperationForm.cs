@@ -7,7 +7,6 @@ namespace TALLENEX.Applications.Cam.Forms
     using System.Linq;
     using System.Reflection;
     using System.Windows.Forms;
-    using Infragistics.Win;
     using TALLENEX.Applications.Cam.BatchProcessing;
     using TALLENEX.Shared.Controls;
     using TALLENEX.Shared.Controls.Forms;

@@ -7,7 +7,6 @@ namespace TALLENEX.Applications.Cam.Forms
     using System.Windows.Forms;
     using TALLENEX.Applications.Cam.BatchProcessing;
     using TALLENEX.Shared.Controls.Forms;
-    using TALLENEX.Shared.StruCad;
 
     /// <summary>
     /// Batch processing from the window: the files to convert (.nc1, .nc and .cam), the format
