@@ -1136,6 +1136,8 @@ namespace TALLENEX.Applications.Cam
             if (CamParent.HolesViewControl != null)
             {
                 CamParent.HolesViewControl.SetSelectAllToolEnabled(true);
+                // Cancel removes or restores holes without telling the grid, so it is listed anew.
+                CamParent.HolesViewControl.PopulateGrid();
             }
 
             CamParent.Invalidate2DAndFlagSolidsForRegeneration();

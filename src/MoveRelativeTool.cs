@@ -68,7 +68,8 @@ namespace TALLENEX.Applications.Cam
                 }
                 else
                 {
-                    FinalizeMove();
+                    // The move is applied for good (not as a preview), so it is one undo step.
+                    DoMove(mSnapPoint - mReferencePoint.Value);
                 }
 
                 // Start positions are recorded after the first click, so every preview offset is

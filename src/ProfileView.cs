@@ -1920,8 +1920,7 @@ namespace TALLENEX.Applications.Cam
                     Region g = graphics.Clip;
                     // The outline clip is intersected with the existing clip rather than replacing
                     // it, and the caller's clip is restored afterwards.
-                    clipRegion.Intersect(g);
-                    graphics.Clip = clipRegion;
+                    graphics.ClipToPath(clipPath);
 
                     using (Pen limitPen = new Pen(Color.White))
                     {
@@ -2187,8 +2186,7 @@ namespace TALLENEX.Applications.Cam
                 {
                     using (Region r2 = new Region(gp))
                     {
-                        r2.Intersect(originalClip);
-                        graphics.Clip = r2;
+                        graphics.ClipToPath(gp);
 
 
 

@@ -54,6 +54,23 @@ namespace TALLENEX.Shared.Controls
         [DefaultValue(false)]
         public bool EnableTabStops { get; set; }
 
+        /// <summary>
+        /// The attributes a property must carry to be listed. Setting them lists the properties
+        /// anew at once, as the Windows grid does; Mono's grid would keep the old list until the
+        /// next refresh.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public new AttributeCollection BrowsableAttributes
+        {
+            get { return base.BrowsableAttributes; }
+            set
+            {
+                base.BrowsableAttributes = value;
+                Refresh();
+            }
+        }
+
         #endregion
 
         #region Public methods
@@ -79,6 +96,32 @@ namespace TALLENEX.Shared.Controls
             foreach (GridItem item in Descendants(root, false))
             {
                 yield return item;
+            }
+        }
+
+        /// <summary>
+        /// Lists the properties anew, keeping the items that were expanded expanded and the
+        /// selected item selected, as the Windows grid does (Mono's grid collapses them all and
+        /// selects the first). Items are matched by the labels on their path from the root.
+        /// </summary>
+        public override void Refresh()
+        {
+            List<string> expanded = EnumerateAllItems().Where(i => i.Expandable && i.Expanded).Select(LabelPath).ToList();
+            string selected = SelectedGridItem != null && SelectedGridItem.Parent != null ? LabelPath(SelectedGridItem) : null;
+
+            base.Refresh();
+
+            foreach (GridItem item in EnumerateAllItems().ToList())
+            {
+                string path = LabelPath(item);
+                if (item.Expandable && !item.Expanded && expanded.Contains(path))
+                {
+                    item.Expanded = true;
+                }
+                if (path == selected && item != SelectedGridItem)
+                {
+                    item.Select();
+                }
             }
         }
 
@@ -114,6 +157,19 @@ namespace TALLENEX.Shared.Controls
         #endregion
 
         #region Private methods
+
+        /// <summary>
+        /// The labels from the root down to the item, e.g. "Hole arrays/Hole array[001]".
+        /// </summary>
+        private static string LabelPath(GridItem item)
+        {
+            string path = item.Label;
+            for (GridItem parent = item.Parent; parent != null && parent.Parent != null; parent = parent.Parent)
+            {
+                path = parent.Label + "/" + path;
+            }
+            return path;
+        }
 
         /// <summary>
         /// The items below the item, depth first in the order shown; with onlyShown, only those
