@@ -297,12 +297,13 @@ namespace TALLENEX.Applications.Cam.Controls
 
         public void LoadCamFile(string filename)
         {
-            // The name is recorded before loading, so it changes even when the load returns null.
-            // In that case no change event is raised.
-            mLoadedFileName = filename;
-            this.PieceView = PieceView.LoadCamFile(filename, this.ViewOnlyMode, true);
-            if (this.PieceView != null)
+            // A file that fails to load leaves the loaded piece and its name as they were, so
+            // the panes and tools that show them stay true.
+            PieceView pieceView = PieceView.LoadCamFile(filename, this.ViewOnlyMode, true);
+            if (pieceView != null)
             {
+                mLoadedFileName = filename;
+                this.PieceView = pieceView;
                 OnCamFileChanged();
             }
         }
@@ -1527,7 +1528,9 @@ namespace TALLENEX.Applications.Cam.Controls
 
         public bool Undo()
         {
-            if (mUndoManager == null)
+            // The chop/extend tool rebuilds the piece from its own snapshot, which a state
+            // restored under it would lose, so undo and redo wait until it is closed.
+            if (mUndoManager == null || mActiveUserTool is ChopExtendTool)
                 return false;
             // Only a successful undo or redo refreshes the view and flags solids for rebuilding.
             bool result = mUndoManager.Undo();
@@ -1541,7 +1544,7 @@ namespace TALLENEX.Applications.Cam.Controls
 
         public bool Redo()
         {
-            if (mUndoManager == null)
+            if (mUndoManager == null || mActiveUserTool is ChopExtendTool)
                 return false;
             bool result = mUndoManager.Redo();
             if (result)
@@ -2054,6 +2057,13 @@ namespace TALLENEX.Applications.Cam.Controls
                             popupMenu.Tools["DeleteMeasurement"].InstanceProps.Visible = DefaultableBoolean.True;
                         }
                     }
+                    else
+                    {
+                        // The selected holes and scribes can be moved, mirrored or turned within
+                        // their faces.
+                        foreach (string key in new[] { "MoveRelative", "MirrorVertically", "MirrorHorizontally", "Rotate180" })
+                            popupMenu.Tools[key].InstanceProps.Visible = DefaultableBoolean.True;
+                    }
                 }
                 else if (mActiveUserTool is MeasureTool)
                 {
@@ -2129,21 +2139,24 @@ namespace TALLENEX.Applications.Cam.Controls
         {
             if (e.Control)
             {
+                // Through the container when there is one, as the Undo and Redo buttons go, so
+                // that its panes show the piece restored.
+                CamContainerControl container = (this.Parent != null && this.Parent.Parent != null) ? this.Parent.Parent.Parent as CamContainerControl : null;
                 if (e.KeyCode == Keys.Z)
                 {
                     // Ctrl+Shift+Z and Ctrl+Y both redo.
                     if (e.Shift)
                     {
-                        Redo();
+                        if (container != null) container.Redo(); else Redo();
                     }
                     else
                     {
-                        Undo();
+                        if (container != null) container.Undo(); else Undo();
                     }
                 }
                 else if (e.KeyCode == Keys.Y)
                 {
-                    Redo();
+                    if (container != null) container.Redo(); else Redo();
                 }
             }
             else

@@ -1189,7 +1189,7 @@ namespace TALLENEX.Applications.Cam.Forms
         public void BatchPrintCamFiles(List<string> camFiles)
         {
             // The printer is chosen once and reused for every file. Missing files and files that
-            // leave no PieceView are skipped, and the last file printed stays loaded in the form.
+            // fail to load are skipped, and the last file printed stays loaded in the form.
             PrintDialog pd = new PrintDialog();
             // The document is there only so the dialog has something to configure; printing goes
             // through QuickPrint with the chosen settings.
@@ -1204,7 +1204,7 @@ namespace TALLENEX.Applications.Cam.Forms
                         continue;
 
                     LoadCamFile(file);
-                    if (mCamContainerControl.CamControl.PieceView == null)
+                    if (mCamContainerControl.CamControl.LoadedFileName != file)
                         continue;
 
                     mCamContainerControl.CamControl.QuickPrint(pd.PrinterSettings);

@@ -208,54 +208,6 @@ namespace TALLENEX.Applications.Cam.Tests
             timer.Start();
         }
 
-        private static string DataFile(string name)
-        {
-            for (DirectoryInfo folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); folder != null; folder = folder.Parent)
-            {
-                string path = Path.Combine(folder.FullName, "tests", "data", name);
-                if (File.Exists(path))
-                {
-                    return path;
-                }
-            }
-
-            throw new FileNotFoundException(name);
-        }
-
-        /// <summary>
-        /// A shown form holding the panes (behind the licence check, as CamForm holds them) with
-        /// beam.nc1 loaded: six holes, the third a slot.
-        /// </summary>
-        private sealed class Pane : IDisposable
-        {
-            private readonly Form mForm = new Form { Size = new Size(1200, 800) };
-
-            public Pane()
-            {
-                Container = new CamContainerControl { Dock = DockStyle.Fill };
-                mForm.Controls.Add(Container);
-                mForm.Show();
-                Container.CamControl.LoadCamFile(DataFile("beam.nc1"));
-            }
-
-            public CamContainerControl Container { get; private set; }
-
-            public ACUltraGrid Grid
-            {
-                get { return Container.HolesViewControl.Grid; }
-            }
-
-            public List<HoleView> Holes
-            {
-                get { return Container.CamControl.PieceView.Holes; }
-            }
-
-            public void Dispose()
-            {
-                mForm.Dispose();
-            }
-        }
-
         #endregion
     }
 }

@@ -26,6 +26,24 @@ namespace Infragistics.Win.Printing
         }
 
         /// <summary>
+        /// Mono's preview controller makes each page image the paper's size as it stands, which
+        /// would draw a landscape page on an upright image and cut it off: for a preview, a
+        /// landscape page is given as the paper turned instead.
+        /// </summary>
+        protected override void OnQueryPageSettings(QueryPageSettingsEventArgs e)
+        {
+            base.OnQueryPageSettings(e);
+            if (e.PageSettings.Landscape && PrintController != null && PrintController.IsPreview)
+            {
+                PageSettings turned = (PageSettings)e.PageSettings.Clone();
+                PaperSize paper = turned.PaperSize;
+                turned.PaperSize = new PaperSize(paper.PaperName, paper.Height, paper.Width);
+                turned.Landscape = false;
+                e.PageSettings = turned;
+            }
+        }
+
+        /// <summary>
         /// Draws the body of the page inside <see cref="PrintPageEventArgs.MarginBounds"/>. The
         /// document itself has no body of its own; derived documents draw theirs and call this
         /// base last.

@@ -549,6 +549,9 @@ namespace Infragistics.Win.UltraWinGrid
                 mView.AllowUserToResizeRows = settings.RowSizing != RowSizing.Fixed;
                 mView.AllowUserToOrderColumns = settings.AllowColSwapping != AllowColSwapping.NotAllowed;
                 mView.AutoSizeColumnsMode = mLayout.AutoFitStyle == AutoFitStyle.ResizeAllColumns ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
+                // Columns that fill the width need no horizontal bar; with one, a grid whose rows
+                // just fit would show and hide its bars on every paint.
+                mView.ScrollBars = mLayout.AutoFitStyle == AutoFitStyle.ResizeAllColumns ? ScrollBars.Vertical : ScrollBars.Both;
 
                 bool rowsSelectable = settings.SelectTypeRow != SelectType.None;
                 DataGridViewSelectionMode mode = rowsSelectable ? DataGridViewSelectionMode.RowHeaderSelect : DataGridViewSelectionMode.CellSelect;

@@ -21,6 +21,8 @@ namespace Infragistics.Win.UltraWinStatusBar
         {
             mPanels = new UltraStatusPanelsCollection(this);
             SizingGrip = false;
+            // Keeps its height while its panels are empty, as a status bar does.
+            AutoSize = false;
         }
 
         public UltraStatusPanelsCollection Panels

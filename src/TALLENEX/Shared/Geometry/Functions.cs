@@ -336,18 +336,14 @@ namespace TALLENEX.Shared.Geometry
             Vector2[] cornersB = GetRotatedCorners(b, angleB);
 
             // Separating axis test: two convex shapes are apart exactly when their projections
-            // onto one of the side normals do not overlap.
-            foreach (Vector2[] shape in new[] { cornersA, cornersB })
+            // onto one of the side normals do not overlap. The normals are taken from the turns,
+            // not from the sides, so that a rectangle of no width or height (a clicked point, a
+            // text not drawn yet) is still tested along both.
+            foreach (double angle in new[] { angleA, angleB })
             {
-                for (int i = 0; i < 4; i++)
+                Matrix2 rotation = Matrix2.Rotation(angle);
+                foreach (Vector2 axis in new[] { rotation * new Vector2(1.0, 0.0), rotation * new Vector2(0.0, 1.0) })
                 {
-                    Vector2 side = shape[(i + 1) % 4] - shape[i];
-                    Vector2 axis = new Vector2(-side.Y, side.X);
-                    if (axis.LengthSquared() == 0.0)
-                    {
-                        continue;
-                    }
-
                     double minA, maxA, minB, maxB;
                     Project(cornersA, axis, out minA, out maxA);
                     Project(cornersB, axis, out minB, out maxB);
