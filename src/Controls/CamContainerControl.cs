@@ -1208,7 +1208,7 @@ namespace TALLENEX.Applications.Cam.Controls
 					mCamControl.PieceView.Debug_OnToggleButton(mCamControl);
 					// Panels are only refreshed when the control three parents up is itself a
 					// CamContainerControl; otherwise only the toggle runs.
-					CamContainerControl camContainerControl = this.Parent.Parent.Parent as CamContainerControl;
+					CamContainerControl camContainerControl = (this.Parent != null && this.Parent.Parent != null) ? this.Parent.Parent.Parent as CamContainerControl : null;
 					if (camContainerControl != null)
 					{
 						camContainerControl.HolesViewControl.PopulateGrid();

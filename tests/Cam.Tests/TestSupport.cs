@@ -111,6 +111,23 @@ namespace TALLENEX.Applications.Cam.Tests
         }
 
         /// <summary>
+        /// Clicks the entry showing the tool subKey in the submenu of the entry showing the tool
+        /// key, on the control's context menu at the point; both entries must show.
+        /// </summary>
+        public static void ClickContextMenu(Control control, Point point, string key, string subKey)
+        {
+            UltraToolbarsManager manager = ToolbarsManager(control);
+            string caption = manager.Tools[key].CaptionResolved;
+            string subCaption = manager.Tools[subKey].CaptionResolved;
+            RightClick(control, point, items =>
+            {
+                ToolStripDropDownItem entry = (ToolStripDropDownItem)items.Single(i => i.Text == caption);
+                entry.ShowDropDown();
+                entry.DropDownItems.Cast<ToolStripItem>().Single(i => i.Available && i.Text == subCaption).PerformClick();
+            });
+        }
+
+        /// <summary>
         /// Raises one of the control's event handlers (OnMouseDown, OnDragDrop...) as Windows
         /// Forms does on input.
         /// </summary>
@@ -161,14 +178,16 @@ namespace TALLENEX.Applications.Cam.Tests
         }
 
         /// <summary>
-        /// Gives the property of the name a value in the property grid as the user does: the
-        /// object shown takes the value, then the grid raises PropertyValueChanged.
+        /// Gives the property of the name (an element of an array property by its label, "[1]")
+        /// a value in the property grid as the user does: the object shown (or the array) takes
+        /// the value, then the grid raises PropertyValueChanged.
         /// </summary>
         public static void EditProperty(ACPropertyGrid grid, string name, object value)
         {
-            GridItem item = grid.EnumerateAllItems().Single(i => i.PropertyDescriptor != null && i.PropertyDescriptor.Name == name);
+            GridItem item = grid.EnumerateAllItems().Single(i => i.PropertyDescriptor != null && (i.PropertyDescriptor.Name == name || i.Label == name));
+            object owner = item.Parent.GridItemType == GridItemType.Property ? item.Parent.Value : grid.SelectedObject;
             object old = item.Value;
-            item.PropertyDescriptor.SetValue(grid.SelectedObject, value);
+            item.PropertyDescriptor.SetValue(owner, value);
             typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(item, old) });
         }
@@ -201,13 +220,14 @@ namespace TALLENEX.Applications.Cam.Tests
 
     /// <summary>
     /// Answers the next modal dialog of a type (MessageBoxForm for a message box) once it
-    /// shows, with its button of a text (or by closing it), until disposed.
+    /// shows, with its button of a text (or by closing it), until disposed; fill, when given,
+    /// first fills in the dialog.
     /// </summary>
     internal sealed class DialogAnswer : IDisposable
     {
         private readonly Timer mTimer = new Timer { Interval = 50 };
 
-        public DialogAnswer(string typeName, string button)
+        public DialogAnswer(string typeName, string button, Action<Form> fill = null)
         {
             mTimer.Tick += (sender, e) =>
             {
@@ -216,6 +236,11 @@ namespace TALLENEX.Applications.Cam.Tests
 
                 mTimer.Stop();
                 Caption = dialog.Text;
+                if (fill != null)
+                {
+                    fill(dialog);
+                }
+
                 Button answer = TestSupport.AllControls(dialog).OfType<Button>().FirstOrDefault(b => b.Text == button);
                 if (answer != null)
                 {
