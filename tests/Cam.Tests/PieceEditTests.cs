@@ -19,7 +19,8 @@ namespace TALLENEX.Applications.Cam.Tests
     /// holds them, the tools selected as the ribbon selects them, the mouse and keys given to the
     /// 2D view, and the panes (cope editor, chop/extend, properties) edited as the user edits
     /// them. Saving over the loaded file and saving as, the cope editor and its batch operation,
-    /// skew cuts, the header, chop/extend, the whole-piece turns and undo/redo.
+    /// skew cuts, the header, chop/extend, the whole-piece turns, undo/redo and the 3D view's
+    /// debug toggle (which the limited version has too, so it is tried in the main window).
     /// </summary>
     public class PieceEditTests
     {
@@ -230,6 +231,30 @@ namespace TALLENEX.Applications.Cam.Tests
                 Assert.Equal(200 * Math.Tan(20 * Math.PI / 180), FaceStart(piece, FaceType.WebFront, 200), 6);
                 Assert.Equal(0, FaceStart(piece, FaceType.WebFront, 0), 6);
                 Assert.Equal(20.0, ((DstvProperties)grid.SelectedObject).SkewCutAngleWebStart, 6);
+            }
+        }
+
+        /// <summary>
+        /// A skew angle on a square end first asks whether to replace the end's cut: OK mitres
+        /// the end, Cancel leaves it square; an angle beyond ±89° is refused with a message. What
+        /// was refused goes back in the grid.
+        /// </summary>
+        [Theory]
+        [InlineData(30.0, "OK", 30.0)]
+        [InlineData(30.0, "Cancel", 0.0)]
+        [InlineData(95.0, "OK", 0.0)]
+        public void ASkewOnASquareEndReplacesItsCutOnlyWhenAllowed(double angle, string answer, double result)
+        {
+            using (Pane pane = new Pane())
+            using (new DialogAnswer("MessageBoxForm", answer))
+            {
+                PieceView piece = pane.Container.CamControl.PieceView;
+                ACPropertyGrid grid = PropertyGrid(pane);
+                TestSupport.EditProperty(grid, "SkewCutAngleWebStart", angle);
+
+                Assert.Equal(result, ((DstvProperties)grid.SelectedObject).SkewCutAngleWebStart, 6);
+                Assert.Equal(result == 0 ? string.Empty : "Left:EndMitre", Cuts(piece));
+                Assert.Equal(300 * Math.Tan(result * Math.PI / 180), FaceStart(piece, FaceType.WebFront, 300), 6);
             }
         }
 
