@@ -1681,6 +1681,51 @@ namespace TALLENEX.Applications.Cam {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Direction.
+        /// </summary>
+        internal static string ChopExtendDirectionCaption {
+            get {
+                return ResourceManager.GetString("ChopExtendDirectionCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Distance.
+        /// </summary>
+        internal static string ChopExtendDistanceCaption {
+            get {
+                return ResourceManager.GetString("ChopExtendDistanceCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Lock origins to centre.
+        /// </summary>
+        internal static string ChopExtendLockOriginsCaption {
+            get {
+                return ResourceManager.GetString("ChopExtendLockOriginsCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Origin.
+        /// </summary>
+        internal static string ChopExtendOriginCaption {
+            get {
+                return ResourceManager.GetString("ChopExtendOriginCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Shift features.
+        /// </summary>
+        internal static string ChopExtendShiftFeaturesCaption {
+            get {
+                return ResourceManager.GetString("ChopExtendShiftFeaturesCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to X.
         /// </summary>
         internal static string XValueCaption {

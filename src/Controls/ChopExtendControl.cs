@@ -244,11 +244,11 @@ namespace TALLENEX.Applications.Cam.Controls
                 panel.RowStyles.Add(new RowStyle(SizeType.Absolute, RowHeight));
             }
 
-            panel.Controls.Add(CreateLabel("Origin"), 0, 0);
+            panel.Controls.Add(CreateLabel(CamViewerStrings.ChopExtendOriginCaption), 0, 0);
             panel.Controls.Add(originTextBox, 1, 0);
-            panel.Controls.Add(CreateLabel("Distance"), 0, 1);
+            panel.Controls.Add(CreateLabel(CamViewerStrings.ChopExtendDistanceCaption), 0, 1);
             panel.Controls.Add(distanceTextBox, 1, 1);
-            shiftCheckBox.Text = "Shift features";
+            shiftCheckBox.Text = CamViewerStrings.ChopExtendShiftFeaturesCaption;
             shiftCheckBox.AutoSize = true;
             panel.Controls.Add(shiftCheckBox, 0, 2);
             panel.SetColumnSpan(shiftCheckBox, 2);
@@ -269,7 +269,7 @@ namespace TALLENEX.Applications.Cam.Controls
         private void InitializeComponent()
         {
             this.mLayoutPanel = new TableLayoutPanel();
-            this.mDirectionLabel = CreateLabel("Direction");
+            this.mDirectionLabel = CreateLabel(CamViewerStrings.ChopExtendDirectionCaption);
             this.mDirectionComboBox = new ComboBox();
             this.mLockOriginsCheckBox = new CheckBox();
             this.mLeftOriginTextBox = CreateLengthBox("mLeftOriginTextBox");
@@ -295,7 +295,7 @@ namespace TALLENEX.Applications.Cam.Controls
             // mLockOriginsCheckBox
             // 
             this.mLockOriginsCheckBox.Name = "mLockOriginsCheckBox";
-            this.mLockOriginsCheckBox.Text = "Lock origins to centre";
+            this.mLockOriginsCheckBox.Text = CamViewerStrings.ChopExtendLockOriginsCaption;
             this.mLockOriginsCheckBox.AutoSize = true;
             this.mLockOriginsCheckBox.CheckedChanged += new EventHandler(this.LockOriginsCheckBox_CheckedChanged);
             // 
