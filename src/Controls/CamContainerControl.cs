@@ -1475,6 +1475,8 @@ namespace TALLENEX.Applications.Cam.Controls
                     {
                         pickResult = pickResult.Children[pickGroup];
                         int group = pickResult.GetMinDepthChild();
+                        // Steps down past the group name to the item names under it.
+                        pickResult = pickResult.Children[group];
 
                         switch ((SnapGroupType)group)
                         {
@@ -1781,6 +1783,8 @@ namespace TALLENEX.Applications.Cam.Controls
 					{
 						pickResult = pickResult.Children[pickGroup];
 						int group = pickResult.GetMinDepthChild();
+						// Steps down past the group name to the item names under it.
+						pickResult = pickResult.Children[group];
 
 						switch ((SnapGroupType)group)
 						{

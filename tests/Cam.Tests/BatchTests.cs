@@ -104,6 +104,40 @@ namespace TALLENEX.Applications.Cam.Tests
         #endregion
 
         /// <summary>
+        /// The batch dialog (J26) converts the files listed, of the types it takes, to the output
+        /// type chosen in the output folder, and shows its log.
+        /// </summary>
+        [Fact]
+        public void TheBatchDialogConvertsTheListedFilesAndShowsItsLog()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "batch-dialog-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                using (BatchProcessForm form = new BatchProcessForm())
+                using (DialogAnswer results = new DialogAnswer("BatchResultsForm", null))
+                {
+                    form.Show();
+                    typeof(BatchProcessForm).GetMethod("AddInputFiles", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(form, new object[] { new[] { DataFile("beam.nc1"), DataFile("angle.nc1"), DataFile("beam.nc1") + ".txt" } });
+                    Pick(form, "mOutputTypeComboEditor", BatchProcessor.FileOutputType.CAM);
+                    Find<ACUltraTextBox>(form, "mOutputFolderTextBox").Text = folder;
+                    Click(form, "mRunButton");
+
+                    Assert.NotNull(results.Caption);
+                }
+
+                Assert.Equal(new[] { "angle.cam", "beam.cam" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
+            }
+            finally
+            {
+                if (Directory.Exists(folder))
+                {
+                    Directory.Delete(folder, true);
+                }
+            }
+        }
+
+        /// <summary>
         /// Three operations run on every file in turn: the regular top flange holes (two filters
         /// joined by "and") get a diameter of 20, the holes over 24 are deleted, and the piece is
         /// extended by 100 at the centre. The first is edited again before the run, as the cope

@@ -188,6 +188,17 @@ namespace TALLENEX.Applications.Cam.Tests
         }
 
         [Fact]
+        public void ZzDiag()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            PieceView view = PieceView.LoadCamFile(CopyOf("beam.cam", folder), false, false);
+            string first = Path.Combine(folder, "first.nc1");
+            view.SavePieceAsDstv(first, ParDstv.NotchVersion.ECT);
+            PieceView again = PieceView.LoadCamFile(first, false, false);
+            File.WriteAllText("/tmp/dstvfix-diag.txt", string.Join("\n", Describe(view)) + "\n=====\n" + string.Join("\n", Describe(again)) + "\n=====\n" + File.ReadAllText(first));
+        }
+
+        [Fact]
         public void LengthOptionTakesTheLengthOfTheOuterContours()
         {
             string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;

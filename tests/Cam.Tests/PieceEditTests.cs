@@ -12,6 +12,7 @@ namespace TALLENEX.Applications.Cam.Tests
     using TALLENEX.Applications.Cam.Forms;
     using TALLENEX.CamDstv;
     using TALLENEX.Shared.Controls;
+    using TALLENEX.Shared.Controls.Forms;
     using Xunit;
 
     /// <summary>
@@ -497,6 +498,35 @@ namespace TALLENEX.Applications.Cam.Tests
                 TestSupport.Raise(view3D, "OnKeyDown", new KeyEventArgs(Keys.Return));
 
                 Assert.Equal(before, Cuts(window.View.PieceView) + " " + Holes(window.View.PieceView));
+            }
+        }
+
+        #endregion
+
+        #region About (J32)
+
+        /// <summary>
+        /// The Version button (licensed: its handler is run as the ribbon runs it) opens the About
+        /// dialog, which lists the program and each library it references with its version.
+        /// </summary>
+        [Fact]
+        public void VersionListsTheProgramAndTheLibrariesItReferences()
+        {
+            using (MainWindow window = new MainWindow())
+            {
+                List<string> names = null;
+                using (new FormAnswer<AboutForm>(about =>
+                {
+                    names = TestSupport.AllControls(about).OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.Text).ToList();
+                    about.Close();
+                }))
+                {
+                    typeof(CamForm).GetMethod("ToolbarsManager_ToolClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(window.Form, new object[] { window.Ribbon, new Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(window.Ribbon.Tools["Version"]) });
+                }
+
+                Assert.Equal("Cam", names.First());
+                Assert.Contains("System.Windows.Forms", names);
             }
         }
 

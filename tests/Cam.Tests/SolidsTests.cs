@@ -122,6 +122,36 @@ namespace TALLENEX.Applications.Cam.Tests
             }
         }
 
+        /// <summary>
+        /// Measuring in 3D with the hole snap: clicking near the two web holes of beam.nc1 (v 60
+        /// and v 240 at 100) snaps to their centres, 180 apart.
+        /// </summary>
+        [Fact]
+        public void MeasuringIn3DSnapsToTheClickedHoles()
+        {
+            using (MainWindow window = new MainWindow("beam.nc1"))
+            {
+                window.Click("MeasureTool");
+                window.Click("SnapHole");
+                Find<UltraTabControl>(window.Container).Single().Tabs.Single(x => x.Key == "3D").Button.PerformClick();
+                View3DControl view = Find<View3DControl>(window.Container).Single(x => x.Parent is UltraTabPageControl);
+                view.Refresh();
+
+                // Clicks 3 pixels off each hole centre, as drawn.
+                List<RenderableSolid> holes = window.View.SolidUpdater.RenderableSolidsHoles;
+                Func<int, Point> near = i =>
+                {
+                    Vector3 at = view.Camera.ToWindow(PieceTransformations.StandardPieceRotation * holes[i].GetBoundingBox(Matrix4.Identity).Centre);
+                    return new Point((int)at.X + 3, view.ClientRectangle.Height - (int)at.Y + 3);
+                };
+                TestSupport.ClickAt(view, near(0), near(1));
+
+                Func<string, Vector3> field = name => (Vector3)typeof(CamContainerControl)
+                    .GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window.Container);
+                Assert.Equal(180.0, (field("mMeasureEndPos") - field("mMeasureStartPos")).Length(), 3);
+            }
+        }
+
         private static IEnumerable<T> Find<T>(Control parent) where T : Control
         {
             foreach (Control child in parent.Controls)
