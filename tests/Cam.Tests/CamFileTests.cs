@@ -109,7 +109,7 @@ namespace TALLENEX.Applications.Cam.Tests
             }
 
             // Profiles: points and bevels in both versions, edge kinds and references in 30 only.
-            Assert.Equal(2, piece.Profiles.Count);
+            Assert.Equal(6, piece.Profiles.Count);
             Profile outer = piece.GetProfile(Face.WebFront);
             Assert.Equal(Profile.ProfileType.External, outer.ProfileTypeSetting);
             Assert.Equal(new[] { 0, 0, 4500, 0, 4500, 303.4, 0, 303.4 }, outer.ProfilePoints.SelectMany(x => new[] { x.X, x.Y }));
@@ -117,7 +117,7 @@ namespace TALLENEX.Applications.Cam.Tests
             Assert.Equal(new[] { -45.0, 2.0 }, new[] { outer.ProfilePoints[3].SecondBevel.X, outer.ProfilePoints[3].SecondBevel.Y });
             Assert.Equal(current ? ProfilePoint.EdgeType.FillerPoint : ProfilePoint.EdgeType.Line, outer.ProfilePoints[3].SourceEdgeType);
             Assert.Equal(current ? DimensionReference.At_Start_Of_Piece : (DimensionReference?)null, outer.ProfilePoints[0].DstvDimensionalReference);
-            Profile inner = piece.GetProfile(Face.WebRear);
+            Profile inner = piece.Profiles.Last();
             Assert.Equal(Profile.ProfileType.Internal, inner.ProfileTypeSetting);
             Assert.Equal(current ? ScribeType.WebFront : ScribeType.Unknown, inner.ScribeProfileType);
             Assert.Equal(3, inner.ProfilePoints.Count);

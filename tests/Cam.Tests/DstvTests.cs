@@ -53,7 +53,8 @@ namespace TALLENEX.Applications.Cam.Tests
         }
 
         /// <summary>
-        /// What a view shows of a piece: length, faces, holes and slots, scribes and the cope.
+        /// What a view shows of a piece: length, faces, holes and slots, scribes and the cope. The
+        /// scribes are sorted: a DSTV file keeps its texts and marking lines in blocks of their own.
         /// </summary>
         private static List<string> Describe(PieceView view)
         {
@@ -62,12 +63,10 @@ namespace TALLENEX.Applications.Cam.Tests
             lines.AddRange(view.ProfileViews.Where(x => !x.DummyProfile).Select(x => x.FaceType + " " + N(x.ProfileSize.Y)));
             lines.AddRange(view.Holes.Select(h => string.Join(" ", h.Face, h.HoleType, N(h.Position.X), N(h.Position.Y), N(h.Diameter),
                 N(h.SlotLength), N(h.SlotHeight), N(h.SlotAngleDegrees), N(h.Depth), N(h.HeadDiameter))));
-            foreach (Scribe scribe in view.Scribes)
-            {
-                lines.AddRange(scribe.Parts.Select(p => string.Join(" ", scribe.Face, scribe.TypeOfProfileMark,
-                    p.Text == null ? "" : p.Text.Name + " " + N(p.Text.Position.X) + " " + N(p.Text.Position.Y) + " " + N(p.Text.Height),
-                    p.Contour == null ? "" : string.Join(" ", p.Contour.GetTessellatedPoints().Select(v => N(v.X) + "," + N(v.Y))))));
-            }
+            lines.AddRange(view.Scribes.SelectMany(scribe => scribe.Parts.Select(p => string.Join(" ", scribe.Face, scribe.TypeOfProfileMark,
+                p.Text == null ? "" : p.Text.Name + " " + N(p.Text.Position.X) + " " + N(p.Text.Position.Y) + " " + N(p.Text.Height),
+                p.Contour == null ? "" : string.Join(" ", p.Contour.GetTessellatedPoints().Select(v => N(v.X) + "," + N(v.Y))))))
+                .OrderBy(x => x, StringComparer.Ordinal));
             lines.AddRange(new[] { CopeSide.Left, CopeSide.Right }.SelectMany(side => view.Cope.GetSideParameters(side).CopeParameters
                 .Where(p => !p.Pattern.ID.StartsWith("None")).Select(p => side + " " + p.Pattern.ID + " " +
                     string.Join(" ", p.Variables.Values.Select(v => v.Name + "=" + N(v.Value))))));
@@ -150,10 +149,12 @@ namespace TALLENEX.Applications.Cam.Tests
         /// <summary>
         /// A view saved as DSTV and opened again shows the same piece, and saving it again gives
         /// the same file: the header, holes, slots, contours, marks and the cope comment block.
-        /// The 1990 layout has no text lines.
+        /// The 1990 layout has no text lines. A .cam piece keeps its holes where they were, the
+        /// blind hole of beam.cam's bottom flange with its y across the flange and its depth.
         /// </summary>
         [Theory]
         [InlineData("beam.nc1", ParDstv.NotchVersion.ECT)]
+        [InlineData("beam.cam", ParDstv.NotchVersion.ECT)]
         [InlineData("angle.nc1", ParDstv.NotchVersion.ECT)]
         [InlineData("channel.nc1", ParDstv.NotchVersion.ECT)]
         [InlineData("plate.nc1", ParDstv.NotchVersion.ECT)]
@@ -180,22 +181,16 @@ namespace TALLENEX.Applications.Cam.Tests
                 {
                     Assert.Contains("** Left|NotchSquareWebFrontTop_I|a=100|b=50|r=0|", lines);
                 }
+                if (name == "beam.cam")
+                {
+                    Assert.Contains("  u     500.00      80.00    14.00    8.00", lines);
+                    Assert.Contains("BotFlange BlindHole 500.00 85.00 14.00 0.00 0.00 0.00 8.00 0.00", Describe(again));
+                }
             }
             finally
             {
                 Directory.Delete(folder, true);
             }
-        }
-
-        [Fact]
-        public void ZzDiag()
-        {
-            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            PieceView view = PieceView.LoadCamFile(CopyOf("beam.cam", folder), false, false);
-            string first = Path.Combine(folder, "first.nc1");
-            view.SavePieceAsDstv(first, ParDstv.NotchVersion.ECT);
-            PieceView again = PieceView.LoadCamFile(first, false, false);
-            File.WriteAllText("/tmp/dstvfix-diag.txt", string.Join("\n", Describe(view)) + "\n=====\n" + string.Join("\n", Describe(again)) + "\n=====\n" + File.ReadAllText(first));
         }
 
         [Fact]

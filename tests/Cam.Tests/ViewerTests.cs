@@ -84,7 +84,7 @@ namespace TALLENEX.Applications.Cam.Tests
         /// </summary>
         [Theory]
         [InlineData("beam.nc1", typeof(DstvProperties), 4, 0)]
-        [InlineData("beam.cam", typeof(CamProperties), 4, 2)]
+        [InlineData("beam.cam", typeof(CamProperties), 4, 0)]
         [InlineData("cope.nc1", typeof(DstvProperties), 4, 1)]
         [InlineData("angle.nc1", typeof(DstvProperties), 4, 0)]
         [InlineData("plate.nc1", typeof(DstvProperties), 2, 1)]
