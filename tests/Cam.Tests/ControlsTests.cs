@@ -41,6 +41,34 @@ namespace TALLENEX.Applications.Cam.Tests
             }
         }
 
+        /// <summary>
+        /// With cope.nc1 (one hole) loaded, the holes grid's row just fits: once it showed and
+        /// hid its scroll bars on every paint, so the events never ran out. A watchdog aborts the
+        /// wait after 30 s.
+        /// </summary>
+        [Fact]
+        public void TheEventsRunOutAfterLoadingAPieceWithOneHole()
+        {
+            using (Pane pane = new Pane("cope.nc1"))
+            {
+                System.Threading.Thread ui = System.Threading.Thread.CurrentThread;
+                bool stuck = false;
+                using (new System.Threading.Timer(state => { stuck = true; ui.Abort(); }, null, 30000, System.Threading.Timeout.Infinite))
+                {
+                    try
+                    {
+                        Application.DoEvents();
+                    }
+                    catch (System.Threading.ThreadAbortException)
+                    {
+                        System.Threading.Thread.ResetAbort();
+                    }
+                }
+
+                Assert.False(stuck, "Application.DoEvents kept painting the panes for 30 s");
+            }
+        }
+
         [Theory]
         [InlineData(UnitsOfMeasurement.Metric, 16, "22mm", "2250mm")]
         [InlineData(UnitsOfMeasurement.Imperial, 16, "0' 0.875\"", "7' 4.5625\"")]
