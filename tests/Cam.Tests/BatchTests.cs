@@ -20,19 +20,6 @@ namespace TALLENEX.Applications.Cam.Tests
     {
         #region Helpers
 
-        private static string DataFile(string name)
-        {
-            for (DirectoryInfo folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); folder != null; folder = folder.Parent)
-            {
-                string path = Path.Combine(folder.FullName, "tests", "data", name);
-                if (File.Exists(path))
-                {
-                    return path;
-                }
-            }
-            throw new FileNotFoundException(name);
-        }
-
         private static T Find<T>(Form form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true).Single();
@@ -118,7 +105,7 @@ namespace TALLENEX.Applications.Cam.Tests
                 {
                     form.Show();
                     typeof(BatchProcessForm).GetMethod("AddInputFiles", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                        .Invoke(form, new object[] { new[] { DataFile("beam.nc1"), DataFile("angle.nc1"), DataFile("beam.nc1") + ".txt" } });
+                        .Invoke(form, new object[] { new[] { TestSupport.DataFile("beam.nc1"), TestSupport.DataFile("angle.nc1"), TestSupport.DataFile("beam.nc1") + ".txt" } });
                     Pick(form, "mOutputTypeComboEditor", BatchProcessor.FileOutputType.CAM);
                     Find<ACUltraTextBox>(form, "mOutputFolderTextBox").Text = folder;
                     Click(form, "mRunButton");
@@ -175,7 +162,7 @@ namespace TALLENEX.Applications.Cam.Tests
                 processor.OutputFileType = BatchProcessor.FileOutputType.CAM;
                 processor.OutputPath = folder;
                 processor.OutputFilenamePrefix = "X_";
-                processor.ProcessFiles(new[] { DataFile("beam.nc1"), DataFile("angle.nc1") }, null);
+                processor.ProcessFiles(new[] { TestSupport.DataFile("beam.nc1"), TestSupport.DataFile("angle.nc1") }, null);
 
                 Assert.DoesNotContain(log, m => m.StartsWith("Error"));
                 PieceView beam = PieceView.LoadCamFile(Path.Combine(folder, "X_beam.cam"), false, false);
@@ -216,7 +203,7 @@ namespace TALLENEX.Applications.Cam.Tests
                 processor.BatchOperations.Add(operation);
                 processor.OutputFileType = BatchProcessor.FileOutputType.DSTV;
                 processor.OutputPath = folder;
-                processor.ProcessFiles(new[] { DataFile("cope.nc1") }, null);
+                processor.ProcessFiles(new[] { TestSupport.DataFile("cope.nc1") }, null);
 
                 PieceView piece = PieceView.LoadCamFile(Path.Combine(folder, "cope.nc1"), false, false);
                 Assert.Equal(notchKept, piece.Cope.GetSideParameters(CopeSide.Left).CopeParameters.Any(p => !p.Pattern.IsNoneCutPattern()));

@@ -18,19 +18,6 @@ namespace TALLENEX.Applications.Cam.Tests
             "Contract : C Mark : M Revision : A Date : 2024/01/01 Version : 30 Type : UB\n" +
             "0\n0\n0\nS275\n\n\n\n\n0\n0\n\n\n0\n0\n0\n";
 
-        private static string DataFile(string name)
-        {
-            for (DirectoryInfo folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); folder != null; folder = folder.Parent)
-            {
-                string path = Path.Combine(folder.FullName, "tests", "data", name);
-                if (File.Exists(path))
-                {
-                    return path;
-                }
-            }
-            throw new FileNotFoundException(name);
-        }
-
         private static Piece Read(string filename)
         {
             CamFileStruCad reader = new CamFileStruCad();
@@ -45,7 +32,7 @@ namespace TALLENEX.Applications.Cam.Tests
         [InlineData(15)]
         public void HandWrittenFileSurvivesSavingInEitherVersion(int version)
         {
-            Piece loaded = Read(DataFile("beam.cam"));
+            Piece loaded = Read(TestSupport.DataFile("beam.cam"));
             AssertBeam(loaded, 30);
 
             string saved = Path.GetTempFileName();

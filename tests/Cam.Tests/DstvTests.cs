@@ -19,19 +19,6 @@ namespace TALLENEX.Applications.Cam.Tests
     {
         #region Helpers
 
-        private static string DataFile(string name)
-        {
-            for (DirectoryInfo folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); folder != null; folder = folder.Parent)
-            {
-                string path = Path.Combine(folder.FullName, "tests", "data", name);
-                if (File.Exists(path))
-                {
-                    return path;
-                }
-            }
-            throw new FileNotFoundException(name);
-        }
-
         /// <summary>
         /// A copy of a data file in a folder of its own. In cope.nc1 the two placeholder lines
         /// around the cope lines become the begin and end lines the program writes for a cope
@@ -39,7 +26,7 @@ namespace TALLENEX.Applications.Cam.Tests
         /// </summary>
         private static string CopyOf(string name, string folder)
         {
-            string text = File.ReadAllText(DataFile(name));
+            string text = File.ReadAllText(TestSupport.DataFile(name));
             List<string> tokens = new CopeCommentBlock((List<string>)null).CommentLineStrings;
             text = text.Replace("(cope comment block begins)", tokens[0]).Replace("(cope comment block ends)", tokens[1]);
             string path = Path.Combine(folder, name);
@@ -200,7 +187,7 @@ namespace TALLENEX.Applications.Cam.Tests
             try
             {
                 string file = Path.Combine(folder, "long.nc1");
-                File.WriteAllText(file, File.ReadAllText(DataFile("plate.nc1")).Replace("  400.00\n  200.00", "  420.00\n  200.00"));
+                File.WriteAllText(file, File.ReadAllText(TestSupport.DataFile("plate.nc1")).Replace("  400.00\n  200.00", "  420.00\n  200.00"));
                 Assert.Equal(420, PieceView.LoadCamFile(file, false, false).PieceLength);
 
                 DstvHeader.LengthOption = LengthSettings.LengthOutput.ContourLength;
@@ -228,7 +215,7 @@ namespace TALLENEX.Applications.Cam.Tests
         [InlineData("EN\n", "", "the file has no EN line")]
         public void MalformedFileIsRefusedWithAMessage(string find, string replacement, string message)
         {
-            string text = File.ReadAllText(DataFile("beam.nc1")).Replace("\r", "");
+            string text = File.ReadAllText(TestSupport.DataFile("beam.nc1")).Replace("\r", "");
             int at = text.IndexOf(find, StringComparison.Ordinal);
             string file = Path.Combine(Path.GetTempPath(), "malformed.nc1");
             File.WriteAllText(file, text.Substring(0, at) + replacement + text.Substring(at + find.Length));

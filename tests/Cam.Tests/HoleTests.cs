@@ -37,7 +37,7 @@ namespace TALLENEX.Applications.Cam.Tests
         public void SaveWarningCountsTheClashingHoles(HoleType type, double x, double y, double slotLength, double slotAngleDegrees,
             double edgeCoefficient, int clashing)
         {
-            PieceView view = PieceView.LoadCamFile(DataFile("plate.nc1"), false, false);
+            PieceView view = PieceView.LoadCamFile(TestSupport.DataFile("plate.nc1"), false, false);
             view.DistanceFromEdgeCoefficient = (float)edgeCoefficient;
             view.Holes.Add(new HoleView(view, FaceType.WebRear, type, type == HoleType.PopMark ? 0 : 18, new Vector2(x, y),
                 slotLength, 0, slotAngleDegrees * Math.PI / 180, 0, 18, false));
@@ -56,7 +56,7 @@ namespace TALLENEX.Applications.Cam.Tests
         [InlineData(FaceType.WebRear, 190, 53.13)]
         public void SlotEndMovedInTheViewIsWrittenOutAndOpensAgain(FaceType face, double writtenEndY, double writtenAngle)
         {
-            PieceView view = PieceView.LoadCamFile(DataFile("beam.nc1"), false, false);
+            PieceView view = PieceView.LoadCamFile(TestSupport.DataFile("beam.nc1"), false, false);
             HoleView slot = view.Holes.Single(h => h.HoleType == HoleType.Slot);
             slot.Face = face;
             slot.SlotEndPosition = new Vector2(2280, 190);
@@ -157,19 +157,6 @@ namespace TALLENEX.Applications.Cam.Tests
 
         #region Helpers
 
-        private static string DataFile(string name)
-        {
-            for (DirectoryInfo folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); folder != null; folder = folder.Parent)
-            {
-                string path = Path.Combine(folder.FullName, "tests", "data", name);
-                if (File.Exists(path))
-                {
-                    return path;
-                }
-            }
-            throw new FileNotFoundException(name);
-        }
-
         private static double[] Rounded(params double[] values)
         {
             return values.Select(v => Math.Round(v, 2)).ToArray();
@@ -213,7 +200,7 @@ namespace TALLENEX.Applications.Cam.Tests
                 CamContainerControl container = new CamContainerControl { Dock = DockStyle.Fill };
                 mForm.Controls.Add(container);
                 mForm.Show();
-                container.CamControl.LoadCamFile(DataFile("beam.nc1"));
+                container.CamControl.LoadCamFile(TestSupport.DataFile("beam.nc1"));
                 Cam = container.CamControl;
             }
 

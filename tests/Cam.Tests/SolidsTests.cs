@@ -18,19 +18,6 @@ namespace TALLENEX.Applications.Cam.Tests
     /// </summary>
     public class SolidsTests
     {
-        private static string DataFile(string name)
-        {
-            for (DirectoryInfo folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); folder != null; folder = folder.Parent)
-            {
-                string path = Path.Combine(folder.FullName, "tests", "data", name);
-                if (File.Exists(path))
-                {
-                    return path;
-                }
-            }
-            throw new FileNotFoundException(name);
-        }
-
         private static void AssertInside(RenderableSolid mesh, Box bounds)
         {
             const double tolerance = 0.5;
@@ -50,7 +37,7 @@ namespace TALLENEX.Applications.Cam.Tests
         [InlineData("plate.nc1", "WebFront")]
         public void EachPlateAndHoleOfThePieceGetsAMeshWithinItsBounds(string file, string plates)
         {
-            PieceView pieceView = PieceView.LoadCamFile(DataFile(file), false, false);
+            PieceView pieceView = PieceView.LoadCamFile(TestSupport.DataFile(file), false, false);
             CamSolids solids = new CamSolids(pieceView);
             Box bounds = pieceView.SolidModel.UnCutBounds;
 
@@ -72,7 +59,7 @@ namespace TALLENEX.Applications.Cam.Tests
         [Fact]
         public void MeshesAreRebuiltOnlyAfterThePieceIsFlaggedAsEdited()
         {
-            PieceView pieceView = PieceView.LoadCamFile(DataFile("beam.nc1"), false, false);
+            PieceView pieceView = PieceView.LoadCamFile(TestSupport.DataFile("beam.nc1"), false, false);
             CamSolids solids = new CamSolids(pieceView);
             RenderableSolid web = solids.RendrablePlates[1].RenderableSolid;
             int holes = solids.RenderableSolidsHoles.Count;
@@ -97,7 +84,7 @@ namespace TALLENEX.Applications.Cam.Tests
                 CamContainerControl container = new CamContainerControl { Dock = DockStyle.Fill };
                 form.Controls.Add(container);
                 form.Show();
-                container.CamControl.LoadCamFile(DataFile("beam.nc1"));
+                container.CamControl.LoadCamFile(TestSupport.DataFile("beam.nc1"));
 
                 UltraTabControl tabs = Find<UltraTabControl>(container).Single();
                 tabs.Tabs.Single(x => x.Key == "3D").Button.PerformClick();
