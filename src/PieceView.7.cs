@@ -675,7 +675,8 @@ namespace TALLENEX.Applications.Cam
                 foreach (ScribePart p in scr.Parts)
                 {
                     ((Contour)p.Contour).FlipInFaceXAxis(false);
-                    ((Contour)p.Contour).FlipInFaceYAxis(false);
+                    // Y is kept, as for the holes; a reflection reverses the contour, so it is flipped back.
+                    ((Contour)p.Contour).FlipDirection();
                 }
             }
 
