@@ -317,9 +317,9 @@ namespace TALLENEX.Applications.Cam
 
                     else if (mOriginalPiece.IsAPlate())
                     {
-                        // Which plate face is flipped depends on the display mode.
-                        flipVertically = (profileFaceType == FaceType.WebRear && mMode == DisplayMode.StruCad) ||
-                                          (profileFaceType == FaceType.WebFront && mMode == DisplayMode.Dstv);
+                        // A plate's web rear is read unflipped in either display mode, so it is
+                        // written unflipped too.
+                        flipVertically = (profileFaceType == FaceType.WebFront && mMode == DisplayMode.Dstv);
                     }					
 
 

@@ -3,6 +3,7 @@ namespace TALLENEX.Applications.Cam.Tests
     using System;
     using System.IO;
     using System.Linq;
+    using TALLENEX.CamDstv;
     using TALLENEX.StruCam;
     using TALLENEX.StruCam.IO;
     using Xunit;
@@ -45,6 +46,57 @@ namespace TALLENEX.Applications.Cam.Tests
             {
                 File.Delete(saved);
             }
+        }
+
+        /// <summary>
+        /// A plate is not symmetric in Y (plate.nc1 has its rounded corner at the top right):
+        /// opened from the .cam file its view saved and saved again, as .cam or as DSTV, it keeps
+        /// its outline and cut-out where they were.
+        /// </summary>
+        [Fact]
+        public void PlateOpenedFromItsCamFileSavesWithItsOutline()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            try
+            {
+                PieceView fromDstv = PieceView.LoadCamFile(TestSupport.DataFile("plate.nc1"), false, false);
+                string first = Path.Combine(folder, "first.cam");
+                fromDstv.SavePiece(first, 30);
+
+                PieceView fromCam = PieceView.LoadCamFile(first, false, false);
+                string second = Path.Combine(folder, "second.cam");
+                fromCam.SavePiece(second, 30);
+                fromCam.SavePieceAsDstv(Path.Combine(folder, "second.nc1"), ParDstv.NotchVersion.ECT);
+
+                Assert.Contains("400,150", Outlines(first)[0]);
+                Assert.Equal(Outlines(first), Outlines(second));
+                Assert.Contains("350,200 400,0 400,150", DstvOutline(Path.Combine(folder, "second.nc1")));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// Each profile of a .cam file: its kind and its points, in an order that does not depend
+        /// on where it starts.
+        /// </summary>
+        private static string[] Outlines(string filename)
+        {
+            return Read(filename).Profiles.Select(p => p.ProfileTypeSetting + " " +
+                string.Join(" ", p.ProfilePoints.Select(x => Math.Round(x.X, 2) + "," + Math.Round(x.Y, 2)).OrderBy(x => x))).ToArray();
+        }
+
+        /// <summary>
+        /// The points of a DSTV file's first contour, sorted as Outlines sorts them.
+        /// </summary>
+        private static string DstvOutline(string filename)
+        {
+            DstvReader.Reader reader = new DstvReader.Reader();
+            reader.Read(filename);
+            return string.Join(" ", reader.ProcessAsDstvFile().Contours[0].Points.Select(x => Math.Round(x.X, 2) + "," + Math.Round(x.Y, 2))
+                .Distinct().OrderBy(x => x));
         }
 
         /// <summary>
