@@ -135,7 +135,8 @@ namespace TALLENEX.Applications.Cam.Tests
 
         /// <summary>
         /// A view saved as DSTV and opened again shows the same piece, and saving it again gives
-        /// the same file: the header, holes, slots, contours, marks and the cope comment block.
+        /// the same file: the header, holes, slots, contours, marks and the cope comment block,
+        /// with a notch's square corner written once.
         /// The 1990 layout has no text lines. A .cam piece keeps its holes where they were, the
         /// blind hole of beam.cam's bottom flange with its y across the flange and its depth.
         /// </summary>
@@ -167,6 +168,9 @@ namespace TALLENEX.Applications.Cam.Tests
                 if (name == "cope.nc1")
                 {
                     Assert.Contains("** Left|NotchSquareWebFrontTop_I|a=100|b=50|r=0|", lines);
+                    // The notch's corner of radius 0 is one point, not a run of repeats.
+                    List<string> contours = lines.SkipWhile(x => x != "AK").ToList();
+                    Assert.Empty(contours.Where((x, k) => k > 0 && x == contours[k - 1]));
                 }
                 if (name == "beam.cam")
                 {

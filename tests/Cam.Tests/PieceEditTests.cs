@@ -260,6 +260,43 @@ namespace TALLENEX.Applications.Cam.Tests
         }
 
         /// <summary>
+        /// A flange skew of -15° on the square start of channel.nc1 (flanges 75 wide, web 8.5
+        /// thick) cuts the flanges back 75 × tan 15° at the web, and the web to where the cut
+        /// meets its inner face, with a 15° bevel. The file saved as DSTV opens again as the
+        /// piece the view showed.
+        /// </summary>
+        [Fact]
+        public void AFlangeSkewOnAChannelIsSavedAsTheViewShowsIt()
+        {
+            string folder = TempFolder();
+            try
+            {
+                string file = Path.Combine(folder, "square.nc1");
+                File.WriteAllText(file, File.ReadAllText(TestSupport.DataFile("channel.nc1")).Replace("  0.66\n  30.00\n", "  0.66\n  0.00\n"));
+                string saved = Path.Combine(folder, "saved.nc1");
+                string shown;
+                using (Pane pane = new Pane(file))
+                using (new DialogAnswer("MessageBoxForm", "OK"))
+                {
+                    PieceView piece = pane.Container.CamControl.PieceView;
+                    TestSupport.EditProperty(PropertyGrid(pane), "SkewCutAngleFlangeStart", -15.0);
+                    Assert.Equal(75 * Math.Tan(15 * Math.PI / 180), FaceStart(piece, FaceType.TopFlange, 75), 6);
+                    Assert.Equal((75 - 8.5) * Math.Tan(15 * Math.PI / 180), FaceStart(piece, FaceType.WebRear), 6);
+                    shown = Ends(piece);
+                    piece.SavePieceAsDstv(saved, ParDstv.NotchVersion.ECT);
+                }
+
+                PieceView again = PieceView.LoadCamFile(saved, false, false);
+                Assert.Equal(shown, Ends(again));
+                Assert.Equal("Left:EndMitre", Cuts(again));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
         /// A flat bar has no flange to skew: a flange angle is taken without changing the piece.
         /// </summary>
         [Fact]
@@ -595,6 +632,14 @@ namespace TALLENEX.Applications.Cam.Tests
                 vertices = vertices.Where(v => Math.Abs(v.Position.Y - height.Value) < 1e-6);
             }
             return vertices.Min(v => v.Position.X);
+        }
+
+        /// <summary>
+        /// Where each face starts along the piece, to two decimals (as DSTV writes it).
+        /// </summary>
+        private static string Ends(PieceView piece)
+        {
+            return string.Join(" ", piece.ProfileViews.Select(v => v.FaceType + "@" + Math.Round(FaceStart(piece, v.FaceType), 2)));
         }
 
         private static string Outline(PieceView piece, FaceType face)

@@ -368,8 +368,13 @@ namespace TALLENEX.CamDstv
                     }
                 }
 
+                // A chord of no length (a corner of zero radius sampled into points at one
+                // place) adds no point: the corner is written once.
                 ProfilePoint next = points[(i + 1) % count];
-                contour.Points.Add(FilePoint(next, Position(next), 0.0, points[i], faceHeight));
+                if (Position(next).DistanceToPoint(Position(points[i])) > 1e-9)
+                {
+                    contour.Points.Add(FilePoint(next, Position(next), 0.0, points[i], faceHeight));
+                }
                 i++;
             }
             return contour;
