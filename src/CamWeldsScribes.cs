@@ -534,9 +534,9 @@ namespace TALLENEX.Applications.Cam
                     }
                     else
                     {
-                        ChopExtendTool.ChopExtendPosition(pt1.Y, out pos, out adjusted, leftOrigin, leftDistance, true, rightOrigin, rightDistance, shiftRightFeatures, true);
+                        ChopExtendTool.ChopExtendPosition(pt1.Y, out pos, out adjusted, leftOrigin, leftDistance, shiftLeftFeatures, rightOrigin, rightDistance, shiftRightFeatures, true);
                         pt1.Y = pos;
-                        ChopExtendTool.ChopExtendPosition(pt2.Y, out pos, out adjusted, leftOrigin, leftDistance, true, rightOrigin, rightDistance, shiftRightFeatures, true);
+                        ChopExtendTool.ChopExtendPosition(pt2.Y, out pos, out adjusted, leftOrigin, leftDistance, shiftLeftFeatures, rightOrigin, rightDistance, shiftRightFeatures, true);
                         pt2.Y = pos;
                         Contour.SetEdge(i, new ContourEdge(pt1, pt2));  // this edge cant adjust so make it a straight edge                     
 
