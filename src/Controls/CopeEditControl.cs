@@ -443,10 +443,10 @@ namespace TALLENEX.Applications.Cam.Controls
             string cellData = row.Cells[0].Value as string;
             if (cellData != null)
             {
-                // Row text is the one-character symbol followed by the name. Only the character at
-                // index 1 is returned, which assumes one-character variable names. Returns null
+                // Row text is the one-character symbol followed by the name. Everything after the
+                // symbol is returned. Returns null
                 // for an empty cell.
-                varName = cellData[1].ToString();
+                varName = cellData.Substring(1);
             }
             return varName;
         }
@@ -1252,8 +1252,8 @@ namespace TALLENEX.Applications.Cam.Controls
             Vector2 cutBotRight = new Vector2(bot.X - (lineWidth * 0.5), bot.Y + height);
             double totalCutHeight = cutTopLeft.Y - cutBotRight.Y;
 
-            // The coping face is taken from the A-side depth variable.
-            FaceType cutFace = variables[CopeEdgeComponent.Component.BevelDepthA].GetCopingFace();
+            // The coping face is taken from the first bevel variable of the edge.
+            FaceType cutFace = variables.Values.First().GetCopingFace();
 
             string bevelDepthNameA = "";
             string bevelAngleNameA = "";
@@ -1262,14 +1262,14 @@ namespace TALLENEX.Applications.Cam.Controls
             if (variables.ContainsKey(CopeEdgeComponent.Component.BevelDepthA))
             {
                 string bevelDepthName = variables[CopeEdgeComponent.Component.BevelDepthA].Name;
-                string angleDepthName = variables[CopeEdgeComponent.Component.BevelAngleA].Name;
+                string angleDepthName = variables.ContainsKey(CopeEdgeComponent.Component.BevelAngleA) ? variables[CopeEdgeComponent.Component.BevelAngleA].Name : "";
                 bevelDepthNameA = bevelDepthName;
                 bevelAngleNameA = angleDepthName;
             }
             if (variables.ContainsKey(CopeEdgeComponent.Component.BevelDepthB))
             {
                 string bevelDepthName = variables[CopeEdgeComponent.Component.BevelDepthB].Name;
-                string angleDepthName = variables[CopeEdgeComponent.Component.BevelAngleB].Name;
+                string angleDepthName = variables.ContainsKey(CopeEdgeComponent.Component.BevelAngleB) ? variables[CopeEdgeComponent.Component.BevelAngleB].Name : "";
                 bevelDepthNameB = bevelDepthName;
                 bevelAngleNameB = angleDepthName;
             }
