@@ -140,7 +140,7 @@ namespace TALLENEX.Applications.Cam.Controls
 
             mGridOptionsToolbarsManager.Toolbars["GridOptions"].Visible = false;
 
-            if (!DesignMode)
+            if (!DesignMode && mCamControl != null)
             {
                 DisableBatchUpdateToolIfReadOnly();
             }
