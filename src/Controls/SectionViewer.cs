@@ -220,7 +220,7 @@ namespace TALLENEX.Applications.Cam.Controls
                 mTransMatrix = Matrix4.Identity;
             }
 
-            mFaceMeasurements = new DSTVFaceMeasurements(mCamData, Matrix4.ScaleMatrix(new Vector3(m2DCamera.Scale / Height, m2DCamera.Scale / Width, 0)), CAM3DView.Camera);
+            mFaceMeasurements = new DSTVFaceMeasurements(mCamData, Matrix4.ScaleMatrix(new Vector3(m2DCamera.Scale / Height, m2DCamera.Scale / Width, 0)), m2DCamera);
 
             //Set the default font to be used on all draw calls that involve text drawing.
             Render.Impl.SetFontAndSize("Tahoma", 11);
