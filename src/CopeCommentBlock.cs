@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using TALLENEX.Shared.Geometry;
 using TALLENEX.Shared.StruCad;
 using TALLENEX.Shared.Graphics3D;
@@ -342,9 +343,9 @@ namespace TALLENEX.Applications.Cam
 							valid &= CopeLibrary.IsValidVarName(name);
 
 							double num;
-							// Double.TryParse follows the current culture, as does the
+							// Double.TryParse uses the invariant culture, as does the
 							// double-to-string conversion in ToCommentString_Version0.
-							valid &= Double.TryParse(varParts[1], out num);
+							valid &= Double.TryParse(varParts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out num);
 
 							// Once any earlier check has failed, no further variables are
 							// collected; the collected list is kept only if every check passed.
@@ -376,7 +377,7 @@ namespace TALLENEX.Applications.Cam
 			line += CopePatternID + "|";
 
 			foreach (var copeVar in CopeVariables)
-				line += copeVar.Item1 + "=" + copeVar.Item2 + "|";
+				line += copeVar.Item1 + "=" + copeVar.Item2.ToString(CultureInfo.InvariantCulture) + "|";
 
 			return line;
 		}
