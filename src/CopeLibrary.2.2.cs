@@ -199,9 +199,9 @@ namespace TALLENEX.Applications.Cam
 							// start. A cut wholly left moves the left limit to its end. A cut that
 							// straddles the centre changes neither limit.
 							if (cppBounds[0].X > centerOffset)
-								maxPoint = cppBounds[0].X;
+								maxPoint = Math.Min(maxPoint, cppBounds[0].X);
 							else if (cppBounds[1].X < centerOffset)
-								minPoint = cppBounds[1].X;
+								minPoint = Math.Max(minPoint, cppBounds[1].X);
 						}
 					}
 				}
@@ -229,6 +229,7 @@ namespace TALLENEX.Applications.Cam
 				min = 0;
                 // The radius fits inside both the notch height and half the notch width.
                 max = Math.Min(cSpan2.Value, cSpan1.Value * 0.5);
+				retVal = true;
 			}
 			return retVal;
 		}
