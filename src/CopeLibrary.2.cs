@@ -261,9 +261,12 @@ namespace TALLENEX.Applications.Cam
 		{
 			// The delegate is given the face and the number of edges from the right edge on that face that should intersect the inner plates
 			List<int> numIntersectionsToInnerPlateForEdgeOnFace = GetNumIntersectionsToInnerPlateForEdgeOnFaces(extractedCopeEdges, copePattern, cope, copeSide, delegateParams);
-			// This is true as soon as any inner plate was tested, whatever its intersection count,
+			// This is true when the edge crosses at least one face of any inner plate tested,
 			// because the list holds one count per plate, zeros included.
-			return (numIntersectionsToInnerPlateForEdgeOnFace.Count > 0);
+			bool match = false;
+			foreach(int numIntersectionsToInnerPlateThisInner in numIntersectionsToInnerPlateForEdgeOnFace)
+				match |= (numIntersectionsToInnerPlateThisInner > 0);
+			return match;
 		}
 
 		public bool DelegateMatch_EdgeIntersectsBothFacesOfAnyInnerPlate(Dictionary<FaceType,List<Geometry.Edge2D>> extractedCopeEdges, CopePattern copePattern, Cope cope, CopeSide copeSide, List<ValueType> delegateParams)
@@ -477,9 +480,9 @@ namespace TALLENEX.Applications.Cam
 					// from the start. For 6 edges and an offset of 1, a Bot span takes index 4 and
 					// any other span takes index 1.
 					int edgeIndex = (span == CopeSpan.Bot)?(edges.Count-(1+numEdgesFromRight)):(numEdgesFromRight);
-					// Only the upper bound is checked; with a Bot span and an offset at least as
-					// large as the edge count, the index becomes negative.
-					if (edgeIndex < edges.Count)
+					// An index outside the edge list, such as a negative one from a Bot span with
+					// an offset at least as large as the edge count, is skipped.
+					if (edgeIndex >= 0 && edgeIndex < edges.Count)
 					{
 						List<Geometry.Edge2D> edgesToCheck = new List<Geometry.Edge2D>();
 						edgesToCheck.Add(edges[edgeIndex]);
