@@ -698,8 +698,8 @@ namespace TALLENEX.Applications.Cam
                         if (intersection.NumFaceIntersectionsFound > 0)
                         {
                             hasIntersect = true;
-                            xIntersect = (copeSide == CopeSide.Left ? intersection.IntersectMin.X :
-                                                                      intersection.IntersectMax.X);
+                            xIntersect = (copeSide == CopeSide.Left ? Math.Min(xIntersect, intersection.IntersectMin.X) :
+                                                                      Math.Max(xIntersect, intersection.IntersectMax.X));
                         }
                     }                    
                 }
