@@ -216,7 +216,7 @@ namespace TALLENEX.Applications.Cam
                     {
                         CopeEdgeComponent component = mCopeParameters.EdgeComponents[ componentName ];
 
-                        Edge2D edge = component.FindAssociatedEdge( false ).Clone();
+                        Edge2D edge = component.FindAssociatedEdge( false )?.Clone();
                         if( edge != null )
                         {
                             CopeEdgeComponent.Component componentType = component.ComponentType;
@@ -316,7 +316,7 @@ namespace TALLENEX.Applications.Cam
                     foreach( string component in mPattern.DiagramComponents )
                     {
                         CopeEdgeComponent copeComponent = mCopeParameters.EdgeComponents[ component ];
-                        Edge2D diagramEdge = copeComponent.FindAssociatedEdge( false ).Clone();
+                        Edge2D diagramEdge = copeComponent.FindAssociatedEdge( false )?.Clone();
                         if( diagramEdge != null )
                         {
                             // A MidOrigin component replaces the bounds outright instead of
@@ -571,7 +571,7 @@ namespace TALLENEX.Applications.Cam
                 {
                     CopeEdgeComponent component = mCopeParameters.EdgeComponents[ componentName ];
 
-                    Edge2D edge = component.FindAssociatedEdge( false ).Clone();
+                    Edge2D edge = component.FindAssociatedEdge( false )?.Clone();
                     if( edge != null )
                     {
                         // Edges on some faces or sides run in the opposite direction. Reversing
@@ -599,7 +599,7 @@ namespace TALLENEX.Applications.Cam
                     {
                         CopeEdgeComponent component = mCopeParameters.EdgeComponents[ componentName ];
 
-                        Edge2D edge = component.FindAssociatedEdge( false ).Clone();
+                        Edge2D edge = component.FindAssociatedEdge( false )?.Clone();
                         if( edge != null )
                         {
                             if( Cope.CopeEdgesReversed( component.FaceType, CopeSide ) )
