@@ -100,7 +100,7 @@ namespace TALLENEX.Applications.Cam
         {
             numCutsFullyClippedByClash = 0;
             bool success = false; // is set up below
-            if (mCope != null && mCope.Editable)
+            if (mCope != null && mCope.Editable && mCope.SelectedParameters != null)
             {
                 // Retrieve the geometry lines that require scribing (replicating the cutting behaviour):
                 Dictionary<FaceType, List<Edge2D>> scribeLines = new Dictionary<FaceType, List<Edge2D>>();
