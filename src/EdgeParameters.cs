@@ -466,9 +466,9 @@ namespace TALLENEX.Applications.Cam
             Vertex2D from = new Vertex2D(start);
             Vertex2D to = new Vertex2D(end);
 
-            // The arc has default bevels and no bounds check, unlike the line version, so faceSize
+            // The arc has no bounds check, unlike the line version, so faceSize
             // and disablePieceBoundsCheck have no effect here.
-            ArcEdge2D edge = new ArcEdge2D(from, to, center, mDirection, new Bevel2D(), new Bevel2D());
+            ArcEdge2D edge = new ArcEdge2D(from, to, center, mDirection, FirstBevel.Clone(), SecondBevel.Clone());
             return edge;
         }
     }
