@@ -338,6 +338,11 @@ namespace TALLENEX.Applications.Cam.Forms
                         {
                             exitAppAfterBatch = parameterValue == "true";
                         }
+                        else if (!mLimitedVersion)
+                        {
+                            HandleBatchOperationParameters(parameterName, parameterValue, ref batchOperations,
+                                ref currentOperation, ref currentAction);
+                        }
                     }                    
                 }
 
@@ -431,15 +436,15 @@ namespace TALLENEX.Applications.Cam.Forms
                     {
                         if(value == BatchAction_ExtendLeft)
                         {
-                            currentAction.Parameter = BatchProcessing.ActionType.ExtendLeft;
+                            currentAction.ActionType = BatchProcessing.ActionType.ExtendLeft;
                         }
                         if (value == BatchAction_ExtendRight)
                         {
-                            currentAction.Parameter = BatchProcessing.ActionType.ExtendRight;
+                            currentAction.ActionType = BatchProcessing.ActionType.ExtendRight;
                         }
                         if (value == BatchAction_ExtendCentre)
                         {
-                            currentAction.Parameter = BatchProcessing.ActionType.ExtendCentre;
+                            currentAction.ActionType = BatchProcessing.ActionType.ExtendCentre;
                         }
                     }
                 }
@@ -456,6 +461,8 @@ namespace TALLENEX.Applications.Cam.Forms
                         double length = 0;
                         double.TryParse(value, out length);
 
+                        currentAction.Parameter = ExtendLengthParameters.PieceLength;
+                        currentAction.Operation = ActionOperation.Add;
                         currentAction.Value = length;
                     }                        
                 }
@@ -594,6 +601,8 @@ namespace TALLENEX.Applications.Cam.Forms
                     MessageBoxIcon.Warning) == DialogResult.Yes)
                 {
                     SaveFile();
+                    if (mCamContainerControl.CamControl.CanUndo)
+                        return;
                 }
             }
             OpenFileDialog fileDialog = new OpenFileDialog();
@@ -1081,6 +1090,8 @@ namespace TALLENEX.Applications.Cam.Forms
                 else if (result == DialogResult.Yes)
                 {
                     SaveFile();
+                    cancel = mCamContainerControl.CamControl.CanUndo
+                        || mCamContainerControl.CamPropertiesControl.PropertiesChanged;
                 }
             }
 
@@ -1738,7 +1749,8 @@ namespace TALLENEX.Applications.Cam.Forms
             TextBoxTool textBox = (TextBoxTool)sender;
             // Text is parsed in the current units and stored in millimetres; text that does not
             // parse leaves the length unchanged.
-            if (Length.TryParse(textBox.Text, mCamContainerControl.CamControl, out newLength))
+            if (Length.TryParse(textBox.Text, mCamContainerControl.CamControl, out newLength)
+                && mCamContainerControl.CamControl.PieceView != null)
             {
                 mCamContainerControl.CamControl.PieceView.SetPieceLength((float)newLength.Millimeters, true);
 
@@ -1755,7 +1767,8 @@ namespace TALLENEX.Applications.Cam.Forms
             TextBoxTool textBox = (TextBoxTool)sender;
             // Text that does not parse in the current culture leaves the coefficient unchanged.
             // The holes grid is refreshed because it depends on this value.
-            if (float.TryParse(textBox.Text, out newValue))
+            if (float.TryParse(textBox.Text, out newValue)
+                && mCamContainerControl.CamControl.PieceView != null)
             {
                 mCamContainerControl.CamControl.PieceView.DistanceFromEdgeCoefficient = newValue;
                 mCamContainerControl.HolesViewControl.UpdateGrid();

@@ -166,7 +166,8 @@ namespace TALLENEX.Applications.Cam.Tests
 
         /// <summary>
         /// Closing asks whether to save only when there are changes (here a measurement);
-        /// Cancel keeps the window open.
+        /// Cancel keeps the window open, and so does Yes when the save is then cancelled at the
+        /// warning of clashing holes.
         /// </summary>
         [Fact]
         public void ClosingAsksToSaveOnlyWhenThereAreChanges()
@@ -189,6 +190,31 @@ namespace TALLENEX.Applications.Cam.Tests
 
                 Assert.Null(answer.Caption);
                 Assert.True(window.Form.IsDisposed);
+            }
+
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".nc1");
+            File.Copy(TestSupport.DataFile("beam.nc1"), file);
+            DialogAnswer clash = null;
+            try
+            {
+                using (MainWindow window = new MainWindow(file))
+                using (new DialogAnswer("MessageBoxForm", "Yes", form => clash = new DialogAnswer("MessageBoxForm", "Cancel")))
+                {
+                    PieceView view = window.View.PieceView;
+                    view.Holes.Add(new HoleView(view, FaceType.WebFront, HoleType.Regular, 22, new Vector2(110, 60), 0, 0, 0, 0, 22, false));
+                    window.Click("MeasureTool");
+                    TestSupport.ClickAt(window.View, OnWebFront(window, 100, 60), OnWebFront(window, 2250, 150), OnWebFront(window, 1000, 250));
+                    window.Form.Close();
+
+                    Assert.Equal(CamViewerStrings.WarningCaption, clash.Caption);
+                    Assert.False(window.Form.IsDisposed);
+                    Assert.Equal(File.ReadAllText(TestSupport.DataFile("beam.nc1")), File.ReadAllText(file));
+                }
+            }
+            finally
+            {
+                clash.Dispose();
+                File.Delete(file);
             }
         }
 
