@@ -522,6 +522,7 @@ namespace TALLENEX.Applications.Cam.Geometry
             closestPoints[1] = NearestPositionOnArcFromPositionOnCircle(p12);
             closestPoints[2] = NearestPositionOnArcFromPositionOnCircle(p21);
             closestPoints[3] = NearestPositionOnArcFromPositionOnCircle(p22);
+            if (IsCircle) closestPoints = new Vector2[] { p11, p12, p21, p22 };
 
 
             // The box starts from the two endpoints and is then widened by any circle extreme that
