@@ -182,9 +182,9 @@ namespace TALLENEX.Applications.Cam.Geometry
             }
             else
             {
-                // The new edges go in one place after the index, following the edge that now sits
-                // at that index once the removal is done.
-                insertAt = index + 1;
+                // The new edges go at the index, before the edge that now sits at that index once
+                // the removal is done.
+                insertAt = index;
                 mEdges.InsertRange(insertAt, newEdges);
             }
 
@@ -393,7 +393,7 @@ namespace TALLENEX.Applications.Cam.Geometry
 				// This is the shoelace sum over the edge chords. Arcs count only as their straight
 				// chord here, and the sign follows the loop direction. For example, the
 				// anti-clockwise unit square (0,0),(1,0),(1,1),(0,1) gives 1.0.
-				area += (v1.X * v0.Y) - (v0.X * v1.Y);
+				area += (v0.X * v1.Y) - (v1.X * v0.Y);
             }
 			area /= 2.0;
 
