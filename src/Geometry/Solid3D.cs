@@ -241,6 +241,7 @@ namespace TALLENEX.Applications.Cam.Geometry
             this.mOriginalPiece.CalculateXMaxMin(out x, out this.mMinimumXOrdinate);
             // Clears the debug markers left from any earlier build before this solid is rebuilt.
             this.DebugRemoveAllWorldMarkers();
+            this.mBrepPlates.Clear();
             foreach (TALLENEX.Applications.Cam.ProfileView view in profileViews)
             {
                 this.CreateBrepPlateFromProfile(view);
@@ -342,7 +343,7 @@ namespace TALLENEX.Applications.Cam.Geometry
                     TALLENEX.Shared.Geometry.SolidModel.BrepSolid solid2 = face2.ParentSolid;
                     if (nullable.HasValue)
                     {
-                        vector += vector6 * nullable.Value;
+                        vector += vector6 * (nullable.Value - 0.2);
                     }
                     TALLENEX.Shared.Geometry.Vector3 vector3 = vector + vector2;
                     // A blind hole shallower than the plate, or a pop mark, ends at its depth. All
