@@ -199,11 +199,12 @@ namespace TALLENEX.Applications.Cam
                     // only on the first column, and no gap test is made there.
                     bool gapXDiffers = (lastGapX != -1 && Math.Abs(lastGapX - modalGapX) > pointTolerance);
                     bool isLastColumn = (colIndex == holeColumns.Count - 1);
+                    bool pitchYDiffers = (arraySizeX > 0 && curCol.Count > 1 && Math.Abs((curCol[1].PositionY - curCol[0].PositionY) - modalGapY) > pointTolerance);
 
-                    // A change in column height, or an X step that differs from the current
-                    // array's modal step, closes the array built so far. The step that did not
-                    // match is then stored as a HoleArrayGap after that array.
-                    if (columnSizeDiffers || gapXDiffers)
+                    // A change in column height or Y pitch, or an X step that differs from the
+                    // current array's modal step, closes the array built so far. The X step is
+                    // then stored as a HoleArrayGap after that array.
+                    if (columnSizeDiffers || gapXDiffers || pitchYDiffers)
                     {
                         // Add Array
                         HoleArray array = new HoleArray();
@@ -400,6 +401,8 @@ namespace TALLENEX.Applications.Cam
                         // Reset counts
                         arraySizeX1 = curCol.Count;
                         arraySizeY1 = 0;
+                        modalArrayGapX.Clear();
+                        modalArrayGapY.Clear();
                     }
 
                     if (rowIndex != 0)

@@ -126,6 +126,29 @@ namespace TALLENEX.Applications.Cam.Tests
         }
 
         /// <summary>
+        /// Columns of as many holes from one bottom, but at another Y pitch, are found to be an
+        /// array of their own.
+        /// </summary>
+        [Fact]
+        public void ColumnsAtAnotherYPitchAreFoundToBeAnotherArray()
+        {
+            using (Editor editor = new Editor())
+            {
+                PieceView view = editor.Cam.PieceView;
+                List<HoleView> holes = new[] { 100.0, 150, 100, 150, 100, 200, 100, 200 }.Select((y, k) => new HoleView(view, FaceType.WebFront,
+                    HoleType.Regular, 22, new Vector2(1000 + 60 * (k / 2), y), 0, 0, 0, 0, 22, false)).ToList();
+
+                HoleEditTool tool = new HoleEditTool();
+                tool.ParentControl = editor.Cam;
+                HoleViewGroup group;
+                FaceType face;
+                Vector2 origin;
+                Assert.True(tool.DetectHoleArrayGroupsFromHoleList(holes, view, out group, out face, out origin));
+                Assert.Equal("2x2 60x50|gap 60|2x2 60x100", string.Join("|", group.ComponentsCollection.Select(Describe)));
+            }
+        }
+
+        /// <summary>
         /// The hole editor's grid lists, of the group's properties, those its kind of hole needs;
         /// the arrays only for a standard round hole.
         /// </summary>
