@@ -41,7 +41,7 @@ namespace TALLENEX.Applications.Cam
                         string varname = var.Item1;
                         // Variable names that the pattern does not define are skipped without
                         // error.
-                        if (parameters.Variables.ContainsKey(varname))
+                        if (parameters != null && parameters.Variables.ContainsKey(varname))
                         {
                             CopeVariable variable = parameters.Variables[varname];
                             // Each single variable change is wrapped in its own PrepareToEdit and
@@ -59,7 +59,7 @@ namespace TALLENEX.Applications.Cam
                     {
                         CopeParameters parameters = mCope.GetParametersImplementingPattern(line.CopeSide, line.CopePatternID);
                         string varname = var.Item1;
-                        if (parameters.Variables.ContainsKey(varname))
+                        if (parameters != null && parameters.Variables.ContainsKey(varname))
                         {
                             double varvalue = var.Item2;
                             CopeVariable variable = parameters.Variables[varname];
@@ -318,7 +318,7 @@ namespace TALLENEX.Applications.Cam
                 // Each side first gets a default no-cut pattern inside one edit, so the mitre can
                 // then be applied to a known starting state.
                 mCope.ApplyPatternWithDefaults(CopeLibrary.IDNone + FaceType.WebFront + CopeSpan.Top, CopeSide.Left, true, 0.0);
-                mCope.ApplyPatternWithDefaults(CopeLibrary.IDNone + FaceType.BotFlange + CopeSpan.Top, CopeSide.Right, true, 0.0);
+                mCope.ApplyPatternWithDefaults(CopeLibrary.IDNone + FaceType.WebFront + CopeSpan.Top, CopeSide.Right, true, 0.0);
                 mCope.ApplyPatternWithDefaults(CopeLibrary.IDNone + FaceType.WebFront + CopeSpan.Mid, CopeSide.Top, true, 0.0);
                 mCope.ApplyPatternWithDefaults(CopeLibrary.IDNone + FaceType.WebFront + CopeSpan.Mid, CopeSide.Bot, true, 0.0);
                 mCope.ResolveEdits(false);
