@@ -509,6 +509,7 @@ namespace TALLENEX.Applications.Cam
             
             //Process outer profile
             List<Vector2> externalPointsList = new List<Vector2>();
+            List<ProfilePoint> externalProfilePoints = new List<ProfilePoint>(croppedProfile.ProfilePoints);
             // The search points are copied from the outer loop before any seam points are
             // inserted.
             foreach (ProfilePoint cPoint in croppedProfile.ProfilePoints)
@@ -525,21 +526,23 @@ namespace TALLENEX.Applications.Cam
                 Int32 nearestExternalSegment;
                 Int32 nearestInternalSegment;
                 GetNearestSegments(externalPointsList, cProfile, out paramValue, out nearestExternalSegment, out nearestInternalSegment);
+                Int32 originalSegment = nearestExternalSegment;
+                nearestExternalSegment = croppedProfile.ProfilePoints.IndexOf(externalProfilePoints[originalSegment]);
 
                 Pair p1, p2;
                 Pair midPointpt = new Pair(0.0, 0.0);
 
                 // The last outer point closes back to point 0, so its segment ends at the first
                 // point.
-                if (nearestExternalSegment == croppedProfile.ProfilePoints.Count - 1) // wrap
+                if (originalSegment == externalProfilePoints.Count - 1) // wrap
                 {
-                    p1 = croppedProfile.ProfilePoints[nearestExternalSegment].Point;
-                    p2 = croppedProfile.ProfilePoints[0].Point;
+                    p1 = externalProfilePoints[originalSegment].Point;
+                    p2 = externalProfilePoints[0].Point;
                 }
                 else
                 {
-                    p1 = croppedProfile.ProfilePoints[nearestExternalSegment].Point;
-                    p2 = croppedProfile.ProfilePoints[nearestExternalSegment + 1].Point;
+                    p1 = externalProfilePoints[originalSegment].Point;
+                    p2 = externalProfilePoints[originalSegment + 1].Point;
                 }
 
                 midPointpt.X = p1.X + (paramValue * (p2.X - p1.X));
