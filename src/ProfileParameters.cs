@@ -246,6 +246,7 @@ namespace TALLENEX.Applications.Cam
                 clone.AddEdgeParameter(eParam.Clone());
             }
             clone.DefaultEdgesApplied = mDefaultEdgesApplied;
+            clone.BevelsInternalFaces = mBevelsInternalFaces;
 
             List<Edge2D> partEdges = null;
             if (mGeneratedPartEdges != null)
@@ -422,9 +423,9 @@ namespace TALLENEX.Applications.Cam
 
             if (mGeneratedPartEdges != null)
             {
-                // Any stored edge, including an arc skipped below, makes the bounds count as
+                // Any stored edge that is not skipped below makes the bounds count as
                 // found.
-                gotBounds = (mGeneratedPartEdges.Count > 0);
+                gotBounds = mGeneratedPartEdges.Any(e => !(ignoreArcEdges && e is ArcEdge2D));
 
                 foreach (Edge2D edge in mGeneratedPartEdges)
                 {
