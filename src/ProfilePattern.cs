@@ -93,9 +93,9 @@ namespace TALLENEX.Applications.Cam
                     patternsEnd = -1;
                 }
                 Vector2 profileSize = buildCopeParams.PieceView.GetProfileView(mFaceType).ProfileSize;
-                // Backwards matching starts from edges[0].EndVertex, not the last edge, so a
-                // default edge generated before any match is anchored there.
-                Vector2 previousPos = direction > 0 ? edges[0].StartVertex.Position : edges[0].EndVertex.Position;
+                // Backwards matching starts from the last edge's EndVertex, so a default edge
+                // generated before any match is anchored there.
+                Vector2 previousPos = direction > 0 ? edges[0].StartVertex.Position : edges[edges.Count - 1].EndVertex.Position;
                 int edgeIt = edgesBegin;
                 int patternIt = patternsBegin;
                 if (countMatch)
