@@ -927,7 +927,7 @@ namespace TALLENEX.Applications.Cam
                             h0Pos = new Vertex2D(prevE.EndVertex.Position);
                             vPrevE = new Edge2D(h0Pos, vPos, new Bevel2D(), new Bevel2D());
 
-                            vThisE = new Edge2D(h0Pos, new Vertex2D(anIntCommon), new Bevel2D(), new Bevel2D());
+                            vThisE = new Edge2D(new Vertex2D(anIntCommon), h1Pos, new Bevel2D(), new Bevel2D());
                         }
                     }
                 }
@@ -1317,7 +1317,7 @@ namespace TALLENEX.Applications.Cam
                                 {
                                     if (xMax >= posFoundSoFar)
                                     {
-                                        if (xMin == posFoundSoFar)
+                                        if (xMax == posFoundSoFar)
                                         {
                                             bool fromTopSide = axisPos == ProfileSize.Y;
                                             bool thisEdgeAfterFoundSoFar = ((edgeIndex == retVal + 1) || ((edgeIndex == 0) && retVal == profileLoop.Edges.Count - 1));
@@ -1326,13 +1326,13 @@ namespace TALLENEX.Applications.Cam
                                             if ((fromTopSide && thisEdgeAfterFoundSoFar) || (!fromTopSide && thisEdgeBeforeFoundSoFar))
                                             {
                                                 retVal = edgeIndex;
-                                                posFoundSoFar = xMin;
+                                                posFoundSoFar = xMax;
                                             }
                                         }
                                         else
                                         {
                                             retVal = edgeIndex;
-                                            posFoundSoFar = xMin;
+                                            posFoundSoFar = xMax;
                                         }
                                     }
                                 }
@@ -2435,8 +2435,8 @@ namespace TALLENEX.Applications.Cam
                                     double angle2 = Math.Atan2(x.Points[i + 1].Position.Y - cY, x.Points[i + 1].Position.X - cX);
                                     int arcDir = 1; 
                                     // With arcDir fixed at 1, the branch taken depends only on the
-                                    // sign of dia.
-                                    if( arcDir * dia < 0.0 )
+                                    // sign of the radius.
+                                    if( arcDir * x.Points[i].Radius < 0.0 )
                                     {
                                         if (angle1 < angle2 && angle1 * angle2 < 0.0)
                                         {
@@ -2947,14 +2947,14 @@ namespace TALLENEX.Applications.Cam
                         boxParameter  = null;
                     }
 
-                    bool topExactSelect       = cope.IsExactSelectedFace(side, mFaceType, CopeSpan.Top, topParameters.CopeParameters.UID);
-                    bool topPartOfPatternSelect = cope.IsPartOfSelectedPattern(topParameters.CopeParameters.UID);
+                    bool topExactSelect       = topParameters != null && cope.IsExactSelectedFace(side, mFaceType, CopeSpan.Top, topParameters.CopeParameters.UID);
+                    bool topPartOfPatternSelect = topParameters != null && cope.IsPartOfSelectedPattern(topParameters.CopeParameters.UID);
 
                     color1 = topExactSelect ? Palette.Selected: (topPartOfPatternSelect ? Palette.Selected : fontColor );
                     brush1 = topExactSelect ? Palette.SelectedBrush : (topPartOfPatternSelect ? Palette.SelectedBrush : fontBrush);
 
-                    bool botExactSelect       = cope.IsExactSelectedFace(side, mFaceType, CopeSpan.Bot, botParameters.CopeParameters.UID);
-                    bool botPartOfPatternSelect = cope.IsPartOfSelectedPattern(botParameters.CopeParameters.UID);
+                    bool botExactSelect       = botParameters != null && cope.IsExactSelectedFace(side, mFaceType, CopeSpan.Bot, botParameters.CopeParameters.UID);
+                    bool botPartOfPatternSelect = botParameters != null && cope.IsPartOfSelectedPattern(botParameters.CopeParameters.UID);
 
                     color2 = botExactSelect ? Palette.Selected: (botPartOfPatternSelect ? Palette.Selected : fontColor );
                     brush2 = botExactSelect ? Palette.SelectedBrush : (botPartOfPatternSelect ? Palette.SelectedBrush : fontBrush);
@@ -2971,7 +2971,7 @@ namespace TALLENEX.Applications.Cam
                         end.Y += scale / 2;
                     }
 
-                    if (cope.SelectedSide == CopeSide.Unknown || topPartOfPatternSelect)
+                    if (topParameters != null && (cope.SelectedSide == CopeSide.Unknown || topPartOfPatternSelect))
                     {
                         PointF topNamePos = origin;
                         if (profileSide2D == ProfileSide.Left)
@@ -2983,7 +2983,7 @@ namespace TALLENEX.Applications.Cam
                         graphics.DrawString(topPatternNameToDisplay, mParentPiece.DrawFont, brush1, topNamePos, format);
                     }
 
-                    if (cope.SelectedSide == CopeSide.Unknown || botPartOfPatternSelect)
+                    if (botParameters != null && (cope.SelectedSide == CopeSide.Unknown || botPartOfPatternSelect))
                     {
                         PointF botNamePos = end;
                         if (profileSide2D == ProfileSide.Left)
