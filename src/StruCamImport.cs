@@ -129,11 +129,19 @@ namespace TALLENEX.Applications.Cam
             }
 
             int numberOfInstructions = int.Parse(GetNextLine());
+            for (int instructionIndex = 0; instructionIndex < numberOfInstructions; instructionIndex++)
+            {
+                string instructionText = GetNextLine();
+            }
         }
 
         private void ParseScribeData()
         {
             int numberOfPunches = int.Parse(GetNextLine());
+            for (int punchIndex = 0; punchIndex < numberOfPunches; punchIndex++)
+            {
+                string punchText = GetNextLine();
+            }
         }
 
         /// <summary>
