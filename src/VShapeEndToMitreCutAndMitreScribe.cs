@@ -102,6 +102,7 @@ namespace TALLENEX.Applications.Cam
                                                     out beyondMachineMitreAngleRange,
                                                     out cutSideIsTop, out cutPreferredSide,
                                                     out topMaterialAdded, out botMaterialAdded);
+                operationWasOK = numVShapesConverted > 0;
             }
 
             return operationWasOK;
