@@ -91,7 +91,7 @@ namespace TALLENEX.Applications.Cam.Tests
         #endregion
 
         /// <summary>
-        /// The batch dialog (J26) converts the files listed, of the types it takes, to the output
+        /// The batch dialog converts the files listed, of the types it takes, to the output
         /// type chosen in the output folder, and shows its log.
         /// </summary>
         [Fact]

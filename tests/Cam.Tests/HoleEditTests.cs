@@ -22,7 +22,7 @@ namespace TALLENEX.Applications.Cam.Tests
     /// </summary>
     public class HoleEditTests
     {
-        #region Select (J10)
+        #region Select
 
         /// <summary>
         /// beam.cam's web front holes at 100 and 200 form one group: a click on either selects
@@ -121,7 +121,7 @@ namespace TALLENEX.Applications.Cam.Tests
 
         #endregion
 
-        #region Add and edit holes in the hole editor (J13, J14)
+        #region Add and edit holes in the hole editor
 
         /// <summary>
         /// AddHole: the hole editor replaces the holes grid; a click on the web front places one
@@ -202,7 +202,7 @@ namespace TALLENEX.Applications.Cam.Tests
 
         #endregion
 
-        #region Holes grid (J15)
+        #region Holes grid
 
         /// <summary>
         /// A face picked in the grid for a hole: the other side of its plate keeps the hole where
@@ -252,7 +252,7 @@ namespace TALLENEX.Applications.Cam.Tests
 
         #endregion
 
-        #region Right-click hole operations (J16)
+        #region Right-click hole operations
 
         /// <summary>
         /// Delete hole takes away the selected holes, a whole group with them (no question asked
@@ -378,7 +378,7 @@ namespace TALLENEX.Applications.Cam.Tests
 
         #endregion
 
-        #region Move (J16, J17, J18)
+        #region Move
 
         /// <summary>
         /// Copy relative to puts a copy on the selected hole and moves it: from the point clicked
@@ -464,7 +464,7 @@ namespace TALLENEX.Applications.Cam.Tests
 
         #endregion
 
-        #region Scribes (J18, J19)
+        #region Scribes
 
         /// <summary>
         /// The scribe line tool: clicked points, and a point typed from the last one, make one

@@ -25,7 +25,7 @@ namespace TALLENEX.Applications.Cam.Tests
     /// </summary>
     public class PieceEditTests
     {
-        #region Save (J2, J3)
+        #region Save
 
         /// <summary>
         /// Save writes the edited piece over the file it was loaded from, as CamForm.SaveFile
@@ -131,7 +131,7 @@ namespace TALLENEX.Applications.Cam.Tests
 
         #endregion
 
-        #region Cope edit (J20)
+        #region Cope edit
 
         /// <summary>
         /// With the cope tool, a click on the notch of cope.nc1 selects it in the pane: its
@@ -213,7 +213,7 @@ namespace TALLENEX.Applications.Cam.Tests
 
         #endregion
 
-        #region Skew cuts (J21)
+        #region Skew cuts
 
         /// <summary>
         /// A skew angle typed in the properties grid turns the mitred start of channel.nc1 to
@@ -316,7 +316,7 @@ namespace TALLENEX.Applications.Cam.Tests
 
         #endregion
 
-        #region Header (J22)
+        #region Header
 
         /// <summary>
         /// What is typed in the header grid (CAM or DSTV) reaches the piece, and the pane counts
@@ -374,7 +374,7 @@ namespace TALLENEX.Applications.Cam.Tests
 
         #endregion
 
-        #region Chop / extend (J23)
+        #region Chop / extend
 
         /// <summary>
         /// The chop/extend pane: 100 added at the right end shifting the features there, then 50
@@ -430,7 +430,7 @@ namespace TALLENEX.Applications.Cam.Tests
 
         #endregion
 
-        #region Rotate and mirror (J24)
+        #region Rotate and mirror
 
         /// <summary>
         /// The whole-piece turns of the ribbon carry cope.nc1's notch (its top flange cut back at
@@ -457,7 +457,7 @@ namespace TALLENEX.Applications.Cam.Tests
 
         #endregion
 
-        #region Undo / redo (J25)
+        #region Undo / redo
 
         /// <summary>
         /// Undo puts back the piece before an edit and redo the piece after it, from the buttons
@@ -519,7 +519,7 @@ namespace TALLENEX.Applications.Cam.Tests
 
         #endregion
 
-        #region Debug toggle (J34)
+        #region Debug toggle
 
         /// <summary>
         /// Enter in the main window's 3D view runs the debug toggle, which lays the faces out
@@ -540,7 +540,7 @@ namespace TALLENEX.Applications.Cam.Tests
 
         #endregion
 
-        #region About (J32)
+        #region About
 
         /// <summary>
         /// The Version button (licensed: its handler is run as the ribbon runs it) opens the About
