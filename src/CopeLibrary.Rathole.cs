@@ -340,7 +340,7 @@ namespace TALLENEX.Applications.Cam
 
         /// <summary>
         /// The HadFab library is the set of "HF_" patterns (HF_L_NL01, HF_L_NR01, HF_L_ND01) that
-        /// Build_GalvoLin_L builds and that the Fenice output in PieceView.3.cs writes as macros;
+        /// Build_GalvoLin_L builds and that the Fenice output in PieceView.Output.cs writes as macros;
         /// nothing else builds them.
         /// </summary>
         private void BuildHadFabLibrary()

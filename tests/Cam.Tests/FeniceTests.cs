@@ -1,4 +1,4 @@
-// The usings stand outside the namespace as in PieceView.3.cs, so that FeniceWriter.FeniceWriter
+// The usings stand outside the namespace as in PieceView.Output.cs, so that FeniceWriter.FeniceWriter
 // names the class in the namespace of the same name here as it does there.
 using System.Globalization;
 using System.IO;

@@ -1,4 +1,4 @@
-// The first commit imports these parts of the piece library (PieceView.4.cs, CamPropertiesControl.cs)
+// The first commit imports these parts of the piece library (PieceView.OutputProfiles.cs, CamPropertiesControl.cs)
 // without using any type from them; they are declared here so that those imports resolve.
 
 namespace TALLENEX.StruCam.Export
