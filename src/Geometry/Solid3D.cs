@@ -118,9 +118,9 @@ namespace TALLENEX.Applications.Cam.Geometry
                 {
                     return;
                 }
-                TALLENEX.Shared.Geometry.SolidModel.Face face2 = null;
-                TALLENEX.Shared.Geometry.SolidModel.Construct.MakeCircleHollowFace(this.mOriginalPiece.Section.Depth / 2.0, this.mOriginalPiece.Section.WebThickness, out face2);
-                TALLENEX.Shared.Geometry.SolidModel.Sweep.SweepFace(face2, new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, this.mPieceView.PieceLength), out solid);
+                TALLENEX.Shared.Geometry.SolidModel.Face hollowCircleFace = null;
+                TALLENEX.Shared.Geometry.SolidModel.Construct.MakeCircleHollowFace(this.mOriginalPiece.Section.Depth / 2.0, this.mOriginalPiece.Section.WebThickness, out hollowCircleFace);
+                TALLENEX.Shared.Geometry.SolidModel.Sweep.SweepFace(hollowCircleFace, new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, this.mPieceView.PieceLength), out solid);
                 this.mBrepPlates.Add(new TALLENEX.Applications.Cam.Geometry.BrepPlate(solid, profileView.FaceType));
                 return;
             }
@@ -134,14 +134,14 @@ namespace TALLENEX.Applications.Cam.Geometry
                 }
                 throw new System.NotImplementedException("Profile face type not supported");
             }
-            TALLENEX.Shared.Geometry.Vector3 zero = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector4 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector5 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector6 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            this.GetProfile2DToWorld3DTransformation(profileView.FaceType, out zero, out vector4, out vector5, out vector6);
+            TALLENEX.Shared.Geometry.Vector3 worldOrigin = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisXToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisYToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisZToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            this.GetProfile2DToWorld3DTransformation(profileView.FaceType, out worldOrigin, out faceAxisXToWorld, out faceAxisYToWorld, out faceAxisZToWorld);
             // The sweep surface is the face's world origin, with its normal pointing against the
             // face Z axis.
-            TALLENEX.Shared.Geometry.SolidModel.Plane surface = new TALLENEX.Shared.Geometry.SolidModel.Plane(zero, -vector6);
+            TALLENEX.Shared.Geometry.SolidModel.Plane surface = new TALLENEX.Shared.Geometry.SolidModel.Plane(worldOrigin, -faceAxisZToWorld);
             System.Collections.Generic.List<System.Collections.Generic.List<Loop2D>> profileLoopsAtAllBevelDepths;
             System.Collections.Generic.List<double> distances;
             profileView.GetProfileLoopsAtAllBevelDepths(out profileLoopsAtAllBevelDepths, out distances);
@@ -156,74 +156,74 @@ namespace TALLENEX.Applications.Cam.Geometry
             int count = Enumerable.ToList<Loop2D>(Enumerable.Where<Loop2D>(profileLoopsAtAllBevelDepths[0], delegate (Loop2D x) {
                 return x.ProfileType == TALLENEX.StruCam.Profile.ProfileType.External;
             })).Count;
-            System.Collections.Generic.List<System.Collections.Generic.List<int>> list8 = new System.Collections.Generic.List<System.Collections.Generic.List<int>>();
+            System.Collections.Generic.List<System.Collections.Generic.List<int>> innerLoopIndicesPerOuterLoop = new System.Collections.Generic.List<System.Collections.Generic.List<int>>();
             if (count > 0)
             {
                 for (int i = 0; i < count; i++)
                 {
                     // This is recomputed on every pass. It yields the same lists each time, so the
                     // i-th outer loop always lines up with the k-th outer loop further on.
-                    System.Collections.Generic.List<Loop2D> list9 = Enumerable.ToList<Loop2D>(Enumerable.Where<Loop2D>(profileLoopsAtAllBevelDepths[0], delegate (Loop2D x) {
+                    System.Collections.Generic.List<Loop2D> outerLoops = Enumerable.ToList<Loop2D>(Enumerable.Where<Loop2D>(profileLoopsAtAllBevelDepths[0], delegate (Loop2D x) {
                         return x.ProfileType == TALLENEX.StruCam.Profile.ProfileType.External;
                     }));
-                    System.Collections.Generic.List<Loop2D> list10 = Enumerable.ToList<Loop2D>(Enumerable.Where<Loop2D>(profileLoopsAtAllBevelDepths[0], delegate (Loop2D x) {
+                    System.Collections.Generic.List<Loop2D> innerLoops = Enumerable.ToList<Loop2D>(Enumerable.Where<Loop2D>(profileLoopsAtAllBevelDepths[0], delegate (Loop2D x) {
                         return x.ProfileType == TALLENEX.StruCam.Profile.ProfileType.Internal;
                     }));
-                    System.Collections.Generic.List<int> item = new System.Collections.Generic.List<int>();
-                    for (int j = 0; j < list10.Count; j++)
+                    System.Collections.Generic.List<int> innerLoopIndices = new System.Collections.Generic.List<int>();
+                    for (int j = 0; j < innerLoops.Count; j++)
                     {
                         // An inner loop that touches more than one outer loop is added as a hole
                         // to each of them.
-                        if (list10[j].HasAnyVertexInsideOtherLoop(list9[i]))
+                        if (innerLoops[j].HasAnyVertexInsideOtherLoop(outerLoops[i]))
                         {
-                            item.Add(j);
+                            innerLoopIndices.Add(j);
                         }
                     }
-                    list8.Add(item);
+                    innerLoopIndicesPerOuterLoop.Add(innerLoopIndices);
                 }
             }
-            System.Collections.Generic.List<TALLENEX.Shared.Geometry.SolidModel.Shell> list11 = new System.Collections.Generic.List<TALLENEX.Shared.Geometry.SolidModel.Shell>();
+            System.Collections.Generic.List<TALLENEX.Shared.Geometry.SolidModel.Shell> shells = new System.Collections.Generic.List<TALLENEX.Shared.Geometry.SolidModel.Shell>();
             for (int k = 0; k < count; k++)
             {
                 System.Collections.Generic.List<System.Collections.Generic.List<TALLENEX.Shared.Geometry.SolidModel.Loop>> profileLoops = new System.Collections.Generic.List<System.Collections.Generic.List<TALLENEX.Shared.Geometry.SolidModel.Loop>>();
                 System.Collections.Generic.List<TALLENEX.Shared.Geometry.Vector3> offsetVectorsBeforeSweep = new System.Collections.Generic.List<TALLENEX.Shared.Geometry.Vector3>();
                 // Every depth list must list its outer and inner loops in the same order as depth
-                // 0. Otherwise the indices in list8 pick the wrong loops.
-                int num18 = distances.Count;
-                for (int m = 0; m < num18; m++)
+                // 0. Otherwise the indices in innerLoopIndicesPerOuterLoop pick the wrong loops.
+                int depthCount = distances.Count;
+                for (int m = 0; m < depthCount; m++)
                 {
-                    double num19 = distances[m];
-                    System.Collections.Generic.List<Loop2D> list12 = Enumerable.ToList<Loop2D>(Enumerable.Where<Loop2D>(profileLoopsAtAllBevelDepths[m], delegate (Loop2D x) {
+                    double bevelDistance = distances[m];
+                    System.Collections.Generic.List<Loop2D> outerLoopsAtDepth = Enumerable.ToList<Loop2D>(Enumerable.Where<Loop2D>(profileLoopsAtAllBevelDepths[m], delegate (Loop2D x) {
                         return x.ProfileType == TALLENEX.StruCam.Profile.ProfileType.External;
                     }));
-                    System.Collections.Generic.List<Loop2D> list13 = Enumerable.ToList<Loop2D>(Enumerable.Where<Loop2D>(profileLoopsAtAllBevelDepths[m], delegate (Loop2D x) {
+                    System.Collections.Generic.List<Loop2D> innerLoopsAtDepth = Enumerable.ToList<Loop2D>(Enumerable.Where<Loop2D>(profileLoopsAtAllBevelDepths[m], delegate (Loop2D x) {
                         return x.ProfileType == TALLENEX.StruCam.Profile.ProfileType.Internal;
                     }));
-                    System.Collections.Generic.List<TALLENEX.Shared.Geometry.SolidModel.Loop> item = new System.Collections.Generic.List<TALLENEX.Shared.Geometry.SolidModel.Loop>();
-                    TALLENEX.Shared.Geometry.SolidModel.Loop loop = this.Loop2DToLoop3D(profileView.FaceType, list12[k]);
-                    item.Add(loop);
-                    System.Collections.Generic.List<int> list14 = list8[k];
-                    foreach (int num20 in list14)
+                    System.Collections.Generic.List<TALLENEX.Shared.Geometry.SolidModel.Loop> loopsAtDepth = new System.Collections.Generic.List<TALLENEX.Shared.Geometry.SolidModel.Loop>();
+                    TALLENEX.Shared.Geometry.SolidModel.Loop loop = this.Loop2DToLoop3D(profileView.FaceType, outerLoopsAtDepth[k]);
+                    loopsAtDepth.Add(loop);
+                    System.Collections.Generic.List<int> innerLoopIndices = innerLoopIndicesPerOuterLoop[k];
+                    foreach (int innerLoopIndex in innerLoopIndices)
                     {
-                        loop = this.Loop2DToLoop3D(profileView.FaceType, list13[num20]);
-                        item.Add(loop);
+                        loop = this.Loop2DToLoop3D(profileView.FaceType, innerLoopsAtDepth[innerLoopIndex]);
+                        loopsAtDepth.Add(loop);
                     }
-                    profileLoops.Add(item);
+                    profileLoops.Add(loopsAtDepth);
                     // Each profile is offset along the face Z axis by its bevel distance. For
                     // example, a distance of 5 with Z pointing to -X gives (-5,0,0).
-                    offsetVectorsBeforeSweep.Add(vector6 * num19);
+                    offsetVectorsBeforeSweep.Add(faceAxisZToWorld * bevelDistance);
                 }
-                System.Collections.Generic.List<TALLENEX.Shared.Geometry.SolidModel.Face> list15;
+                System.Collections.Generic.List<TALLENEX.Shared.Geometry.SolidModel.Face> sweptFaces;
                 // An outer loop whose sweep fails is dropped without notice. The plate is still
                 // built from the shells that did succeed.
-                if (TALLENEX.Shared.Geometry.SolidModel.Sweep.SweepSurfaceUsingMultipleProfilesAtDepths(surface, profileLoops, offsetVectorsBeforeSweep, out list15))
+                if (TALLENEX.Shared.Geometry.SolidModel.Sweep.SweepSurfaceUsingMultipleProfilesAtDepths(surface, profileLoops, offsetVectorsBeforeSweep, out sweptFaces))
                 {
-                    list11.Add(new TALLENEX.Shared.Geometry.SolidModel.Shell(list15.ToArray()));
+                    shells.Add(new TALLENEX.Shared.Geometry.SolidModel.Shell(sweptFaces.ToArray()));
                 }
             }
-            if (list11.Count > 0)
+            if (shells.Count > 0)
             {
-                TALLENEX.Shared.Geometry.SolidModel.Lump myShell = new TALLENEX.Shared.Geometry.SolidModel.Lump(list11.ToArray());
+                TALLENEX.Shared.Geometry.SolidModel.Lump myShell = new TALLENEX.Shared.Geometry.SolidModel.Lump(shells.ToArray());
                 solid = new TALLENEX.Shared.Geometry.SolidModel.BrepSolid(myShell);
                 this.mBrepPlates.Add(new TALLENEX.Applications.Cam.Geometry.BrepPlate(solid, profileView.FaceType));
             }
@@ -254,125 +254,125 @@ namespace TALLENEX.Applications.Cam.Geometry
         /// </summary>
         public bool DrillTheSolid(System.Collections.Generic.List<TALLENEX.Applications.Cam.HoleView> holes)
         {
-            bool flag3 = true;
+            bool allHolesHitFace = true;
             this.mBrepHoles = new System.Collections.Generic.List<BrepHole>();
-            int num = 0;
-            while (num < holes.Count)
+            int holeIndex = 0;
+            while (holeIndex < holes.Count)
             {
-                TALLENEX.Applications.Cam.HoleView view2 = holes[num];
-                TALLENEX.Applications.Cam.FaceType face = view2.Face;
-                bool flag = (face == TALLENEX.Applications.Cam.FaceType.TopFlange) || (face == TALLENEX.Applications.Cam.FaceType.BotFlange);
+                TALLENEX.Applications.Cam.HoleView holeView = holes[holeIndex];
+                TALLENEX.Applications.Cam.FaceType face = holeView.Face;
+                bool isFlangeHole = (face == TALLENEX.Applications.Cam.FaceType.TopFlange) || (face == TALLENEX.Applications.Cam.FaceType.BotFlange);
                 TALLENEX.StruCam.Section section = this.mOriginalPiece.Section;
                 // Flange holes go through the flange thickness and all other holes go through the
                 // web thickness.
-                double num7 = flag ? ((double) section.FlangeThickness) : ((double) section.WebThickness);
-                TALLENEX.Applications.Cam.HoleType holeType = view2.HoleType;
-                bool flag2 = (holeType == TALLENEX.Applications.Cam.HoleType.Slot) || (holeType == TALLENEX.Applications.Cam.HoleType.SquareSlot);
-                double num9 = num7;
+                double plateThickness = isFlangeHole ? ((double) section.FlangeThickness) : ((double) section.WebThickness);
+                TALLENEX.Applications.Cam.HoleType holeType = holeView.HoleType;
+                bool isSlot = (holeType == TALLENEX.Applications.Cam.HoleType.Slot) || (holeType == TALLENEX.Applications.Cam.HoleType.SquareSlot);
+                double holeDepth = plateThickness;
                 // Both values are radii despite their names, so a 22 mm hole gives 11.
-                double holeDiameter = ((double) view2.Diameter) / 2.0;
-                double arcDiameter = ((double) view2.Diameter) / 2.0;
+                double holeDiameter = ((double) holeView.Diameter) / 2.0;
+                double arcDiameter = ((double) holeView.Diameter) / 2.0;
                 double cSinkDepth = 0.0;
                 double cSinkAngleDegrees = 0.0;
                 bool bored = false;
-                switch (view2.HoleType)
+                switch (holeView.HoleType)
                 {
                     case TALLENEX.Applications.Cam.HoleType.BlindHole:
-                        num9 = (double) view2.Depth;
+                        holeDepth = (double) holeView.Depth;
                         break;
 
                     case TALLENEX.Applications.Cam.HoleType.PopMark:
                         // A pop mark is at most 1 deep, and shallower on thin plate: 10% of the
                         // thickness, so 8 thick gives 0.8. Its head radius is capped at 10 and
                         // comes from a 110-degree cone at that depth.
-                        num9 = Math.Min(1.0, num7 * 0.1);
-                        arcDiameter = Math.Min(10.0, HoleView.CalculateCountersunkHeadDiameterFromDepthAndAngle(num9, holeDiameter, 110.0) * 2.0);
+                        holeDepth = Math.Min(1.0, plateThickness * 0.1);
+                        arcDiameter = Math.Min(10.0, HoleView.CalculateCountersunkHeadDiameterFromDepthAndAngle(holeDepth, holeDiameter, 110.0) * 2.0);
                         break;
 
                     case TALLENEX.Applications.Cam.HoleType.CounterSunk:
-                        cSinkDepth = (double) view2.Depth;
-                        cSinkAngleDegrees = view2.CounterSunkAngle;
-                        bored = view2.CountersunkBored;
-                        arcDiameter = ((double) view2.HeadDiameter) / 2.0;
+                        cSinkDepth = (double) holeView.Depth;
+                        cSinkAngleDegrees = holeView.CounterSunkAngle;
+                        bored = holeView.CountersunkBored;
+                        arcDiameter = ((double) holeView.HeadDiameter) / 2.0;
                         break;
 
                     default:
-                        num9 = num7;
+                        holeDepth = plateThickness;
                         break;
                 }
-                TALLENEX.Shared.Geometry.Vector3 vector;
-                TALLENEX.Shared.Geometry.Vector3 vector6;
-                TALLENEX.Shared.Geometry.Vector2 position = view2.Position + view2.VectorFromPosToCentre;
-                this.GetGlobalHolePosition(position, view2.ParentPiece.GetProfileView(view2.Face), out vector, out vector6);
-                TALLENEX.Shared.Geometry.Vector3 vector2 = num9 * vector6;
+                TALLENEX.Shared.Geometry.Vector3 entryPoint;
+                TALLENEX.Shared.Geometry.Vector3 holeDirection;
+                TALLENEX.Shared.Geometry.Vector2 position = holeView.Position + holeView.VectorFromPosToCentre;
+                this.GetGlobalHolePosition(position, holeView.ParentPiece.GetProfileView(holeView.Face), out entryPoint, out holeDirection);
+                TALLENEX.Shared.Geometry.Vector3 holeDepthVector = holeDepth * holeDirection;
                 TALLENEX.Shared.Geometry.Vector3 slotVector = TALLENEX.Shared.Geometry.Vector3.Zero;
                 TALLENEX.Shared.Geometry.Vector3 slotDirection = TALLENEX.Shared.Geometry.Vector3.Zero;
                 double height = 0.0;
-                double height2 = 0.0;
-                if (flag2)
+                double slotLength = 0.0;
+                if (isSlot)
                 {
                     // The slot vector runs from the hole centre to the centre of the slot end,
                     // both in world space.
-                    position = view2.SlotEndPosition + view2.VectorFromPosToCentre;
-                    TALLENEX.Shared.Geometry.Vector3 vector4;
-                    TALLENEX.Shared.Geometry.Vector3 vector5;
-                    this.GetGlobalHolePosition(position, view2.ParentPiece.GetProfileView(view2.Face), out vector4, out vector5);
-                    slotVector = vector4 - vector;
+                    position = holeView.SlotEndPosition + holeView.VectorFromPosToCentre;
+                    TALLENEX.Shared.Geometry.Vector3 slotPoint;
+                    TALLENEX.Shared.Geometry.Vector3 slotPointAxisDirection;
+                    this.GetGlobalHolePosition(position, holeView.ParentPiece.GetProfileView(holeView.Face), out slotPoint, out slotPointAxisDirection);
+                    slotVector = slotPoint - entryPoint;
                     // A nonzero SlotHeight marks a slot with a separate direction, which is taken
                     // from the slot X vector.
-                    if (view2.SlotHeight != 0.0)
+                    if (holeView.SlotHeight != 0.0)
                     {
-                        height = view2.SlotHeight;
-                        height2 = view2.SlotLength;
-                        position = ((view2.Position + view2.SlotXVector) + view2.VectorFromPosToCentre);
-                        this.GetGlobalHolePosition(position, view2.ParentPiece.GetProfileView(view2.Face), out vector4, out vector5);
-                        slotDirection = (vector4 - vector).GetNormalizedCopy();
+                        height = holeView.SlotHeight;
+                        slotLength = holeView.SlotLength;
+                        position = ((holeView.Position + holeView.SlotXVector) + holeView.VectorFromPosToCentre);
+                        this.GetGlobalHolePosition(position, holeView.ParentPiece.GetProfileView(holeView.Face), out slotPoint, out slotPointAxisDirection);
+                        slotDirection = (slotPoint - entryPoint).GetNormalizedCopy();
                     }
                 }
-                TALLENEX.Shared.Geometry.SolidModel.Face face2 = null;
+                TALLENEX.Shared.Geometry.SolidModel.Face hitFace = null;
                 // The ray starts 0.2 behind the face so that a start point lying exactly on the
                 // surface still registers a hit. The hit distance then snaps the start onto the
                 // nearest plate face.
-                double? nullable = this.FindHoleFaceAndDistance(vector - (vector6 * 0.2), vector6, face, out face2);
-                if (face2 == null)
+                double? hitDistance = this.FindHoleFaceAndDistance(entryPoint - (holeDirection * 0.2), holeDirection, face, out hitFace);
+                if (hitFace == null)
                 {
-                    flag3 = false;
+                    allHolesHitFace = false;
                 }
                 else
                 {
-                    TALLENEX.Shared.Geometry.SolidModel.BrepSolid solid2 = face2.ParentSolid;
-                    if (nullable.HasValue)
+                    TALLENEX.Shared.Geometry.SolidModel.BrepSolid plateSolid = hitFace.ParentSolid;
+                    if (hitDistance.HasValue)
                     {
-                        vector += vector6 * (nullable.Value - 0.2);
+                        entryPoint += holeDirection * (hitDistance.Value - 0.2);
                     }
-                    TALLENEX.Shared.Geometry.Vector3 vector3 = vector + vector2;
+                    TALLENEX.Shared.Geometry.Vector3 exitPoint = entryPoint + holeDepthVector;
                     // A blind hole shallower than the plate, or a pop mark, ends at its depth. All
                     // other holes cast a ray back from 0.2 beyond the far side to find the true
                     // exit face.
-                    if (((view2.HoleType == TALLENEX.Applications.Cam.HoleType.BlindHole) && (num9 < num7)) || (view2.HoleType == TALLENEX.Applications.Cam.HoleType.PopMark))
+                    if (((holeView.HoleType == TALLENEX.Applications.Cam.HoleType.BlindHole) && (holeDepth < plateThickness)) || (holeView.HoleType == TALLENEX.Applications.Cam.HoleType.PopMark))
                     {
-                        vector3 = vector + (vector6 * num9);
+                        exitPoint = entryPoint + (holeDirection * holeDepth);
                     }
                     else
                     {
-                        vector3 = (vector + vector2) + (vector6 * 0.2);
-                        nullable = this.FindHoleFaceAndDistance(vector3, -vector6, face, out face2);
-                        if (nullable.HasValue)
+                        exitPoint = (entryPoint + holeDepthVector) + (holeDirection * 0.2);
+                        hitDistance = this.FindHoleFaceAndDistance(exitPoint, -holeDirection, face, out hitFace);
+                        if (hitDistance.HasValue)
                         {
-                            vector3 += -vector6 * nullable.Value;
+                            exitPoint += -holeDirection * hitDistance.Value;
                         }
                     }
                     // Square holes and square slots use a profile shape, and everything else is
                     // circular.
                     TALLENEX.Shared.Geometry.SolidModel.Drill.Hole.HoleShape shape = ((holeType == TALLENEX.Applications.Cam.HoleType.Square) || (holeType == TALLENEX.Applications.Cam.HoleType.SquareSlot)) ? TALLENEX.Shared.Geometry.SolidModel.Drill.Hole.HoleShape.Profile : TALLENEX.Shared.Geometry.SolidModel.Drill.Hole.HoleShape.Circle;
-                    TALLENEX.Shared.Geometry.Vector3 start = vector;
-                    TALLENEX.Shared.Geometry.Vector3 vector9 = vector3;
+                    TALLENEX.Shared.Geometry.Vector3 start = entryPoint;
+                    TALLENEX.Shared.Geometry.Vector3 throughHoleStart = exitPoint;
                     // The drill enters along the face normal with the head or arc radius. The
                     // through part enters from the exit point in the opposite direction with the
                     // hole radius.
-                    TALLENEX.Shared.Geometry.SolidModel.Drill.Hole drillHole = new TALLENEX.Shared.Geometry.SolidModel.Drill.Hole(shape, start, vector6, arcDiameter);
-                    TALLENEX.Shared.Geometry.SolidModel.Drill.Hole throughHole = new TALLENEX.Shared.Geometry.SolidModel.Drill.Hole(shape, vector9, -vector6, holeDiameter);
-                    if (flag2)
+                    TALLENEX.Shared.Geometry.SolidModel.Drill.Hole drillHole = new TALLENEX.Shared.Geometry.SolidModel.Drill.Hole(shape, start, holeDirection, arcDiameter);
+                    TALLENEX.Shared.Geometry.SolidModel.Drill.Hole throughHole = new TALLENEX.Shared.Geometry.SolidModel.Drill.Hole(shape, throughHoleStart, -holeDirection, holeDiameter);
+                    if (isSlot)
                     {
                         drillHole.SlotVector = new TALLENEX.Shared.Geometry.Vector3?(slotVector);
                         throughHole.SlotVector = new TALLENEX.Shared.Geometry.Vector3?(slotVector);
@@ -380,28 +380,28 @@ namespace TALLENEX.Applications.Cam.Geometry
                         {
                             drillHole.SlotHeight = new double?(height);
                             throughHole.SlotHeight = new double?(height);
-                            drillHole.SlotLength = new double?(height2);
-                            throughHole.SlotLength = new double?(height2);
+                            drillHole.SlotLength = new double?(slotLength);
+                            throughHole.SlotLength = new double?(slotLength);
                             drillHole.SlotDirectionVector = new TALLENEX.Shared.Geometry.Vector3?(slotDirection);
                             throughHole.SlotDirectionVector = new TALLENEX.Shared.Geometry.Vector3?(slotDirection);
                         }
                     }
                     bool includeOnLayer = true;
-                    if ((view2.HoleType == TALLENEX.Applications.Cam.HoleType.BlindHole) && (num9 < num7))
+                    if ((holeView.HoleType == TALLENEX.Applications.Cam.HoleType.BlindHole) && (holeDepth < plateThickness))
                     {
-                        TALLENEX.Shared.Geometry.SolidModel.Drill.DrillBlindHole(solid2, drillHole, num9, includeOnLayer);
+                        TALLENEX.Shared.Geometry.SolidModel.Drill.DrillBlindHole(plateSolid, drillHole, holeDepth, includeOnLayer);
                     }
-                    else if (view2.HoleType == TALLENEX.Applications.Cam.HoleType.PopMark)
+                    else if (holeView.HoleType == TALLENEX.Applications.Cam.HoleType.PopMark)
                     {
-                        TALLENEX.Shared.Geometry.SolidModel.Drill.DrillPopMark(solid2, drillHole, throughHole, includeOnLayer);
+                        TALLENEX.Shared.Geometry.SolidModel.Drill.DrillPopMark(plateSolid, drillHole, throughHole, includeOnLayer);
                     }
-                    else if ((view2.HoleType == TALLENEX.Applications.Cam.HoleType.CounterSunk) && (cSinkDepth < num7))
+                    else if ((holeView.HoleType == TALLENEX.Applications.Cam.HoleType.CounterSunk) && (cSinkDepth < plateThickness))
                     {
-                        TALLENEX.Shared.Geometry.SolidModel.Drill.DrillCountersunkHole(solid2, drillHole, throughHole, cSinkDepth, bored, includeOnLayer);
+                        TALLENEX.Shared.Geometry.SolidModel.Drill.DrillCountersunkHole(plateSolid, drillHole, throughHole, cSinkDepth, bored, includeOnLayer);
                     }
                     else
                     {
-                        TALLENEX.Shared.Geometry.SolidModel.Drill.DrillHole(solid2, drillHole, throughHole, includeOnLayer);
+                        TALLENEX.Shared.Geometry.SolidModel.Drill.DrillHole(plateSolid, drillHole, throughHole, includeOnLayer);
                     }
                     // The last drilled hole solid has its faces reversed before it is stored for
                     // display and clash flagging.
@@ -413,21 +413,21 @@ namespace TALLENEX.Applications.Cam.Geometry
                         TALLENEX.Applications.Cam.ProfileView pv = this.mPieceView.GetProfileView(face);
                         if (pv != null)
                         {
-                            isClashing = pv.HoleCentreLineIsClashing(view2);
+                            isClashing = pv.HoleCentreLineIsClashing(holeView);
                         }
-                        this.mBrepHoles.Add(new BrepHole(brepSolidHole, view2, isClashing));
+                        this.mBrepHoles.Add(new BrepHole(brepSolidHole, holeView, isClashing));
                     }
                 }
-                num++;
+                holeIndex++;
             }
-            return flag3;
+            return allHolesHitFace;
         }
 
         private void DebugRemoveAllWorldMarkers()
         {
-            foreach (int num in this.mWorldMarkerIDs)
+            foreach (int markerId in this.mWorldMarkerIDs)
             {
-                TALLENEX.Shared.Graphics3D.Render.Impl.DebugRemovedWorldMarker(num);
+                TALLENEX.Shared.Graphics3D.Render.Impl.DebugRemovedWorldMarker(markerId);
             }
             this.mWorldMarkerIDs.Clear();
         }
@@ -440,14 +440,14 @@ namespace TALLENEX.Applications.Cam.Geometry
         /// </summary>
         private double? FindHoleFaceAndDistance(TALLENEX.Shared.Geometry.Vector3 startpos, TALLENEX.Shared.Geometry.Vector3 direction, TALLENEX.Applications.Cam.FaceType holeFace, out TALLENEX.Shared.Geometry.SolidModel.Face returnface)
         {
-            double num;
-            bool flag = (holeFace == TALLENEX.Applications.Cam.FaceType.TopFlange) || (holeFace == TALLENEX.Applications.Cam.FaceType.BotFlange);
+            double boxHitDistance;
+            bool isFlangeHole = (holeFace == TALLENEX.Applications.Cam.FaceType.TopFlange) || (holeFace == TALLENEX.Applications.Cam.FaceType.BotFlange);
             TALLENEX.Shared.Geometry.Ray ray = new TALLENEX.Shared.Geometry.Ray(startpos, direction);
-            double? nullable = null;
+            double? nearestDistance = null;
             returnface = null;
             foreach (TALLENEX.Applications.Cam.Geometry.BrepPlate plate in this.mBrepPlates)
             {
-                if ((flag && ((plate.FaceType == TALLENEX.Applications.Cam.FaceType.WebFront) || (plate.FaceType == TALLENEX.Applications.Cam.FaceType.WebRear))) || (!flag && ((plate.FaceType == TALLENEX.Applications.Cam.FaceType.TopFlange) || (plate.FaceType == TALLENEX.Applications.Cam.FaceType.BotFlange))))
+                if ((isFlangeHole && ((plate.FaceType == TALLENEX.Applications.Cam.FaceType.WebFront) || (plate.FaceType == TALLENEX.Applications.Cam.FaceType.WebRear))) || (!isFlangeHole && ((plate.FaceType == TALLENEX.Applications.Cam.FaceType.TopFlange) || (plate.FaceType == TALLENEX.Applications.Cam.FaceType.BotFlange))))
                 {
                     continue;
                 }
@@ -456,23 +456,23 @@ namespace TALLENEX.Applications.Cam.Geometry
                     if (localfreturnface.Surface is TALLENEX.Shared.Geometry.SolidModel.Plane)
                     {
                         TALLENEX.Shared.Geometry.Box boundingBox = localfreturnface.GetBoundingBox();
-                        if (ray.Intersects(boundingBox, out num))
+                        if (ray.Intersects(boundingBox, out boxHitDistance))
                         {
-                            if (!nullable.HasValue)
+                            if (!nearestDistance.HasValue)
                             {
-                                nullable = new double?(num);
+                                nearestDistance = new double?(boxHitDistance);
                                 returnface = localfreturnface;
                             }
-                            else if ((num < nullable.Value) && (nullable != null))
+                            else if ((boxHitDistance < nearestDistance.Value) && (nearestDistance != null))
                             {
-                                nullable = new double?(num);
+                                nearestDistance = new double?(boxHitDistance);
                                 returnface = localfreturnface;
                             }
                         }
                     }
                 }
             }
-            return nullable;
+            return nearestDistance;
         }
 
         /// <summary>
@@ -482,35 +482,35 @@ namespace TALLENEX.Applications.Cam.Geometry
         /// </summary>
         private TALLENEX.Shared.Geometry.SolidModel.Loop Loop2DToLoop3D(TALLENEX.Applications.Cam.FaceType faceType, Loop2D loop)
         {
-            TALLENEX.Shared.Geometry.Vector3 vector = this.TransformVectorProfile2DToWorld3D(faceType, new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, -1.0));
-            Loop2D loopd = loop.Clone();
+            TALLENEX.Shared.Geometry.Vector3 negatedFaceAxisZ = this.TransformVectorProfile2DToWorld3D(faceType, new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, -1.0));
+            Loop2D loopCopy = loop.Clone();
             if (loop.ProfileType == TALLENEX.StruCam.Profile.ProfileType.Internal)
             {
-                loopd.Reverse();
+                loopCopy.Reverse();
             }
-            int count = loopd.Edges.Count;
-            TALLENEX.Shared.Geometry.SolidModel.Vertex[] item = new TALLENEX.Shared.Geometry.SolidModel.Vertex[count];
+            int count = loopCopy.Edges.Count;
+            TALLENEX.Shared.Geometry.SolidModel.Vertex[] vertices = new TALLENEX.Shared.Geometry.SolidModel.Vertex[count];
             for (int j = 0; j < count; j++)
             {
-                item[j] = new TALLENEX.Shared.Geometry.SolidModel.Vertex(this.TransformPosProfile2DToWorld3D(faceType, loopd.Edges[j].StartVertex.Position));
+                vertices[j] = new TALLENEX.Shared.Geometry.SolidModel.Vertex(this.TransformPosProfile2DToWorld3D(faceType, loopCopy.Edges[j].StartVertex.Position));
             }
             TALLENEX.Shared.Geometry.SolidModel.Coedge[] theCoedges = new TALLENEX.Shared.Geometry.SolidModel.Coedge[count];
             for (int i = 0; i < count; i++)
             {
                 // The last edge wraps back to the first vertex, which closes the loop.
-                TALLENEX.Shared.Geometry.SolidModel.Edge myEdge = new TALLENEX.Shared.Geometry.SolidModel.Edge(item[i], item[(i + 1) % count]);
-                if (loopd.Edges[i] is ArcEdge2D)
+                TALLENEX.Shared.Geometry.SolidModel.Edge myEdge = new TALLENEX.Shared.Geometry.SolidModel.Edge(vertices[i], vertices[(i + 1) % count]);
+                if (loopCopy.Edges[i] is ArcEdge2D)
                 {
-                    ArcEdge2D edged = loopd.Edges[i] as ArcEdge2D;
-                    TALLENEX.Shared.Geometry.Vector3 centre = this.TransformPosProfile2DToWorld3D(faceType, edged.Centre);
+                    ArcEdge2D arcEdge = loopCopy.Edges[i] as ArcEdge2D;
+                    TALLENEX.Shared.Geometry.Vector3 centre = this.TransformPosProfile2DToWorld3D(faceType, arcEdge.Centre);
                     // An arc's axis is the world image of the profile -Z axis, and it is flipped
                     // for negative direction.
-                    TALLENEX.Shared.Geometry.Vector3 axis = (edged.Direction == CurveDirection.AntiClockwise) ? vector : -vector;
-                    double radius = edged.Radius;
+                    TALLENEX.Shared.Geometry.Vector3 axis = (arcEdge.Direction == CurveDirection.AntiClockwise) ? negatedFaceAxisZ : -negatedFaceAxisZ;
+                    double radius = arcEdge.Radius;
                     TALLENEX.Shared.Geometry.SolidModel.Arc curve = new TALLENEX.Shared.Geometry.SolidModel.Arc(centre, axis, radius);
                     myEdge.Curve = curve;
                 }
-                item[i].AddEdge(myEdge);
+                vertices[i].AddEdge(myEdge);
                 theCoedges[i] = new TALLENEX.Shared.Geometry.SolidModel.Coedge(null, myEdge, TALLENEX.Shared.Geometry.SolidModel.Coedge.Direction.Forward);
             }
             return new TALLENEX.Shared.Geometry.SolidModel.Loop(theCoedges);
@@ -518,42 +518,42 @@ namespace TALLENEX.Applications.Cam.Geometry
 
         private void GetGlobalHolePosition(TALLENEX.Shared.Geometry.Vector2 holeStartCentrePoint, TALLENEX.Applications.Cam.ProfileView profileView, out TALLENEX.Shared.Geometry.Vector3 solidStartPoint, out TALLENEX.Shared.Geometry.Vector3 axisDirectionVector)
         {
-            TALLENEX.Shared.Geometry.Vector3 zero = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector2 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector3 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector4 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            this.GetProfile2DToWorld3DTransformation(profileView.FaceType, out zero, out vector2, out vector3, out vector4);
-            solidStartPoint = (zero + (holeStartCentrePoint.X * vector2)) + (holeStartCentrePoint.Y * vector3);
-            axisDirectionVector = vector4;
+            TALLENEX.Shared.Geometry.Vector3 worldOrigin = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisXToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisYToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisZToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            this.GetProfile2DToWorld3DTransformation(profileView.FaceType, out worldOrigin, out faceAxisXToWorld, out faceAxisYToWorld, out faceAxisZToWorld);
+            solidStartPoint = (worldOrigin + (holeStartCentrePoint.X * faceAxisXToWorld)) + (holeStartCentrePoint.Y * faceAxisYToWorld);
+            axisDirectionVector = faceAxisZToWorld;
         }
 
         /// <summary>
         /// Maps a face's 2D profile axes into world space. When a face's origin marker lies past
         /// the middle of its view, the face's Z origin and X axis (or its Y origin and Y axis) move
-        /// to the opposite end. flag3 is always false here.
+        /// to the opposite end. flipZ is always false here.
         /// </summary>
         public void GetProfile2DToWorld3DTransformation(TALLENEX.Applications.Cam.FaceType faceType, out TALLENEX.Shared.Geometry.Vector3 worldOrigin, out TALLENEX.Shared.Geometry.Vector3 faceAxisXToWorld, out TALLENEX.Shared.Geometry.Vector3 faceAxisYToWorld, out TALLENEX.Shared.Geometry.Vector3 faceAxisZToWorld)
         {
-            double num = this.mOriginalPiece.Section.WebThickness;
-            double num2 = this.mOriginalPiece.Section.FlangeThickness;
+            double webThickness = this.mOriginalPiece.Section.WebThickness;
+            double flangeThickness = this.mOriginalPiece.Section.FlangeThickness;
             TALLENEX.Shared.Geometry.Box unCutBounds = this.UnCutBounds;
-            bool flag = false;
-            bool flag2 = false;
-            bool flag3 = false;
+            bool flipX = false;
+            bool flipY = false;
+            bool flipZ = false;
             TALLENEX.Applications.Cam.ProfileView profileView = this.mPieceView.GetProfileView(faceType);
             if (profileView != null)
             {
-                flag = profileView.OriginMarker.X > (profileView.ProfileSize.X * 0.5);
-                flag2 = profileView.OriginMarker.Y > (profileView.ProfileSize.Y * 0.5);
+                flipX = profileView.OriginMarker.X > (profileView.ProfileSize.X * 0.5);
+                flipY = profileView.OriginMarker.Y > (profileView.ProfileSize.Y * 0.5);
             }
             // "L" and "U" sections flip the X direction relative to the marker test.
             if (this.mOrignalShapeNameDSTV.Equals("L"))
             {
-                flag = !flag;
+                flipX = !flipX;
             }
             if (this.mOrignalShapeNameDSTV.Equals("U"))
             {
-                flag = !flag;
+                flipX = !flipX;
             }
             worldOrigin = TALLENEX.Shared.Geometry.Vector3.Zero;
             faceAxisXToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
@@ -563,11 +563,11 @@ namespace TALLENEX.Applications.Cam.Geometry
             {
                 case TALLENEX.Applications.Cam.FaceType.TopFlange:
                     worldOrigin.X = unCutBounds.MinPoint.X;
-                    faceAxisZToWorld = flag3 ? new TALLENEX.Shared.Geometry.Vector3(-1.0, 0.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(1.0, 0.0, 0.0);
-                    worldOrigin.Y = flag2 ? unCutBounds.MaxPoint.Y : unCutBounds.MinPoint.Y;
-                    faceAxisYToWorld = flag2 ? new TALLENEX.Shared.Geometry.Vector3(0.0, -1.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, 1.0, 0.0);
-                    worldOrigin.Z = flag ? unCutBounds.MinPoint.Z : unCutBounds.MaxPoint.Z;
-                    faceAxisXToWorld = flag ? new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, 1.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, -1.0);
+                    faceAxisZToWorld = flipZ ? new TALLENEX.Shared.Geometry.Vector3(-1.0, 0.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(1.0, 0.0, 0.0);
+                    worldOrigin.Y = flipY ? unCutBounds.MaxPoint.Y : unCutBounds.MinPoint.Y;
+                    faceAxisYToWorld = flipY ? new TALLENEX.Shared.Geometry.Vector3(0.0, -1.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, 1.0, 0.0);
+                    worldOrigin.Z = flipX ? unCutBounds.MinPoint.Z : unCutBounds.MaxPoint.Z;
+                    faceAxisXToWorld = flipX ? new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, 1.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, -1.0);
                     return;
 
                 case TALLENEX.Applications.Cam.FaceType.BotFlange:
@@ -575,21 +575,21 @@ namespace TALLENEX.Applications.Cam.Geometry
                     {
                         // "L" and "T" bottom flanges sit one flange thickness inside the minimum
                         // X. Other sections use the maximum X.
-                        worldOrigin.X = unCutBounds.MinPoint.X + num2;
+                        worldOrigin.X = unCutBounds.MinPoint.X + flangeThickness;
                     }
                     else if (this.mOrignalShapeNameDSTV.Equals("T"))
                     {
-                        worldOrigin.X = unCutBounds.MinPoint.X + num2;
+                        worldOrigin.X = unCutBounds.MinPoint.X + flangeThickness;
                     }
                     else
                     {
                         worldOrigin.X = unCutBounds.MaxPoint.X;
                     }
-                    faceAxisZToWorld = flag3 ? new TALLENEX.Shared.Geometry.Vector3(1.0, 0.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(-1.0, 0.0, 0.0);
-                    worldOrigin.Y = flag2 ? unCutBounds.MaxPoint.Y : unCutBounds.MinPoint.Y;
-                    faceAxisYToWorld = flag2 ? new TALLENEX.Shared.Geometry.Vector3(0.0, -1.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, 1.0, 0.0);
-                    worldOrigin.Z = flag ? unCutBounds.MinPoint.Z : unCutBounds.MaxPoint.Z;
-                    faceAxisXToWorld = flag ? new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, 1.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, -1.0);
+                    faceAxisZToWorld = flipZ ? new TALLENEX.Shared.Geometry.Vector3(1.0, 0.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(-1.0, 0.0, 0.0);
+                    worldOrigin.Y = flipY ? unCutBounds.MaxPoint.Y : unCutBounds.MinPoint.Y;
+                    faceAxisYToWorld = flipY ? new TALLENEX.Shared.Geometry.Vector3(0.0, -1.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, 1.0, 0.0);
+                    worldOrigin.Z = flipX ? unCutBounds.MinPoint.Z : unCutBounds.MaxPoint.Z;
+                    faceAxisXToWorld = flipX ? new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, 1.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, -1.0);
                     return;
 
                 case TALLENEX.Applications.Cam.FaceType.WebFront:
@@ -600,40 +600,40 @@ namespace TALLENEX.Applications.Cam.Geometry
                             // "I" and "T" webs are centred, with each face half a web thickness
                             // off the mid-plane. For example, bounds of -50..50 with a 10 web put
                             // the front face at 5 and the rear face at -5.
-                            worldOrigin.Y = (unCutBounds.MaxPoint.Y - ((unCutBounds.MaxPoint.Y - unCutBounds.MinPoint.Y) * 0.5)) + (num * 0.5);
+                            worldOrigin.Y = (unCutBounds.MaxPoint.Y - ((unCutBounds.MaxPoint.Y - unCutBounds.MinPoint.Y) * 0.5)) + (webThickness * 0.5);
                         }
                         else
                         {
                             // Other sections put the front web face one web thickness above the
                             // minimum Y.
-                            worldOrigin.Y = unCutBounds.MinPoint.Y + num;
+                            worldOrigin.Y = unCutBounds.MinPoint.Y + webThickness;
                         }
                     }
                     else
                     {
                         worldOrigin.Y = unCutBounds.MaxPoint.Y;
                     }
-                    faceAxisZToWorld = flag3 ? new TALLENEX.Shared.Geometry.Vector3(0.0, 1.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, -1.0, 0.0);
-                    worldOrigin.X = flag2 ? unCutBounds.MaxPoint.X : unCutBounds.MinPoint.X;
-                    faceAxisYToWorld = flag2 ? new TALLENEX.Shared.Geometry.Vector3(-1.0, 0.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(1.0, 0.0, 0.0);
-                    worldOrigin.Z = flag ? unCutBounds.MinPoint.Z : unCutBounds.MaxPoint.Z;
-                    faceAxisXToWorld = flag ? new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, 1.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, -1.0);
+                    faceAxisZToWorld = flipZ ? new TALLENEX.Shared.Geometry.Vector3(0.0, 1.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, -1.0, 0.0);
+                    worldOrigin.X = flipY ? unCutBounds.MaxPoint.X : unCutBounds.MinPoint.X;
+                    faceAxisYToWorld = flipY ? new TALLENEX.Shared.Geometry.Vector3(-1.0, 0.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(1.0, 0.0, 0.0);
+                    worldOrigin.Z = flipX ? unCutBounds.MinPoint.Z : unCutBounds.MaxPoint.Z;
+                    faceAxisXToWorld = flipX ? new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, 1.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, -1.0);
                     return;
 
                 case TALLENEX.Applications.Cam.FaceType.WebRear:
                     if (this.mOrignalShapeNameDSTV.Equals("I") || this.mOrignalShapeNameDSTV.Equals("T"))
                     {
-                        worldOrigin.Y = (unCutBounds.MinPoint.Y + ((unCutBounds.MaxPoint.Y - unCutBounds.MinPoint.Y) * 0.5)) - (num * 0.5);
+                        worldOrigin.Y = (unCutBounds.MinPoint.Y + ((unCutBounds.MaxPoint.Y - unCutBounds.MinPoint.Y) * 0.5)) - (webThickness * 0.5);
                     }
                     else
                     {
                         worldOrigin.Y = unCutBounds.MinPoint.Y;
                     }
-                    faceAxisZToWorld = flag3 ? new TALLENEX.Shared.Geometry.Vector3(0.0, -1.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, 1.0, 0.0);
-                    worldOrigin.X = flag2 ? unCutBounds.MaxPoint.X : unCutBounds.MinPoint.X;
-                    faceAxisYToWorld = flag2 ? new TALLENEX.Shared.Geometry.Vector3(-1.0, 0.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(1.0, 0.0, 0.0);
-                    worldOrigin.Z = flag ? unCutBounds.MinPoint.Z : unCutBounds.MaxPoint.Z;
-                    faceAxisXToWorld = flag ? new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, 1.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, -1.0);
+                    faceAxisZToWorld = flipZ ? new TALLENEX.Shared.Geometry.Vector3(0.0, -1.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, 1.0, 0.0);
+                    worldOrigin.X = flipY ? unCutBounds.MaxPoint.X : unCutBounds.MinPoint.X;
+                    faceAxisYToWorld = flipY ? new TALLENEX.Shared.Geometry.Vector3(-1.0, 0.0, 0.0) : new TALLENEX.Shared.Geometry.Vector3(1.0, 0.0, 0.0);
+                    worldOrigin.Z = flipX ? unCutBounds.MinPoint.Z : unCutBounds.MaxPoint.Z;
+                    faceAxisXToWorld = flipX ? new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, 1.0) : new TALLENEX.Shared.Geometry.Vector3(0.0, 0.0, -1.0);
                     return;
             }
         }
@@ -645,52 +645,52 @@ namespace TALLENEX.Applications.Cam.Geometry
         /// </summary>
         public TALLENEX.Shared.Geometry.Vector3 TransformPosProfile2DToWorld3D(TALLENEX.Applications.Cam.FaceType faceType, TALLENEX.Shared.Geometry.Vector2 profilePos)
         {
-            TALLENEX.Shared.Geometry.Vector3 zero = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector2 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector3 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector4 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            this.GetProfile2DToWorld3DTransformation(faceType, out zero, out vector2, out vector3, out vector4);
-            return (zero + (profilePos.X * vector2)) + (profilePos.Y * vector3);
+            TALLENEX.Shared.Geometry.Vector3 worldOrigin = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisXToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisYToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisZToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            this.GetProfile2DToWorld3DTransformation(faceType, out worldOrigin, out faceAxisXToWorld, out faceAxisYToWorld, out faceAxisZToWorld);
+            return (worldOrigin + (profilePos.X * faceAxisXToWorld)) + (profilePos.Y * faceAxisYToWorld);
         }
 
         public TALLENEX.Shared.Geometry.Vector3 TransformPosProfile2DToWorld3D(TALLENEX.Applications.Cam.FaceType faceType, TALLENEX.Shared.Geometry.Vector2 profilePos, double profileDepth)
         {
-            TALLENEX.Shared.Geometry.Vector3 zero = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector2 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector3 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector4 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            this.GetProfile2DToWorld3DTransformation(faceType, out zero, out vector2, out vector3, out vector4);
-            return ((zero + (profilePos.X * vector2)) + (profilePos.Y * vector3)) + (profileDepth * vector4);
+            TALLENEX.Shared.Geometry.Vector3 worldOrigin = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisXToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisYToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisZToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            this.GetProfile2DToWorld3DTransformation(faceType, out worldOrigin, out faceAxisXToWorld, out faceAxisYToWorld, out faceAxisZToWorld);
+            return ((worldOrigin + (profilePos.X * faceAxisXToWorld)) + (profilePos.Y * faceAxisYToWorld)) + (profileDepth * faceAxisZToWorld);
         }
 
         public TALLENEX.Shared.Geometry.Vector3 TransformPosProfile2DToWorld3D(TALLENEX.Applications.Cam.FaceType faceType, TALLENEX.Shared.Geometry.Vector3 profilePos)
         {
-            TALLENEX.Shared.Geometry.Vector3 zero = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector2 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector3 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector4 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            this.GetProfile2DToWorld3DTransformation(faceType, out zero, out vector2, out vector3, out vector4);
-            return ((zero + (profilePos.X * vector2)) + (profilePos.Y * vector3)) + (profilePos.Z * vector4);
+            TALLENEX.Shared.Geometry.Vector3 worldOrigin = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisXToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisYToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisZToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            this.GetProfile2DToWorld3DTransformation(faceType, out worldOrigin, out faceAxisXToWorld, out faceAxisYToWorld, out faceAxisZToWorld);
+            return ((worldOrigin + (profilePos.X * faceAxisXToWorld)) + (profilePos.Y * faceAxisYToWorld)) + (profilePos.Z * faceAxisZToWorld);
         }
 
         public TALLENEX.Shared.Geometry.Vector3 TransformVectorProfile2DToWorld3D(TALLENEX.Applications.Cam.FaceType faceType, TALLENEX.Shared.Geometry.Vector2 profileVector)
         {
-            TALLENEX.Shared.Geometry.Vector3 zero = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector2 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector3 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector4 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            this.GetProfile2DToWorld3DTransformation(faceType, out zero, out vector2, out vector3, out vector4);
-            return (profileVector.X * vector2) + (profileVector.Y * vector3);
+            TALLENEX.Shared.Geometry.Vector3 worldOrigin = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisXToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisYToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisZToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            this.GetProfile2DToWorld3DTransformation(faceType, out worldOrigin, out faceAxisXToWorld, out faceAxisYToWorld, out faceAxisZToWorld);
+            return (profileVector.X * faceAxisXToWorld) + (profileVector.Y * faceAxisYToWorld);
         }
 
         public TALLENEX.Shared.Geometry.Vector3 TransformVectorProfile2DToWorld3D(TALLENEX.Applications.Cam.FaceType faceType, TALLENEX.Shared.Geometry.Vector3 profileVector)
         {
-            TALLENEX.Shared.Geometry.Vector3 zero = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector2 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector3 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            TALLENEX.Shared.Geometry.Vector3 vector4 = TALLENEX.Shared.Geometry.Vector3.Zero;
-            this.GetProfile2DToWorld3DTransformation(faceType, out zero, out vector2, out vector3, out vector4);
-            return ((profileVector.X * vector2) + (profileVector.Y * vector3)) + (profileVector.Z * vector4);
+            TALLENEX.Shared.Geometry.Vector3 worldOrigin = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisXToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisYToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            TALLENEX.Shared.Geometry.Vector3 faceAxisZToWorld = TALLENEX.Shared.Geometry.Vector3.Zero;
+            this.GetProfile2DToWorld3DTransformation(faceType, out worldOrigin, out faceAxisXToWorld, out faceAxisYToWorld, out faceAxisZToWorld);
+            return ((profileVector.X * faceAxisXToWorld) + (profileVector.Y * faceAxisYToWorld)) + (profileVector.Z * faceAxisZToWorld);
         }
     }
 }
