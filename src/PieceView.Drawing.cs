@@ -280,19 +280,19 @@ namespace TALLENEX.Applications.Cam
                     continue;
                 MergedLineInfo line = (seg.MergedLines as MergedLineInfo);
 
-                PointF point1 = line.StartPoint;
-                PointF point2 = line.EndPoint;
+                PointF lineStart = line.StartPoint;
+                PointF lineEnd = line.EndPoint;
 
                 corner = seg.IsMergedLineCorner;
                 if (corner){
                     if (!previousWasCorner)
                     {
-                        yield return new Pair<float,float>(point1.X, point1.X);
+                        yield return new Pair<float,float>(lineStart.X, lineStart.X);
                     }
                 }
                 else
                 {
-                    yield return new Pair<float, float>(point1.X, point1.X);
+                    yield return new Pair<float, float>(lineStart.X, lineStart.X);
                 }
                 previousWasCorner = corner;
             }

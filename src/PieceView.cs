@@ -673,8 +673,8 @@ namespace TALLENEX.Applications.Cam
             this.mSolid3D.DrillTheSolid(this.Holes);
 
             // The shortened-section calculation is given twice the summed heights of all faces.
-            float num = (float)this.mProfileViews.Sum(x => x.ProfileSize.Y);
-            this.CalculateShortenedSections(num * 2f);
+            float totalFaceHeight = (float)this.mProfileViews.Sum(x => x.ProfileSize.Y);
+            this.CalculateShortenedSections(totalFaceHeight * 2f);
             this.CalculateLayout();
 
             // Copes are set up last because they read the profile views, the solid and the layout
@@ -687,42 +687,42 @@ namespace TALLENEX.Applications.Cam
 			mProfileViews.Clear();
 
 			Section section = this.mOriginalPiece.Section;
-			float num;
+			float maxFaceLength;
 			// Round sections get a single WebFront face: a rectangle of piece length by diameter.
 			// Parameters[0] is the diameter and Parameters[1] the wall thickness. The thickness is
 			// checked only for hollow sections.
 			if (this.mShapeType == ShapeType.CircularHollowSection || this.mShapeType == ShapeType.CircularSection)
 			{
-				double num2 = this.mPieceLength;
-				float num3 = (float)section.Parameters[0];
-				float num4 = (float)section.Parameters[1];
-				if (num2 == 0.0)
+				double pieceLength = this.mPieceLength;
+				float diameter = (float)section.Parameters[0];
+				float wallThickness = (float)section.Parameters[1];
+				if (pieceLength == 0.0)
 				{
 					throw new Exception(CamViewerStrings.ErrorPieceLengthZero);
 				}
-				if ((double)num3 == 0.0)
+				if ((double)diameter == 0.0)
 				{
 					throw new Exception(CamViewerStrings.ErrorPieceDiameterZero);
 				}
-				if (this.mShapeType == ShapeType.CircularHollowSection && num4 == 0f)
+				if (this.mShapeType == ShapeType.CircularHollowSection && wallThickness == 0f)
 				{
 					throw new Exception(CamViewerStrings.ErrorPieceThicknessZero);
 				}
 				ProfileView item = new ProfileView(this, FaceType.WebFront);
-				item.ProfileSize = new Vector2(num2, (double)num3);
-				List<List<Vector2>> list = new List<List<Vector2>>();
-				List<List<Bevel2D>> list2 = new List<List<Bevel2D>>();
-				List<Profile.ProfileType> list3 = new List<Profile.ProfileType>();
-				List<ScribeType> list4 = new List<ScribeType>();
-				list.Add(new List<Vector2>
+				item.ProfileSize = new Vector2(pieceLength, (double)diameter);
+				List<List<Vector2>> profilePoints = new List<List<Vector2>>();
+				List<List<Bevel2D>> profileBevels = new List<List<Bevel2D>>();
+				List<Profile.ProfileType> profileTypes = new List<Profile.ProfileType>();
+				List<ScribeType> scribeTypes = new List<ScribeType>();
+				profilePoints.Add(new List<Vector2>
 				{
 					new Vector2(0.0, 0.0),
-					new Vector2(0.0, (double)num3),
-					new Vector2(num2, (double)num3),
-					new Vector2(num2, 0.0)
+					new Vector2(0.0, (double)diameter),
+					new Vector2(pieceLength, (double)diameter),
+					new Vector2(pieceLength, 0.0)
 				});
 				// Eight default bevels are supplied for the four-corner contour.
-				list2.Add(new List<Bevel2D>
+				profileBevels.Add(new List<Bevel2D>
 				{
 					new Bevel2D(),
 					new Bevel2D(),
@@ -733,18 +733,18 @@ namespace TALLENEX.Applications.Cam
 					new Bevel2D(),
 					new Bevel2D()
 				});
-				list3.Add(Profile.ProfileType.External);
-				list4.Add(ScribeType.WebFront);
-				item.ConstructFaceGeometry(list, list2, list3, list4);
+				profileTypes.Add(Profile.ProfileType.External);
+				scribeTypes.Add(ScribeType.WebFront);
+				item.ConstructFaceGeometry(profilePoints, profileBevels, profileTypes, scribeTypes);
 				if (this.mShapeType == ShapeType.CircularHollowSection)
 				{
 					// Hollow sections mark the wall on each side as an internal plate band of wall
 					// thickness, at 0 and at diameter minus wall. These markers are kept hidden.
-					item.AddInternalPlateMarkers(InternalFaceType.WebFront, 0.0, InternalFaceType.WebRear, (double)num4);
-					item.AddInternalPlateMarkers(InternalFaceType.WebRear, (double)(num3 - num4), InternalFaceType.WebFront, (double)num3);
+					item.AddInternalPlateMarkers(InternalFaceType.WebFront, 0.0, InternalFaceType.WebRear, (double)wallThickness);
+					item.AddInternalPlateMarkers(InternalFaceType.WebRear, (double)(diameter - wallThickness), InternalFaceType.WebFront, (double)diameter);
 				}
 				item.InternalPlatesVisible = false;
-				item.CentreLines.Add(num3 / 2f);
+				item.CentreLines.Add(diameter / 2f);
 				this.mProfileViews.Add(item);
 			}
 			else
@@ -765,10 +765,10 @@ namespace TALLENEX.Applications.Cam
 					// width and height among them.
 					if (profileView != null)
 					{
-						Vector2 profileSize2 = profileView.ProfileSize;
-						profileSize2.X = Math.Max(profileSize.X, profileSize2.X);
-						profileSize2.Y = Math.Max(profileSize.Y, profileSize2.Y);
-						profileView.ProfileSize = profileSize2;
+						Vector2 viewSize = profileView.ProfileSize;
+						viewSize.X = Math.Max(profileSize.X, viewSize.X);
+						viewSize.Y = Math.Max(profileSize.Y, viewSize.Y);
+						profileView.ProfileSize = viewSize;
 					}
 					else
 					{
@@ -785,50 +785,50 @@ namespace TALLENEX.Applications.Cam
 					}
 					if (profileSize.Y == 0.0)
 					{
-						string text = "";
-						if (faceType == FaceType.WebFront) text = CamViewerStrings.WebFrontCaption; else
-							if (faceType == FaceType.WebRear) text = CamViewerStrings.WebRearCaption; else
-								if (faceType == FaceType.TopFlange) text = CamViewerStrings.TopFlangeCaption; else
-									if (faceType == FaceType.BotFlange) text = CamViewerStrings.BottomFlangeCaption;
-						throw new Exception(CamViewerStrings.ErrorFaceHeightZero + text);
+						string faceCaption = "";
+						if (faceType == FaceType.WebFront) faceCaption = CamViewerStrings.WebFrontCaption; else
+							if (faceType == FaceType.WebRear) faceCaption = CamViewerStrings.WebRearCaption; else
+								if (faceType == FaceType.TopFlange) faceCaption = CamViewerStrings.TopFlangeCaption; else
+									if (faceType == FaceType.BotFlange) faceCaption = CamViewerStrings.BottomFlangeCaption;
+						throw new Exception(CamViewerStrings.ErrorFaceHeightZero + faceCaption);
 					}
 					profileView.AddProfile(profile);
 				}
 				// All four faces are processed in this fixed order. Faces with no profiles get an
 				// undefined-face size, so every face is present.
-				FaceType[] array = new FaceType[]
+				FaceType[] faceOrder = new FaceType[]
 				{
 					FaceType.TopFlange,
 					FaceType.WebFront,
 					FaceType.BotFlange,
 					FaceType.WebRear
 				};
-				FaceType[] array2 = array;
-				for (int i = 0; i < array2.Length; i++)
+				FaceType[] faces = faceOrder;
+				for (int i = 0; i < faces.Length; i++)
 				{
-					FaceType faceType2 = array2[i];
-					List<List<Vector2>> list5 = new List<List<Vector2>>();
-					List<List<Bevel2D>> list6 = new List<List<Bevel2D>>();
-					List<Profile.ProfileType> list7 = new List<Profile.ProfileType>();
-					List<ScribeType> list8 = new List<ScribeType>();
-					ProfileView outProfileView = GetProfileView(faceType2);
+					FaceType currentFace = faces[i];
+					List<List<Vector2>> facePoints = new List<List<Vector2>>();
+					List<List<Bevel2D>> faceBevels = new List<List<Bevel2D>>();
+					List<Profile.ProfileType> faceProfileTypes = new List<Profile.ProfileType>();
+					List<ScribeType> faceScribeTypes = new List<ScribeType>();
+					ProfileView outProfileView = GetProfileView(currentFace);
 					FaceType lookForFace = FaceType.Unknown;
 					ProfileView outSharedProfileView = null;
-					bool isSharedFace = IsSharedFace(faceType2);
+					bool isSharedFace = IsSharedFace(currentFace);
 					if (isSharedFace)
 					{
-						lookForFace = FaceTypeFunctions.GetSharedFaceType(faceType2);
+						lookForFace = FaceTypeFunctions.GetSharedFaceType(currentFace);
 						outSharedProfileView = GetProfileView(lookForFace);
 					}
-					int num6 = ((outProfileView != null) ? outProfileView.Profiles.Count : 0);
-					int num7 = ((outSharedProfileView != null) ? outSharedProfileView.Profiles.Count : 0);
+					int profileCount = ((outProfileView != null) ? outProfileView.Profiles.Count : 0);
+					int sharedProfileCount = ((outSharedProfileView != null) ? outSharedProfileView.Profiles.Count : 0);
 					// When the paired shared face holds more profiles than this face, the paired
 					// face's data is used instead, and its bevels are flipped across the relevant
 					// plate thickness.
-					bool flag4 = num7 > num6;
-					if (outProfileView != null && !flag4)
+					bool useSharedFace = sharedProfileCount > profileCount;
+					if (outProfileView != null && !useSharedFace)
 					{
-						this.GatherStruCamProfileData(faceType2, outProfileView.Profiles, outProfileView.ProfileSize.Y, out list5, out list6, out list7, out list8);
+						this.GatherStruCamProfileData(currentFace, outProfileView.Profiles, outProfileView.ProfileSize.Y, out facePoints, out faceBevels, out faceProfileTypes, out faceScribeTypes);
 					}
 					else
 					{
@@ -836,18 +836,18 @@ namespace TALLENEX.Applications.Cam
 						{
 							// The sparser original view is removed so that this face is not listed
 							// twice.
-							if (flag4 && mProfileViews.Contains(outProfileView))
+							if (useSharedFace && mProfileViews.Contains(outProfileView))
 							{
 								mProfileViews.Remove(outProfileView);
 							}
-							outProfileView = new ProfileView(this, faceType2);
-							outProfileView.ProfileSize = this.GetProfileSizeForUndefinedFace(faceType2);
-							this.GatherStruCamProfileData(faceType2, outSharedProfileView.Profiles, outSharedProfileView.ProfileSize.Y, out list5, out list6, out list7, out list8);
-							for (int j = 0; j < list6.Count; j++)
+							outProfileView = new ProfileView(this, currentFace);
+							outProfileView.ProfileSize = this.GetProfileSizeForUndefinedFace(currentFace);
+							this.GatherStruCamProfileData(currentFace, outSharedProfileView.Profiles, outSharedProfileView.ProfileSize.Y, out facePoints, out faceBevels, out faceProfileTypes, out faceScribeTypes);
+							for (int j = 0; j < faceBevels.Count; j++)
 							{
-								List<Bevel2D> list9 = list6[j];
+								List<Bevel2D> contourBevels = faceBevels[j];
 								double wtotal;
-								switch (faceType2)
+								switch (currentFace)
 								{
 									case FaceType.WebFront:
 									case FaceType.WebRear:
@@ -857,25 +857,25 @@ namespace TALLENEX.Applications.Cam
 										wtotal = mOriginalPiece.Section.FlangeThickness;
 										break;
 								}
-								for (int k = 0; k < list9.Count; k++)
+								for (int k = 0; k < contourBevels.Count; k++)
 								{
-									list9[k].FlipSides(wtotal);
+									contourBevels[k].FlipSides(wtotal);
 								}
 							}
 							mProfileViews.Add(outProfileView);
 						}
 						if (outProfileView == null)
 						{
-							outProfileView = new ProfileView(this, faceType2);
-							outProfileView.ProfileSize = this.GetProfileSizeForUndefinedFace(faceType2);
-							this.GatherStruCamProfileData(faceType2, outProfileView.Profiles, outProfileView.ProfileSize.Y, out list5, out list6, out list7, out list8);
+							outProfileView = new ProfileView(this, currentFace);
+							outProfileView.ProfileSize = this.GetProfileSizeForUndefinedFace(currentFace);
+							this.GatherStruCamProfileData(currentFace, outProfileView.Profiles, outProfileView.ProfileSize.Y, out facePoints, out faceBevels, out faceProfileTypes, out faceScribeTypes);
 							mProfileViews.Add(outProfileView);
 						}
 					}
 					// Some faces take their origin marker at the top edge instead of at the
 					// origin.
-					if (this.FlipOrigin(faceType2)) outProfileView.OriginMarker = new PointF(0f, (float)outProfileView.ProfileSize.Y);
-					outProfileView.ConstructFaceGeometry(list5, list6, list7, list8);
+					if (this.FlipOrigin(currentFace)) outProfileView.OriginMarker = new PointF(0f, (float)outProfileView.ProfileSize.Y);
+					outProfileView.ConstructFaceGeometry(facePoints, faceBevels, faceProfileTypes, faceScribeTypes);
 					outProfileView.ConstructProfileInternalLines(this.mOriginalPiece.Section, this.mShapeType, this.mRootRadius);
 				}
 				this.ConstructScribes();
@@ -896,7 +896,7 @@ namespace TALLENEX.Applications.Cam
 				}
 			}
 			this.SetDummyProfiles();
-			num = (float)this.mProfileViews.Max(x => x.ProfileSize.X);
+			maxFaceLength = (float)this.mProfileViews.Max(x => x.ProfileSize.X);
 		}
 
         /// <summary>
