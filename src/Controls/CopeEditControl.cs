@@ -444,8 +444,7 @@ namespace TALLENEX.Applications.Cam.Controls
             if (cellData != null)
             {
                 // Row text is the one-character symbol followed by the name. Everything after the
-                // symbol is returned. Returns null
-                // for an empty cell.
+                // symbol is returned. Returns null for an empty cell.
                 varName = cellData.Substring(1);
             }
             return varName;
