@@ -392,9 +392,9 @@ namespace TALLENEX.Applications.Cam
             
             if(Cope.LeftRightSides.Contains(fromSide))
             {
-                // Reflecting across Y reverses how the arc is traced, so the start and end angles
-                // are swapped and the direction is kept. The angles pass through
-                // MirrorArcAngleToOppositeYQuadrant as written.
+                // The caller takes these edges in reverse order. With each line's X negated, that
+                // reflects the chain across the X axis and traces it backwards. The arc matches: its
+                // angles are reflected across X, start and end swap and the direction is kept.
                 cloned = new ArcEdgeParameters(mPattern, mDirection, MirrorArcAngleToOppositeYQuadrant(mEndAngle), MirrorArcAngleToOppositeYQuadrant(mStartAngle),mRadius);
             }
             else
