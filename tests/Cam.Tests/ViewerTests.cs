@@ -213,7 +213,7 @@ namespace TALLENEX.Applications.Cam.Tests
             }
             finally
             {
-                clash.Dispose();
+                if (clash != null) clash.Dispose();
                 File.Delete(file);
             }
         }
