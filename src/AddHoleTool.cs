@@ -184,15 +184,13 @@ namespace TALLENEX.Applications.Cam
 
                             }
                         }
-                    }
 
-                    // These steps run whether or not the dialog was accepted, so a cancelled
-                    // dialog still becomes the settings source for the next hole.
-                    CamParent.OnHoleCreated(true);
-                    // The last position is stored in drawing coordinates by adding back the
-                    // profile offset, since relative input measures from it.
-                    mLastHolePos = createView.Position + containingProfile.ProfileOffset;
-                    mLastHole = createView;
+                        CamParent.OnHoleCreated(true);
+                        // The last position is stored in drawing coordinates by adding back the
+                        // profile offset, since relative input measures from it.
+                        mLastHolePos = createView.Position + containingProfile.ProfileOffset;
+                        mLastHole = createView;
+                    }
                     return true;
                 }
             }

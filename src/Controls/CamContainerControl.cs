@@ -1542,7 +1542,7 @@ namespace TALLENEX.Applications.Cam.Controls
                                     // Drops a perpendicular from the measurement start onto the
                                     // picked triangle's plane. When there is no result, the drag
                                     // point keeps its previous value.
-                                    Vector3? endpt = GetPerpendicular3DCoord(startingindices, mMeasureStartPos);
+                                    Vector3? endpt = GetPerpendicular3DCoord(pickGroup, startingindices, mMeasureStartPos);
 
                                     if (endpt.HasValue)
                                         mMeasureDragPos = endpt.Value;
@@ -1561,17 +1561,16 @@ namespace TALLENEX.Applications.Cam.Controls
         }
 
         /// <summary>
-        /// The same triangle offset is tried against each plate's index list in plate order. The
-        /// first plate whose triangle plane the normal ray meets gives the answer. Returns null
-        /// when there are no solids or no plane is met.
+        /// The triangle offset is read from the index list of the picked plate, plateIndex.
+        /// Returns null when there are no solids or the triangle's plane is not met.
         /// </summary>
-        Vector3? GetPerpendicular3DCoord(uint startingindices, Vector3 startpoint)
+        Vector3? GetPerpendicular3DCoord(int plateIndex, uint startingindices, Vector3 startpoint)
         {
             CamSolids camSolids = mCamControl.SolidUpdater;
 
             if (camSolids != null)
             {
-                for (int index = 0; index < camSolids.RendrablePlates.Count; ++index)
+                for (int index = plateIndex; index == plateIndex; ++index)
                 {
                     RenderableSolid renderSolid = camSolids.RendrablePlates[index].RenderableSolid;
                     if (renderSolid != null)

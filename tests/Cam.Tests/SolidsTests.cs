@@ -136,6 +136,16 @@ namespace TALLENEX.Applications.Cam.Tests
                 Func<string, Vector3> field = name => (Vector3)typeof(CamContainerControl)
                     .GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window.Container);
                 Assert.Equal(180.0, (field("mMeasureEndPos") - field("mMeasureStartPos")).Length(), 3);
+
+                // Perpendicular snap on the web, the second plate: from a hole's centre, midway
+                // through the 7.1 web, to the web face under the cursor, zoomed in so that no
+                // flange is within the snap's reach.
+                window.Click("SnapEdgePerpendicular");
+                TestSupport.ClickAt(view, near(0));
+                TestSupport.Mouse(view, "OnMouseWheel", MouseButtons.None, Point.Empty, 1200);
+                Vector3 web = view.Camera.ToWindow(PieceTransformations.StandardPieceRotation * (field("mMeasureStartPos") + new Vector3(-90, 0, -1800)));
+                TestSupport.Mouse(view, "OnMouseMove", MouseButtons.None, new Point((int)web.X, view.ClientRectangle.Height - (int)web.Y));
+                Assert.Equal(3.55, (field("mMeasureDragPos") - field("mMeasureStartPos")).Length(), 3);
             }
         }
 
